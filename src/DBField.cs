@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DBField : MonoBehaviour
+{
+    public int ID;
+    public string type;
+}

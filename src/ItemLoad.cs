@@ -1,0 +1,105 @@
+/*
+ * Builds the item shop page from shop rows with classes 1. It places six items per page table
+ * cloned from `table`, and names the pages "1", "2" and so on so their sort order stays numeric.
+ * Every item's buy button is also registered with the current view's Navigate in rows of three.
+ * These rows are kept in navRow so OnEnable can register them again.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+public class ItemLoad : MonoBehaviour {
+	public GameObject table;
+	public GameObject itempre;
+	public UIGrid grid;
+
+	private List<ListWrapper> navRow = new List<ListWrapper>();
+
+	void Start () {
+		StartCoroutine(LoadData());
+	}
+	
+	void Update () {
+	
+	}
+	//排序 表面滑动动画
+	static int SortByIndex(Transform a, Transform b) { return int.Parse(a.name) - int.Parse(b.name); }
+	//载入数据 
+	IEnumerator LoadData(){
+		var goodsList = Config.GetTable<shop>();
+		var gunList = goodsList.FindAll(a => a.classes == 1);
+		if (gunList == null)
+		{
+			Debug.LogError("载入item数据出错");
+		}
+		else
+		{
+			List<shop> temp = new List<shop>(6);
+			int dataCount = 0;//计算排序
+			for (int i = 0; i < gunList.Count; ++i)
+			{
+				temp.Add(gunList[i]);
+				// The second condition flushes the last partial page; 14 items give pages of 6, 6
+				// and 2.
+				if (temp.Count >= 6 || i==gunList.Count-1) 
+				{
+					var tableclon = Instantiate(table) as GameObject;
+					tableclon.SetActive(true);
+					dataCount++;
+					tableclon.name = dataCount + "";
+					tableclon.transform.parent = this.grid.transform;
+					tableclon.transform.localPosition = Vector3.zero;
+					tableclon.transform.localScale = Vector3.one;
+					UIGrid tab = tableclon.transform.GetChild(0).GetComponent<UIGrid>();
+					tab.onCustomSort = SortByIndex;
+					CreateTable(tab,temp);
+					temp.Clear();
+					tab.repositionNow=true;
+					// Waits 0.1 s between pages before the outer grid is repositioned and shown.
+					yield return new WaitForSeconds(0.1f);
+				}	
+			}
+		}
+		grid.repositionNow =true;
+		yield return new WaitForSeconds(0.1f);
+		grid.gameObject.SetActive(true);
+	}
+	public void OnEnable()
+	{
+		// Replaces whatever rows Navigate holds with this page's saved rows, but only after
+		// LoadData has built some.
+		if(navRow.Count>0)
+		{
+			var temp=ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
+			temp.RemoveRows();
+			temp.AddRange(navRow);
+		}
+	}
+
+	public void CreateTable(UIGrid table, IEnumerable<shop> items)
+	{
+		ListWrapper rows = null;
+		Navigate nav=ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
+		int i=0;
+		foreach(var item in items)
+		{
+			GameObject mess = Instantiate(this.itempre) as GameObject;
+			mess.transform.parent = table.transform;
+			mess.transform.localPosition = Vector3.zero;
+			mess.transform.localScale = Vector3.one;
+			mess.SetActive(true); 
+			var ip = mess.GetComponent<ItemPrice>(); 
+			ip.Set(item);
+			// i restarts for each table, so a six-item page always forms two rows of three;
+			// buttons go into the row opened at every third item.
+			if (i % 3 == 0)
+			{
+				rows = new ListWrapper { cells = new List<GameObject>() };
+				nav.AddRow(rows);
+				navRow.Add(rows);
+			}
+			  rows.cells.Add(ip.buyBtn);
+			i++;
+        }
+	 
+	}
+}

@@ -1,0 +1,5 @@
+public class ItemStore
+{
+    public int id;
+    public int num;
+}

@@ -1,0 +1,39 @@
+/*
+ * Places the level camera from the config row keyed by the current level index plus one. The
+ * position comes from point, and the heading from the third ';'-separated entry of mPoint, turned
+ * a further 30 degrees around Y.
+ */
+using UnityEngine;
+/// <summary>
+/// 镜头移动
+/// </summary>
+public class Look : MonoBehaviour
+{
+	void Awake ()
+	{
+	    pass p = Config.GetInfo<pass>(PlayerDB.Ins.currentGuankaIndex + 1 + "");
+	    Vector3 vector = p.point.ToVector3();
+	    transform.position = new Vector3(vector.x, vector.y, vector.z);
+	    string[] lookTarget = p.mPoint.Split(';');
+	    Vector3 o = lookTarget[2].ToVector3();
+	    transform.LookAt(o);
+	    // Zero X and Z in the Euler angles keep only the yaw, so the camera stays level even if
+	    // LookAt tilted it.
+	    transform.localRotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y + 30, 0);
+        Debug.LogError("对齐------------------->" + transform.rotation.eulerAngles);
+	}
+
+    private void OnDrawGizmos()
+    {
+        pass p = Config.GetInfo<pass>(PlayerDB.Ins.currentGuankaIndex + 1 + "");
+        string[] lookTarget = p.mPoint.Split(';');
+        Vector3 o = lookTarget[2].ToVector3();
+        // Marks the same look target with a unit cube in the editor.
+        Gizmos.DrawCube(o,Vector3.one);
+    }
+
+    void Update ()
+	{
+		
+	}
+}

@@ -1,0 +1,17 @@
+/*
+ * Component with no behaviour: its Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class PassClick : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

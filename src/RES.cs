@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class RES : MonoBehaviour
+{
+    public List<GameObject> resList;
+    public List<GameObject> monsterList;
+    public List<GameObject> ragdollList;
+
+    public List<GameObject> this[int index]
+    {
+        get
+        {
+            switch (index)
+            {
+                case 0: return resList;
+                case 1: return monsterList;
+                default: return null;
+            }
+        }
+    }
+
+    public static RES GetRes()
+    {
+        RES res = Resources.Load<RES>("RES");
+        return res;
+    }
+}

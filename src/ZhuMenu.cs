@@ -1,0 +1,42 @@
+/*
+ * Weapon list for guns of type 1 at grade 1, leaving out ID 10061. On each enable it initialises
+ * every slot and the WeapNote panel, gives slot i gun i, and opens the panel on the first gun.
+ * weapPre must cover every match, and at least one gun must match.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ZhuMenu : MonoBehaviour {
+
+    public GameObject[] weapPre;
+    private List<gun> gunList;
+    private List<gun> templist;
+    public GameObject notation;
+    public void OnEnable()
+    {
+        gunList = Config.GetTable<gun>();
+        templist = gunList.FindAll(i => (i.type == 1 && i.grade == 1 && i.ID != 10061));
+        if (templist == null)
+        {
+            Debug.LogError("载入item数据出错");
+        }
+        Init();
+        LoadData();
+        notation.GetComponent<WeapNote>().SetData(templist[0]);
+    }
+    private void Init()
+    {
+        for (int i = 0; i < templist.Count; i++)
+        {
+            weapPre[i].GetComponent<SetWeapData>().Init();
+        }
+        notation.GetComponent<WeapNote>().Init();
+    }
+    private void LoadData()
+    {
+        for (int i = 0; i < templist.Count; i++)
+        {
+            weapPre[i].GetComponent<SetWeapData>().SetData(templist[i]);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+/*
+ * The dog's death swaps in its named ragdoll at the same position and rotation, with no pose copy
+ * or force, and removes it after dieLifeTime.
+ */
+using UnityEngine;
+
+[RequireComponent(typeof(NavMeshAgent))]
+public class ZomDog : CharacterSystem
+{
+
+    public override void Die()
+    {
+        string ragdollName = transform.name;
+        ragdollName += "_ragdoll";
+        GameObject r = MemPool.ins.CreateRagdoll(ragdollName);
+        GameObject go = Instantiate(r);
+
+        go.transform.position = transform.position;
+        go.transform.rotation = transform.rotation;
+        Destroy(go, dieLifeTime);
+    }
+}

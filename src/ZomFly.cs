@@ -1,0 +1,19 @@
+/*
+ * The flying enemy always dies by playing the "dieFlyEffect" particle at its position, which is
+ * removed after dieLifeTime.
+ */
+using UnityEngine;
+
+[RequireComponent(typeof(NavMeshAgent))]
+public class ZomFly : CharacterSystem
+{
+    public float flyHeight = 4f;
+
+    public override void Die()
+    {
+        GameObject d = MemPool.ins.Create("dieFlyEffect", transform.position, transform.rotation, Vector3.one, null);
+        d.SetActive(true);
+        MonsterUtil.PlayParticle(d);
+        Destroy(d, dieLifeTime);
+    }
+}

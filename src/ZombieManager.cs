@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[RequireComponent(typeof(CharacterController))]
+public class ZombieManager : BaseMonster
+{
+}
