@@ -81,8 +81,8 @@ public class ChangeGunButton : MonoBehaviour
         }
 
         var type = PlayerControl.Ins.currentWeap.weapType;
-        // heavy writes to ammoNum[2], zhuWuQi to ammoNum[0], and every other type to ammoNum[1].
-        var label = type == WeapType.heavy ? ammoNum[2] : (type == WeapType.zhuWuQi ? ammoNum[0] : ammoNum[1]);
+        // heavy writes to ammoNum[2], shoot to ammoNum[0], and every other type to ammoNum[1].
+        var label = type == WeapType.heavy ? ammoNum[2] : (type == WeapType.shoot ? ammoNum[0] : ammoNum[1]);
         label.text = current;
     }
 

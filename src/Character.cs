@@ -9,7 +9,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using Google.ProtocolBuffers;
 
 public class Character : MonoBehaviour
 {

@@ -4,7 +4,6 @@
  */
 using System;
 using UnityEngine;
-using Google.ProtocolBuffers;
 
 public class CharacterSystem : Character
 {

@@ -3,7 +3,6 @@
  * icons and passes the drops to PlayerDB.AddItems, all in Init. Both buttons and a three-second
  * timed call end in PlayerControl.GameOver.
  */
-using Game;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -3,7 +3,6 @@
  * held.
  */
 using UnityEngine;
-using UnityEngine.UI;
 
 public class Fire : MonoBehaviour {
 

@@ -16,6 +16,8 @@ public class MemPool : MonoBehaviour
         HUD,
         zomRagDoll,
         zomflyRagDoll,
+        bloodEffect_mon,
+        bloodEffect_mon1,
     }
 
     public static MemPool ins;

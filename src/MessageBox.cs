@@ -5,7 +5,6 @@
  * then collects the box, while cancel collects it first and then runs cance.
  */
 using System;
-using Google.ProtocolBuffers;
 using UnityEngine;
 
 /// <summary>

@@ -241,7 +241,7 @@ public class PlayerDB
 
 
     //读取场景，可传一参数。 
-    public static void LoadScene(string name, string startview)
+    public static void LoadScene(string name, string startview = null)
     {
         // The target is kept on the singleton, which stays in memory across the scene switch so
         // the loading scene can read it.

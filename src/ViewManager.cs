@@ -135,10 +135,10 @@ public class ViewManager : MonoBehaviour
     /// </summary>
     /// <typeparam name="T">要显示界面类</typeparam>
     /// <param name="args">传递参数</param>
-    public void Show<T>(ViewArgs args = null, Transform root = null)
+    public void Show<T>(ViewArgs args = null, Transform node = null)
     {
         string name = typeof(T).Name;
-        ShowView(name, args, root);
+        ShowView(name, args, node);
     }
     /// <summary>
     /// 显示视图

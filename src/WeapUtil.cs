@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class WeapUtil
 {
-    public static void PlayAllParticle(GameObject particle, bool play)
+    public static void PlayAllParticle(this GameObject particle, bool isNodeDistory)
     {
         ParticleSystem[] all= particle.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < all.Length; i++)
         {
-            PlayParticle(all[i],play);
+            PlayParticle(all[i],isNodeDistory);
         }
     }
     public static void PlayParticle(ParticleSystem particle, bool play, float startSzie = -1)//-1保持默认值
@@ -90,7 +90,7 @@ public static class WeapUtil
         muzzleFlash.localRotation = Quaternion.AngleAxis(Random.value * 360,Vector3.forward); //让枪口焰在Z轴方向随机转动
         render.enabled = true;
     }
-    public static void MuzzleFadeOut(Transform muzzleFlash, ref Color muzzleFlashColor, float muzzleFlashReduction, Light muzzleLight,float muzzleLightReduction)
+    public static void MuzzleFadeOut(Transform muzzleFlash, ref Color muzzleFlashColor, float muzzleFlashReduction, Light muzzleLight,float muzzleLightReduction = 6.5f)
     {
         if(muzzleFlash && muzzleFlash.GetComponent<Renderer>().enabled)
         {

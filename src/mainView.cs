@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using com.ootii.Messages;
 /// <summary>
 /// 主界面
 /// </summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameAssets;
 
 public class startView : BaseView {
 

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[RequireComponent(typeof(CharacterController))]
+public class ZomFlyManager : BaseMonster
+{
+    public float flyHeight = 4f;
+}
