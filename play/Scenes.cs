@@ -16,14 +16,17 @@ namespace Play
             bool built = false;
             if (name == "VRUI") { Menu(); built = true; }
             else if (name == "loading") { Loading(); built = true; }
-            else BuildOther(name, ref built);
+            else if (name == GazeMenu) { Gaze(); built = true; }
+            else Battle(name, ref built);
             if (!built) throw new ArgumentException("no scene " + name);
             var roots = building.ToArray();
             building.Clear();
             foreach (var r in roots) r.SetActive(true);
         }
 
-        static partial void BuildOther(string name, ref bool built);
+        // The level maps, VR and AR (BattleScenes.cs) and the gaze menu (GazeScene.cs).
+        static partial void Battle(string name, ref bool built);
+        static partial void Gaze();
 
         // A scene object: a root (woken with the scene) or a child of parent.
         public static GameObject Obj(string name, Transform parent = null)

@@ -43,6 +43,7 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Enabled = true;
         internal bool awoken, live, started;
+        internal int wakes;   // times enabled, so engine components can tell a fresh wake
 
         public bool enabled
         {
@@ -61,7 +62,7 @@ namespace UnityEngine
         {
             if (destroyed) return;
             if (!awoken) { awoken = true; Engine.CallHook(this, "Awake"); if (destroyed) return; }
-            if (m_Enabled && !live) { live = true; Engine.CallHook(this, "OnEnable"); }
+            if (m_Enabled && !live) { live = true; wakes++; Engine.CallHook(this, "OnEnable"); }
         }
 
         internal void Sleep(bool deactivating = true)
