@@ -64,8 +64,8 @@ namespace Play
                         break;
                     }
                 case "key": Input.Tap(Key(arg)); break;
-                case "hold": Input.Hold(Key(arg)); break;
-                case "release": Input.Release(Key(arg)); break;
+                case "hold": if (arg == "OK" || arg == "C") Input.HoldButton(arg); else Input.Hold(Key(arg)); break;
+                case "release": if (arg == "OK" || arg == "C") Input.ReleaseButton(arg); else Input.Release(Key(arg)); break;
                 case "button": Input.TapButton(arg); break;
                 case "axis":
                     {

@@ -79,9 +79,10 @@ namespace Play
         static void Menu()
         {
             Rig();
-            Views("startView", "startView", "mainView", "breakthrough", "shopView", "gunView", "gunShop", "gunUpgrades", "wuJin");
+            // InputEvent turns the stick into presses before the views' Navigate reads them in the same frame.
             var game = Obj("Game");
             Add<InputEvent>(game);
+            Views("startView", "startView", "mainView", "breakthrough", "shopView", "gunView", "gunShop", "gunUpgrades", "wuJin");
             Add<DataBind>(game);
             Add<MemPool>(game);
             Add<XinShouYinDao>(game);

@@ -24,7 +24,6 @@ public class GuankaManager:MonoBehaviour
         if (monsterSum <= ZombieDeadManager.Ins.sumDeadCount)
         {
             ZombieDeadManager.Ins.tjjudge.CompleteTime = Time.time - startTime;                  
-            PlayerDB.Ins.AddItems(ZombieDeadManager.Ins.itemStore);
             ZombieDeadManager.Ins.tjjudge.GetResult();
             Invoke("MonsterResult", 2);
         }

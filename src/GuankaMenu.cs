@@ -38,7 +38,7 @@ public class GuankaMenu : MonoBehaviour
         // Star total over this chapter's levels, tested below against the 18 and 27 thresholds.
         int star = GetZhanJieStarNum(zj.ID - 1);
         //设置18按钮
-        int i = zj.ID - 1;
+        int i = (zj.ID - 1) * 2;
             // A set bit i in zjState marks the chest as claimed, so light stays true only while it
             // is unclaimed.
             bool light = ((PlayerDB.Ins.zjState  & (1<<i) )<= 0);
@@ -59,7 +59,7 @@ public class GuankaMenu : MonoBehaviour
             // not stack handlers.
             UIEventListener.Get(go1).onClick = ZjBoxClick;
             //设置27按钮
-            i= zj.ID - 1;
+            i= (zj.ID - 1) * 2 + 1;
             light = ((PlayerDB.Ins.zjState  & (1<<i) )<= 0);
             show = star >= 27 && light;
             item.GetChild(1).GetChild(0).GetChild(0).gameObject.SetActive(show);
@@ -192,8 +192,8 @@ public class GuankaMenu : MonoBehaviour
     /// <param name="src"></param>
     private void BoxTanChu(GameObject src)
     {
-        int xuanguan = PlayerDB.Ins.currentGuankaIndex;
-        // Clears the chest bit of PlayerDB's current level, masking the index to 0 to 31 just as
+        int xuanguan = src.GetComponent<DBField>().ID;
+        // Clears the chest bit of the opened chest's level, masking the index to 0 to 31 just as
         // the shift itself would.
         PlayerDB.Ins.BoxState &= ~(1 << (xuanguan & 31));
         // Pass config keys are one-based, so level index 11 reads pass "12".

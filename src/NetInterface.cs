@@ -7,7 +7,7 @@ using System;
 
 public class NetInterface
 {
-    public const string webAddr = "http://203.0.113.10:81/";
+    public static string webAddr { get { return PlayerPrefs.GetString("webAddr", "http://203.0.113.10:81/"); } }
 
     public const string GetARConfig = "image";
     public const string GetMarker = "getmarker";
@@ -103,6 +103,7 @@ public class NetServer : MonoBehaviour
         StartCoroutine(NetConnection(netInterface, para, (www) =>
         {
             string lueleuStoragefPath = Application.persistentDataPath + "/" + netInterface + "/" + fileName;
+            Directory.CreateDirectory(Path.GetDirectoryName(lueleuStoragefPath));
             File.WriteAllBytes(lueleuStoragefPath, www.bytes);
             if (complete != null)
                 complete(lueleuStoragefPath);

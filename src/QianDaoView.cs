@@ -23,7 +23,7 @@ public class QianDaoView : MonoBehaviour
     {
         DateTime now = DateTime.Now;
         DateTime newMonth = new DateTime(now.Year, now.Month, 1);
-        if (DateTime.Today == newMonth)
+        if (PlayerDB.Ins.lastQianDao < newMonth)
         {
             if (PlayerDB.Ins.lastQianDao.Date != newMonth)
             {

@@ -29,8 +29,8 @@ public class ShellEjection : MonoBehaviour {
     {
         myTransform = transform;
         playerObjTransform = playerObj.transform;
-        shellRotateUp /= Time.fixedDeltaTime * 100;
-        shellRotateSide /= Time.fixedDeltaTime * 100;
+        this.shellRotateUp = shellRotateUp / (Time.fixedDeltaTime * 100);
+        this.shellRotateSide = shellRotateSide / (Time.fixedDeltaTime * 100);
         this.shellDuration = shellDuration;
         startTime = Time.time;
         myTransform.parent = gunObj.transform;
@@ -39,7 +39,7 @@ public class ShellEjection : MonoBehaviour {
         GetComponent<Rigidbody>().maxAngularVelocity = 100;
         if (UnityEngine.Random.value < 0.5f)
         {
-            shellRotateUp *= -1;
+            this.shellRotateUp *= -1;
         }
         tempPos = myTransform.position;
         lerpShell.position = tempPos;

@@ -130,7 +130,7 @@ public class breakthrough : BaseView
             //章节三星宝箱
             Transform zjBoxroot = zj.FindChild("zhangjieBox");
             int starNum = GetZhanJieStarNum(i - 1);
-            int zjBoxIndex = i - 1;
+            int zjBoxIndex = (i - 1) * 2;
             bool bulingqu = (PlayerDB.Ins.zjState & (1 << (zjBoxIndex))) <= 0;//未领取
             bool keKai = starNum >= 18 && bulingqu;
             zjBoxroot.GetChild(0).GetChild(0).GetChild(0).gameObject.SetActive(keKai);
@@ -148,7 +148,7 @@ public class breakthrough : BaseView
 
 
             //章节3星星宝箱  27
-            zjBoxIndex = i;
+            zjBoxIndex = (i - 1) * 2 + 1;
             bulingqu = (PlayerDB.Ins.zjState & (1 << (zjBoxIndex))) <= 0;//未领取
             keKai = starNum >= 27 && bulingqu;
             zjBoxroot.GetChild(1).GetChild(0).GetChild(0).gameObject.SetActive(keKai);
@@ -329,8 +329,8 @@ public class breakthrough : BaseView
     /// </summary>
     void BoxTanChu(GameObject src)
     {
-        int index = PlayerDB.Ins.currentGuankaIndex;
-        PlayerDB.Ins.BoxState &= (0 << ((index) & (31)));
+        int index = src.GetComponent<DBField>().ID;
+        PlayerDB.Ins.BoxState &= ~(1 << ((index) & (31)));
         int current = src.GetComponent<DBField>().ID + 1;
         pass gkInfo = Config.GetInfo<pass>(current + "");
         string[] items = gkInfo.searchDrop.Split(new char[] { ';' });
@@ -407,7 +407,7 @@ public class breakthrough : BaseView
         {
             Transform xuanzhong = go.transform.FindChild("xuanzhong");
             xuanzhong.gameObject.SetActive(true);
-
+            nav.SetSelect(go);
             int current = go.GetComponent<DBField>().ID;
             PlayerJQ(current);
         }

@@ -35,6 +35,8 @@ namespace UnityEngine
         public static void Hold(KeyCode k) { Press(Key(k)); }
         public static void Release(KeyCode k) { if (held.Remove(Key(k))) up.Add(Key(k)); }
         public static void TapButton(string b) { Press(Button(b)); tapped.Add(Button(b)); }
+        public static void HoldButton(string b) { Press(Button(b)); }
+        public static void ReleaseButton(string b) { if (held.Remove(Button(b))) up.Add(Button(b)); }
         public static void SetAxis(string name, float value)
         {
             if (Array.IndexOf(AxisNames, name) < 0) throw new ArgumentException("Input Axis " + name + " is not setup.");

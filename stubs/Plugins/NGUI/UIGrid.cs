@@ -30,7 +30,7 @@ public class UIGrid : MonoBehaviour
     {
         var list = new List<Transform>();
         foreach (Transform t in transform) if (!hideInactive || t.gameObject.activeSelf) list.Add(t);
-        if (onCustomSort != null) list.Sort(onCustomSort);
+        if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(onCustomSort);
         else if (sorting == Sorting.Alphabetic) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
         else if (sorting == Sorting.Horizontal) list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
         else if (sorting == Sorting.Vertical) list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
