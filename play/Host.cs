@@ -53,7 +53,8 @@ namespace Play
                     {
                         var go = Need(arg);
                         go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-                        go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                        Frame();
+                        if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                         if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                         break;
                     }

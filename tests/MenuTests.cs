@@ -14,7 +14,8 @@ public class MenuTests
         var host = Game.Fresh();
         Assert.Equal("startView", Current());
         Assert.Contains("start \"开始游戏\"", host.Show());
-        Assert.True(ViewManager.Ins.bVoice.loop);
+        Assert.True(ViewManager.Ins.bVoice.loop && ViewManager.Ins.bVoice.isPlaying);
+        Assert.Equal("UIbgm", ViewManager.Ins.bVoice.clip.name);
         host.Play("click start");
         Assert.Equal("mainView", Current());
         Assert.DoesNotContain("startView", host.Show());
