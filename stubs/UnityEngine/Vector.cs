@@ -18,27 +18,6 @@ namespace UnityEngine
         public static Vector2 left { get { return new Vector2(-1f, 0f); } }
         public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector2 index!");
-                }
-            }
-        }
 
         public float sqrMagnitude { get { return x * x + y * y; } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -232,31 +211,6 @@ namespace UnityEngine
         public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
         public static Vector4 one { get { return new Vector4(1f, 1f, 1f, 1f); } }
 
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    case 3: return w;
-                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    case 3: w = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector4 index!");
-                }
-            }
-        }
 
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
         public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
