@@ -84,15 +84,6 @@ namespace UnityEngine
             return i;
         }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, slope, slope), new Keyframe(timeEnd, valueEnd, slope, slope));
-        }
 
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public float spatialBlend { get { return m_SpatialBlend; } set { m_SpatialBlend = Mathf.Clamp01(value); } }
         public float reverbZoneMix { get { return m_ReverbZoneMix; } set { m_ReverbZoneMix = Mathf.Clamp(value, 0f, 1.1f); } }

@@ -16,13 +16,10 @@ namespace UnityEngine
         internal int renders;
 
         public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
-        public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
-        public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
-        public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
 
         // The viewport rect in pixels of the target (the render texture, else the screen), clipped to it.
@@ -37,8 +34,6 @@ namespace UnityEngine
                 return new Rect(x0, y0, Mathf.Max(0f, x1 - x0), Mathf.Max(0f, y1 - y0));
             }
         }
-        public int pixelWidth { get { return Mathf.RoundToInt(PixelRect.width); } }
-        public int pixelHeight { get { return Mathf.RoundToInt(PixelRect.height); } }
         public float aspect
         {
             get

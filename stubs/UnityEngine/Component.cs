@@ -119,7 +119,6 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
         public bool IsInvoking() { return invokes.Count > 0; }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -260,7 +260,6 @@ namespace UnityEngine
         internal static bool inFixed;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float deltaTime { get { return inFixed ? fixedDeltaTime : dt; } }
         public static float unscaledDeltaTime { get { return unscaledDt; } }
         public static float smoothDeltaTime { get { return dt; } }

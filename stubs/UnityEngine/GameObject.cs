@@ -202,7 +202,6 @@ namespace UnityEngine
                     if (t.name == name && t.gameObject.activeInHierarchy) return t.gameObject;
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {

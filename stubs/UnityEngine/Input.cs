@@ -56,11 +56,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode k) { return held.Contains(Key(k)); }
         public static bool GetKeyDown(KeyCode k) { return down.Contains(Key(k)); }
         public static bool GetKeyUp(KeyCode k) { return up.Contains(Key(k)); }
-        public static bool GetButton(string b) { return held.Contains(Button(b)); }
         public static bool GetButtonDown(string b) { return down.Contains(Button(b)); }
         public static bool GetButtonUp(string b) { return up.Contains(Button(b)); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static float GetAxis(string name)
         {
             if (Array.IndexOf(AxisNames, name) < 0) throw new ArgumentException("Input Axis " + name + " is not setup.");

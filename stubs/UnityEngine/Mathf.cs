@@ -71,11 +71,6 @@ namespace UnityEngine
             return a + delta * Clamp01(t);
         }
 
-        public static float InverseLerp(float a, float b, float value)
-        {
-            if (a == b) return 0f;
-            return Clamp01((value - a) / (b - a));
-        }
 
         public static float MoveTowards(float current, float target, float maxDelta)
         {
@@ -99,12 +94,10 @@ namespace UnityEngine
         public static float Floor(float f) { return (float)Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-        public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         // Halves round to the even neighbour, as Unity does.
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
         public static float Repeat(float t, float length)
         {
@@ -117,17 +110,7 @@ namespace UnityEngine
             return length - Math.Abs(t - length);
         }
 
-        public static float DeltaAngle(float current, float target)
-        {
-            float delta = Repeat(target - current, 360f);
-            if (delta > 180f) delta -= 360f;
-            return delta;
-        }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
 
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {

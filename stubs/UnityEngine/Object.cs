@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objectName; } set { objectName = value ?? ""; } }
 
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
@@ -63,7 +62,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Engine.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

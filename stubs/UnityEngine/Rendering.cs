@@ -35,7 +35,6 @@ namespace UnityEngine
         bool ownMaterial;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; ownMaterial = false; } }
         // The first use makes this renderer its own copy of the shared material, as Unity does.
         public Material material
         {
@@ -99,7 +98,6 @@ namespace UnityEngine
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
         public bool enableEmission { get { return m_EnableEmission; } set { m_EnableEmission = value; } }
-        public float emissionRate { get { return m_EmissionRate; } set { m_EmissionRate = value; } }
         public float startLifetime { get { return m_StartLifetime; } set { m_StartLifetime = value; } }
         public float startSize { get { return m_StartSize; } set { m_StartSize = value; } }
 
@@ -174,10 +172,6 @@ namespace UnityEngine
         float pending;
 
         public bool emit { get { return m_Emit; } set { m_Emit = value; } }
-        public float minEmission { get { return m_MinEmission; } set { m_MinEmission = value; } }
-        public float maxEmission { get { return m_MaxEmission; } set { m_MaxEmission = value; } }
-        public float minEnergy { get { return m_MinEnergy; } set { m_MinEnergy = value; } }
-        public float maxEnergy { get { return m_MaxEnergy; } set { m_MaxEnergy = value; } }
         public int particleCount { get { return particles.Count; } }
 
         public void Emit() { particles.Spawn(Mathf.RoundToInt(Random.Range(m_MinEmission, m_MaxEmission)), Random.Range(m_MinEnergy, m_MaxEnergy)); }

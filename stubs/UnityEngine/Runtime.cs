@@ -21,7 +21,6 @@ namespace UnityEngine
             }
         }
         public static bool isPlaying { get { return true; } }
-        public static string loadedLevelName { get { return Engine.ActiveScene; } }
         public static void LoadLevel(string name) { Engine.RequestScene(name, null); }
         public static void Quit() { Engine.Broadcast("OnApplicationQuit"); }
 
@@ -59,10 +58,6 @@ namespace UnityEngine
         public static void LogWarning(object message) { Output("Warning: " + message); }
         public static void LogError(object message) { Output("Error: " + message); }
         public static void LogException(Exception e) { Output("Exception: " + e); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Screen
@@ -75,7 +70,6 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     // Settings kept in a JSON file under Application.persistentDataPath, written on every change.
@@ -103,8 +97,6 @@ namespace UnityEngine
         static void Set(string key, string value) { Values[key] = value; Save(); }
         public static void Save() { File.WriteAllText(FilePath, JsonMapper.ToJson(Values)); }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
@@ -112,11 +104,6 @@ namespace UnityEngine
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { int v; return int.TryParse(GetString(key, null), out v) ? v : defaultValue; }
         public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float v;
-            return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : defaultValue;
-        }
     }
 
     // Immediate-mode GUI: buttons answer the caption the host pressed, labels are kept for the screen dump.
@@ -152,7 +139,6 @@ namespace UnityEngine
     {
         public static Color color;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -115,7 +115,6 @@ namespace UnityEngine
         readonly bool frontFacing;
         internal WebCamDevice(string name, bool front) { deviceName = name; frontFacing = front; }
         public string name { get { return deviceName; } }
-        public bool isFrontFacing { get { return frontFacing; } }
     }
 
     // The machine has one stand-in camera, which films a plain mid-grey picture.

@@ -17,7 +17,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPositionRaw; } set { localPositionRaw = value; } }
         public Quaternion localRotation { get { return localRotationRaw; } set { localRotationRaw = value; } }
         public Vector3 localScale { get { return localScaleRaw; } set { localScaleRaw = value; } }
-        public Vector3 localEulerAngles { get { return localRotationRaw.eulerAngles; } set { localRotationRaw = Quaternion.Euler(value); } }
 
         public Matrix4x4 localToWorldMatrix
         {
@@ -52,7 +51,6 @@ namespace UnityEngine
         public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint(p); }
         public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint(p); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
         public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
         public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -67,19 +65,11 @@ namespace UnityEngine
             if (space == Space.Self) localRotationRaw = localRotationRaw * q; else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-        public void Translate(Vector3 v, Space space = Space.Self)
-        {
-            position += space == Space.Self ? TransformDirection(v) : v;
-        }
 
         public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
-        public void SetAsLastSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Add(this); } }
-        public void SetAsFirstSibling() { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Insert(0, this); } }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -114,7 +104,6 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
 
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
 
         public Transform Find(string path)
         {

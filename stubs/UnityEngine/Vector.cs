@@ -169,12 +169,6 @@ namespace UnityEngine
             return vector;
         }
 
-        public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float sq = Dot(onNormal, onNormal);
-            if (sq < float.Epsilon) return zero;
-            return onNormal * (Dot(vector, onNormal) / sq);
-        }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }

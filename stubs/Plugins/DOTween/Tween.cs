@@ -29,11 +29,6 @@ namespace DG.Tweening
             TweenRunner.Add(this);
         }
 
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete) Complete(); else killed = true;
-        }
 
         // Sends the tween to a time within its loops and plays or pauses it there.
         public void Goto(float to, bool andPlay = false)

@@ -22,7 +22,6 @@ public abstract class UITweener : MonoBehaviour
     bool mStarted;
 
     public float amountPerDelta { get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; } }
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
     protected virtual void Update()
     {

@@ -16,7 +16,6 @@ public class UIWidget : MonoBehaviour
 public class UILabel : UIWidget
 {
     [SerializeField] string mText = "";
-    public int fontSize = 20;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
 }
