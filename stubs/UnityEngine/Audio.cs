@@ -9,7 +9,6 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
         [SerializeField] bool m_PlayOnAwake = true;
         [SerializeField] float m_SpatialBlend;
         [SerializeField] float m_ReverbZoneMix = 1f;

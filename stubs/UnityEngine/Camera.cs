@@ -4,13 +4,10 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] float m_FieldOfView = 60f;
-        [SerializeField] float m_NearClipPlane = 0.3f;
-        [SerializeField] float m_FarClipPlane = 1000f;
         [SerializeField] bool m_Orthographic;
         [SerializeField] float m_OrthographicSize = 5f;
         [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] float m_Depth;
-        [SerializeField] int m_CullingMask = -1;
         [SerializeField] RenderTexture m_TargetTexture;
         [SerializeField] float m_Aspect;   // 0: follows the pixel rect
         internal int renders;
