@@ -40,7 +40,7 @@ namespace Play
         // The player for battle: the menu rig plus weapons, their tracer, body and fallen body.
         static PlayerControl BattleRig()
         {
-            var pc = Rig(true);
+            var pc = Rig();
             var player = pc.gameObject;
             pc.eyeTran.localPosition = new Vector3(0, 1.6f, 0);
             Add<WeapControl>(player);

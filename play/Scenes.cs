@@ -48,7 +48,7 @@ namespace Play
         }
 
         // The player's rig as the menu scenes hold it: eye camera, eyeTran and tipuiNode, no weapons.
-        public static PlayerControl Rig(bool battle = false)
+        public static PlayerControl Rig()
         {
             var player = Obj("Player");
             var eye = Obj("eye", player.transform);

@@ -26,7 +26,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObjectRef.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>() { return gameObjectRef.GetComponentsInParent<T>(); }
 
         public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
@@ -36,7 +35,6 @@ namespace UnityEngine
         public void SendMessageUpwards(string methodName, object value) { gameObjectRef.SendMessageUpwards(methodName, value); }
         public void SendMessageUpwards(string methodName, SendMessageOptions options) { gameObjectRef.SendMessageUpwards(methodName, options); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { gameObjectRef.SendMessageUpwards(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -116,8 +114,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new Engine.InvokeCall(methodName, Time.time + time, repeatRate)); }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
 
     }
 

@@ -139,12 +139,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = trans; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -163,13 +157,6 @@ namespace UnityEngine
             for (var t = trans; t != null; t = t.parent) any |= t.gameObject.Deliver(methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            foreach (var t in trans.SelfAndDescendants().ToList()) if (t.gameObject.activeInHierarchy) any |= t.gameObject.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
         internal bool Deliver(string methodName, object value)
@@ -201,12 +188,6 @@ namespace UnityEngine
                 foreach (var t in r.transform.SelfAndDescendants())
                     if (t.name == name && t.gameObject.activeInHierarchy) return t.gameObject;
             return null;
-        }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.Roots().SelectMany(r => r.transform.SelfAndDescendants())
-                .Where(t => t.gameObject.activeInHierarchy && t.gameObject.tag == tag).Select(t => t.gameObject).ToArray();
         }
     }
 }

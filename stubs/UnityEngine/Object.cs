@@ -31,11 +31,7 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         public static Object Instantiate(Object original) { return Clone(original, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var copy = Clone(original, null, true, position, rotation);
-            return copy;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, null, true, position, rotation); }
         public static Object Instantiate(Object original, Transform parent) { return Clone(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone(original, null, true, position, rotation); }
@@ -69,11 +65,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.dontDestroy = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var b in Engine.AllComponents()) if (b is T t && b.gameObject.activeInHierarchy) return t;
-            return null;
-        }
     }
 
     // Deep copy of a GameObject tree as Unity's serializer does it: public and [SerializeField] fields,

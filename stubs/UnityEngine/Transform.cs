@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
-
     public class Transform : Component, IEnumerable
     {
         internal Vector3 localPositionRaw = Vector3.zero;
@@ -59,12 +57,6 @@ namespace UnityEngine
             var dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
         }
-        public void Rotate(Vector3 eulers, Space space = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (space == Space.Self) localRotationRaw = localRotationRaw * q; else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
