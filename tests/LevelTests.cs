@@ -24,7 +24,7 @@ public class LevelTests
     static bool Shown(string path) { var go = Host.Find(path); return go != null && go.activeInHierarchy; }
 
     [Fact]
-    public void ChaptersStarsArrowsAndTheNewestLevelsStoryPlaysOnce()
+    public void J8_ChaptersStarsArrowsAndTheNewestLevelsStoryPlaysOnce()
     {
         var host = Open(1, c => 2);
         var screen = host.Show("ViewManager/breakthrough");
@@ -133,7 +133,7 @@ public class LevelTests
 
     // J11 PSNavgate: W/S walk the level list (wrapping), A/D the buttons, OK clicks the pick.
     [Fact]
-    public void PSNavgateWalksLevelsAndButtonsAndOkClicks()
+    public void J11_PSNavgateWalksLevelsAndButtonsAndOkClicks()
     {
         var host = Open(2, c => 1);
         host.Play("key W");
