@@ -110,7 +110,8 @@ public class EndlessTests
     [Fact]
     public void J22_GrenadeByRightAndTheGrenadeButton()
     {
-        var host = Do(Endless(PatternType.VR, grenades: 2), "wait 12", Right);
+        // Thrown at a zombie 14 m ahead, far beyond the blast's 6 m round the player.
+        var host = Do(Endless(PatternType.VR, grenades: 2), "wait 4", "aim zombie/model/Bip001 Head", Right);
         Assert.Equal("1", Label("zhanDouView/grenade/num"));
         Assert.True(Shown("zhanDouView/grenade/CD"));
         Assert.Equal(1, PlayerDB.Ins.GetItem(Def.shoulei));
@@ -118,10 +119,12 @@ public class EndlessTests
         host.Play("wait 0.9");
         Assert.Equal(2, Monsters().Length);
         host.Play("wait 0.2");
-        // Both zombies stood within reach: the explosion kills them and the next wave comes.
-        Assert.Equal("20", Label("zhanDouView/score"));
-        Assert.Equal("2", Label("zhanDouView/wave"));
-        Assert.NotNull(Host.Find("baozha(Clone)"));
+        // It flew, fell to the floor and blew up there, killing the zombie it was thrown at.
+        Assert.Equal("10", Label("zhanDouView/score"));
+        Assert.Single(Monsters());
+        var blast = Host.Find("baozha(Clone)").transform.position;
+        Assert.InRange(Vector3.Distance(blast, PlayerControl.Ins.transform.position), 10f, 13f);
+        Assert.Equal(0f, blast.y, 2);
         host.Play("wait 0.5");
         Assert.DoesNotContain(Engine.Roots(), r => r.name == "shoulei(Clone)");
         // Still cooling down: RIGHT throws nothing.

@@ -86,6 +86,7 @@ namespace UnityEngine
                 Time.inFixed = true;
                 Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var b in LiveBehaviours()) if (b.started && b.live) CallHook(b, "FixedUpdate");
+                foreach (var c in AllComponents()) if (c is Rigidbody rb) rb.Simulate(Time.fixedDeltaTime);
                 ResumeCoroutines(Phase.Fixed);
                 Time.inFixed = false;
             }

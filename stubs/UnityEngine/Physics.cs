@@ -96,7 +96,8 @@ namespace UnityEngine
 
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-    // Keeps the forces it is given as velocity changes; the body is not moved.
+    // Keeps the forces it is given as velocity changes; each fixed step it falls under gravity and moves
+    // by its velocity, and stops on a collider that it reaches below it.
     public class Rigidbody : Component
     {
         public float mass = 1f;
@@ -114,6 +115,20 @@ namespace UnityEngine
                 case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
                 default: return f * Time.fixedDeltaTime / mass;
             }
+        }
+
+        internal void Simulate(float dt)
+        {
+            if (isKinematic || !gameObject.activeInHierarchy) return;
+            velocity += new Vector3(0, -9.81f, 0) * dt;
+            var move = velocity * dt;
+            RaycastHit hit;
+            if (move.y < 0 && Physics.Raycast(transform.position, move, out hit, move.magnitude) && hit.normal.y > 0)
+            {
+                transform.position = hit.point + hit.normal * 0.001f;
+                velocity = Vector3.zero;
+            }
+            else transform.position += move;
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
