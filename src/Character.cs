@@ -37,7 +37,7 @@ public class Character : MonoBehaviour
     /// <summary>
     /// Init reads monsterdata, so this must set it before calling Init. Start calls Init again
     /// later. Two ids of 3 and 12 give a monstercode of "3|12". The start time is also written to
-    /// the shared boss timer.
+    /// the shared boss timer, and a boss (types 2 and 4) raises the boss warning.
     /// </summary>
     public void Create(int monsterid, int batchid)
     {
@@ -48,6 +48,11 @@ public class Character : MonoBehaviour
         monster mstData = Config.GetInfo<monster>(monsterid.ToString());
         GetComponent<NavMeshAgent>().enabled = true;
         ZombieDeadManager.Ins.tjjudge.bossStartTime = startTime = Time.time;
+        if (mstData.type == 2 || mstData.type == 4)
+        {
+            InputEvent.Ins.BossCaution();
+            InputEvent.Ins.BossHpChangeExqute((int)monsterdata.currentHp, monsterdata.maxHP);
+        }
 
         Init();
     }

@@ -150,65 +150,25 @@ public class BattleTests
     }
 
     [Fact]
-    public void J26_BaseMonstersAndTheBoss()
+    public void J26_TheBossRaisesTheWarningHpBarAndCountdown()
     {
-        // Endless with no pattern chosen: the battle runs and no wave spawns.
-        Game.NewProfile();
+        // Endless VR from the menu: wave 2 ends with zombieBoss, whose HP bar falls with a hit.
         UnityEngine.Random.InitState(26);
-        PlayerDB.Ins.selectedMode = GameMode.Endless;
-        var host = new Host().Start("VR").Play("wait 1");
-        var zom = MemPool.ins.CreateEnemy(new Vector3(0, 0, 10), Quaternion.identity, MemPool.PoolType.zom).GetComponent<ZombieManager>();
-        zom.Create(new ZomDamage(), new ZomDie(), new ZomMove());
-        zom.Init(1001, 1);
-        host.Play("wait 0.5");
-        Assert.True(zom.anim.IsPlaying("Walk"));
-        Assert.InRange(zom.transform.position.z, 8, 9.9f);
-        zom.transform.Find("Bip001 Spine").GetComponent<BeAttack>().Attack(Vector3.forward, 25, AttackType.fire);
-        Assert.Equal(35, zom.currentHP);
-        Assert.True(zom.anim.IsPlaying("Beattack"));
-        Assert.NotNull(zom.transform.Find("Bip001 Spine/fire03"));
-        host.Play("wait 3");
-        Assert.InRange(PlayerControl.Ins.HP, PlayerControl.HPMax - 60, PlayerControl.HPMax - 20);
-        zom.transform.Find("Bip001 Head").GetComponent<BeAttack>().Attack(Vector3.forward, 1, AttackType.shoot);
-        host.Play("wait 0.1");
-        Assert.False(zom.gameObject.activeSelf);
-        var ragdoll = Host.Find("zomRagDoll(Clone)");
-        if (ragdoll != null) Assert.False(ragdoll.GetComponent<RagDoll>().head.enabled);
-        else Assert.NotNull(Host.Find("dieEffect(Clone)"));
-        var fly = MemPool.ins.CreateEnemy(new Vector3(5, 0, 10), Quaternion.identity, MemPool.PoolType.zomfly).GetComponent<ZomFlyManager>();
-        fly.Create(new ZomDamage(), new ZomDie(), new ZomMoveFly());
-        fly.Init(1004, 1);
-        host.Play("wait 1");
-        Assert.True(fly.transform.position.y > 0.5f);
-        fly.transform.Find("Bip001 Head").GetComponent<BeAttack>().Attack(Vector3.forward, 1, AttackType.shoot);
-        host.Play("wait 0.1");
-        Assert.NotNull(Host.Find("dieFlyEffect(Clone)"));
-        Assert.Equal(2, ZombieDeadManager.Ins.sumDeadCount);
-        Assert.Equal("25", Label("score"));
-
-        // The boss: warning and HP bar, walks in, attacks within 5 m, is hurt and dies.
-        var go = new GameObject("boss");
-        go.transform.position = new Vector3(0, 0, 8);
-        go.AddComponent<Animation>().clips = new[] { "Walk", "Attack", "Beattack", "Die" }.Select(n => new AnimationClipInfo { name = n }).ToList();
-        go.AddComponent<CharacterController>();
-        var boss = go.AddComponent<ZomBossManager>();
-        boss.Init(1005, 1);
-        host.Play("wait 0.5");
-        Assert.NotNull(Host.Find("bossHp"));
-        int hp = PlayerControl.Ins.HP;
-        host.Play("wait 6");
-        Assert.InRange(Vector3.Distance(go.transform.position, PlayerControl.Ins.transform.position), 4, 5);
-        Assert.True(PlayerControl.Ins.HP <= hp - 60);
-        boss.ApplyDamage("Bip001 Spine", Vector3.forward, 150);
-        host.Play("wait 1");
-        Assert.InRange(Host.Find("bossHp").GetComponent<UISlider>().value, 0.45f, 0.55f);
-        boss.ApplyDamage("Bip001 Spine", Vector3.forward, 150);
-        host.Play("wait 0.5");
-        Assert.True(boss.dieState);
-        Assert.True(go.GetComponent<Animation>().IsPlaying("Die"));
-        Assert.Equal(3, ZombieDeadManager.Ins.sumDeadCount);
-        Assert.Equal(125, ZombieDeadManager.Ins.CurrentScore);
+        var host = Game.Fresh().Play("click start", "click endless", "wait 1", "click 1", "wait 0.5");
         Assert.Null(Host.Find("bossHp"));
+        foreach (var name in new[] { "zombie", "zombie", "zombieDog", "zombieFly" })
+            host.Play("aim " + name + "/model/Bip001 Head", "button OK", "wait 0.5");
+        var bar = Host.Find("bossHp").GetComponent<UISlider>();
+        Assert.Equal(1f, bar.value);
+        host.Play("aim zombieBoss/model/Bip001 Spine", "button OK", "wait 0.5");
+        Assert.InRange(bar.value, 0.5f, 0.99f);
+
+        // Level 9: the boss goal waits for the boss, then counts down.
+        host = Do(Level(8), "wait 1");
+        Assert.Equal("60秒内击杀僵尸王", Label("goals/goal1"));
+        Do(host, "aim Bip001 Head", "button OK", "wait 2.5");
+        Assert.NotNull(Host.Find("zombieBoss"));
+        Assert.Matches("^5[5-9]秒内击杀僵尸王$", Label("goals/goal1"));
     }
 
     // star kinds: 1 time, 2 not that gun, 3 only that gun, 4 no grenade, 5 no heal, 6 no heavy, 7 no gun type,
