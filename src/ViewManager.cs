@@ -76,7 +76,7 @@ public class ViewManager : MonoBehaviour
             }
         }
         audioList = GetComponents<AudioSource>();
-        if (PlayerDB.Ins.LoadLevelName == "ui")
+        if (PlayerDB.Ins.LoadLevelName == "VRUI")
         {
             GetView<startView>().PlayMusic();
         }

@@ -56,6 +56,7 @@ public class BattleTests
         Assert.InRange(gold, 20, 40);
         host.Play("click finish", "wait 3");
         Assert.Contains("start \"开始\"", host.Show("breakthrough"));
+        Assert.True(ViewManager.Ins.bVoice.isPlaying && ViewManager.Ins.bVoice.clip.name == "UIbgm");
         Game.Restart();
         Assert.Equal(1, PlayerDB.Ins.passMaxGuankaIndex);
         Assert.Equal(7, PlayerDB.Ins.PassInfo.Single(p => p.gkindex == 0).tjResult);
