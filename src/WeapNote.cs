@@ -82,21 +82,21 @@ public class WeapNote : MonoBehaviour {
         }
 
 
-        nextDamage.text = data_.attack + "";
+        damage.text = data_.attack + "";
         crit.text = data_.crit + "";
 
         // When row ID+1 has the same name, it is treated as the next grade: its attack goes to
-        // damage and its crit to nextCrit. Otherwise damage and nextCrit keep their previous text.
+        // nextDamage and its crit to nextCrit. At the top grade they repeat the current values.
         gun tempdata = Config.GetInfo<gun>((data_.ID + 1) + "");
         if (tempdata != null && tempdata.name == data_.name)
         {
-            damage.text = tempdata.attack + "";
+            nextDamage.text = tempdata.attack + "";
             nextCrit.text = tempdata.crit + "";
         }
         else
         {
             nextDamage.text = data_.attack + "";
-            crit.text = data_.crit + "";
+            nextCrit.text = data_.crit + "";
         }
 
         // Unowned guns take their price from the shop row whose goodsID is the gun ID and show the

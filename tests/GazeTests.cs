@@ -84,6 +84,7 @@ public class GazeTests
         const string note = UI + "Fu/weapnote/";
         var host = Open("Fu");
         Assert.Equal("武士刀", Text(note + "name"));
+        Assert.Equal(new[] { "60", "80", "15", "17" }, new[] { "damage", "nextDamage", "crit", "nextCrit" }.Select(l => Text(note + l)));
         Assert.True(On(note + "equiping"));
         Assert.True(On("Table/武士刀") && !On("Table/匕首"));
         host.Play("click " + UI + "Fu/slot2");
@@ -159,6 +160,7 @@ public class GazeTests
         db.Gold = 1100;
         host.Play("aim Zhu", "click Zhu", "click " + note + "upgrade");             // top grade: nothing to do
         Assert.Equal("lv.3", Text(note + "level"));
+        Assert.Equal(new[] { "50", "50", "14", "14" }, new[] { "damage", "nextDamage", "crit", "nextCrit" }.Select(l => Text(note + l)));
         host.Play("click " + UI + "Zhu/slot2", "click " + note + "upgrade");       // smg: 1150 shown, 10 diamonds asked
         Assert.Equal(Color.red, Host.Find(note + "upgrade/price").GetComponent<UILabel>().color);
         db.Gold = 2000;
