@@ -172,6 +172,7 @@ public class gunView : BaseView
             preWeap.equp.SetActive(false);
         }
         item.equp.SetActive(true);
+        item.unequp.SetActive(false);
         preWeap = item;
         gun g = Config.GetInfo<gun>(item.weapID.ToString());
         show[g.type - 1].depth = 10;

@@ -60,7 +60,7 @@ public class ShopTests
         // The first active equip button is the SMG's: the pistol is equipped.
         host.Play("click unequp", "wait 0.1");
         list = Flat(host.Show("ViewManager/gunView/zhuPanel"));
-        Assert.Contains("name \"冲锋枪\"|lv \"lv.1\"|star \"1\"|icon <>|equp \"已装备\"", list);
+        Assert.Contains("name \"冲锋枪\"|lv \"lv.1\"|star \"1\"|icon <>|equp \"已装备\"|up", list);
         Assert.Contains("name \"手枪\"|lv \"lv.1\"|star \"1\"|icon <>|unequp", list);
 
         host.Play("click up", "wait 0.1");
