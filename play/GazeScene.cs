@@ -81,7 +81,7 @@ namespace Play
                     var button = Label("guanka", level.transform, "第" + i + "关").transform;
                     var star = Obj("star", button).transform;
                     foreach (var n in new[] { "1", "2", "3" }) Sprite(n, star);
-                    Sprite("xuanzhong", button);
+                    Sprite("xuanzhong", button).gameObject.SetActive(false);
                     Label("baoXiang", level.transform, "宝箱");
                     Label("lock", level.transform, "锁");
                     Label("jiantou", level.transform, "→");

@@ -45,7 +45,7 @@ public class GazeTests
         Assert.Equal("第三章 病毒中心", Text(UI + "Pass/chapter3"));
         Assert.Equal(new[] { "starWhite", "starWhite", "starBlack" }, new[] { 1, 2, 3 }.Select(n => Star(2, n)));
         Assert.True(On(Level + "1/jiantou") && On(Level + "2/jiantou") && !On(Level + "3/jiantou"));
-        Assert.True(On(Level + "3/guanka/xuanzhong"));
+        Assert.True(On(Level + "3/guanka/xuanzhong") && !On(Level + "1/guanka/xuanzhong") && !On(Level + "2/guanka/xuanzhong"));
         Assert.True(On(Level + "4/lock") && !On(Level + "4/guanka"));
         Assert.Equal("第3关", Text(UI + "Pass/des/name"));
         Assert.Equal("150秒内通关", Text(UI + "Pass/des/goal1"));
