@@ -125,6 +125,7 @@ namespace UnityEngine
             RaycastHit hit;
             if (move.y < 0 && Physics.Raycast(transform.position, move, out hit, move.magnitude) && hit.normal.y > 0)
             {
+                // Just off the surface: a ray that starts inside a collider skips it, and the body would sink.
                 transform.position = hit.point + hit.normal * 0.001f;
                 velocity = Vector3.zero;
             }
