@@ -149,6 +149,7 @@ public class EnemyCreat : MonoBehaviour
                 if (monWaveNum == ZombieDeadManager.Ins.currentWaveDC)
                 {
                     ZombieDeadManager.Ins.currentWaveDC = 0;
+                    waveTime = 0;
                     break;
                 }
                 waveTime += Time.deltaTime;

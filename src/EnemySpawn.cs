@@ -155,10 +155,11 @@ public class EnemySpawn : MonoBehaviour
 			while (true)
 			{
 				// A wave ends when ZombieDeadManager's death count equals the number spawned in
-				// this wave. The count is then reset so it starts again for the next wave.
+				// this wave. The count and the wait are then reset so they start again for the next wave.
 				if (monWaveNum == ZombieDeadManager.Ins.currentWaveDC)
 				{
 					ZombieDeadManager.Ins.currentWaveDC = 0;
+					monsterWaveTempTime = 0;
 					break;
 				}
 				else

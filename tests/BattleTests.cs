@@ -290,6 +290,15 @@ public class BattleTests
         host = Level(0).Play("wait 3", "aim Bip001 Head", "button OK", "wait 0.6");
         Assert.NotNull(Host.Find("zombie"));
         Assert.Equal(1, ZombieDeadManager.Ins.sumDeadCount);
+        // Three waves: a wave killed after 20 s leaves the next wave its own 25 s.
+        var row = Config.GetInfo<pass>("1");
+        row.monsterID = "1001_1_3";
+        try
+        {
+            host = Level(0).Play("wait 23", "aim Bip001 Head", "button OK", "wait 0.6", "wait 5");
+            Assert.Single(Engine.Roots(), r => r.GetComponent<Character>());
+        }
+        finally { row.monsterID = "1001_1_2"; }
     }
 
     [Theory]

@@ -80,6 +80,16 @@ public class EndlessTests
         host.Play("button C", "wait 0.1", "click okdouble", "wait 1");
         Assert.False(tex.isPlaying);
         Assert.NotNull(Host.Find("mainView"));
+
+        // Three waves: a wave killed after 20 s leaves the next wave its own 25 s.
+        var row = Config.GetInfo<endlessMode>("1");
+        row.monsterID = "1001_1_3";
+        try
+        {
+            Do(Endless(PatternType.VR), "wait 22", "aim zombie/model/Bip001 Head", "button OK", "wait 0.6", "wait 5");
+            Assert.Single(Monsters());
+        }
+        finally { row.monsterID = "1001_2_1"; }
     }
 
     [Fact]
