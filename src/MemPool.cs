@@ -118,6 +118,7 @@ public class MemPool : MonoBehaviour
             HookSpider.transform.localPosition = pos;
             HookSpider.transform.localRotation = rot;
             HookSpider.transform.localScale = scal;
+            HookSpider.SetActive(true);
         }
         return HookSpider;
     }

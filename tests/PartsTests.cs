@@ -327,6 +327,10 @@ public class PartsTests
         Assert.False(shell.activeSelf);
         Assert.Same(shell, pool.CreateEnemy(MemPool.PoolType.shellcase));
         Assert.True(shell.activeSelf);
+        var blood = pool.Create("blood", Vector3.zero, Quaternion.identity, Vector3.one);
+        pool.Collect(blood);
+        Assert.Same(blood, pool.Create("blood", Vector3.one, Quaternion.identity, Vector3.one));
+        Assert.True(blood.activeSelf);
         var other = pool.CreateEnemy(MemPool.PoolType.shellcase);
         Assert.NotSame(shell, other);
 
