@@ -300,7 +300,7 @@ public class tjJudge
                     return bossDieTime<=v;
                 },
                 (int v)=>{
-                    return hitHeadCount<v;
+                    return hitHeadCount>=v;
                 },
                 (int v)=>{
                     return usedShouLie<=v;
@@ -309,9 +309,9 @@ public class tjJudge
                     return usedAddHp<=v;
                 },
                 (int v)=>{
-                    return usedShouLie<v;
+                    return usedShouLie>=v;
                 },(int v)=>{
-                    return usedAddHp<v;
+                    return usedAddHp>=v;
                 },
                 (int v)=>{
                     return hpRate >= v;

@@ -210,6 +210,7 @@ public class BattleTests
         }
         tj.GetResult();
         Assert.Equal(bits, tj.tjResult);
+        Assert.Equal(tj.GetTJState(), tj.ShowResult());
         Assert.Equal(Enumerable.Range(0, 3).Count(i => (bits & 1 << i) != 0), tj.GetStarNum());
         Assert.Equal(Enumerable.Range(0, 3).Select(i => (bits & 1 << i) != 0), tj.GetTJState());
     }
