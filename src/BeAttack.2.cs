@@ -40,7 +40,7 @@ public class BeAttack : MonoBehaviour
         }
         // The monster is looked up on the first hit if none was assigned in the inspector, then
         // kept for later hits.
-        zombie = zombie ?? GetComponent<BaseMonster>();
+        if (!zombie) zombie = GetComponent<BaseMonster>();
         zombie.Damage(transform, attackDir, damage);
     }
 

@@ -20,7 +20,7 @@ public class Character : MonoBehaviour
     public Transform txtPos;
     public float startTime;
     Camera uiCamera;
-    GameObject go;
+    public GameObject go;
     int monsterid;
     int batchid;
 

@@ -12,7 +12,7 @@ public static class MonsterUtil
         dicPos.Add("Bip001 L Clavicle", BodyPos.LHand);
         dicPos.Add("Bip001 R Clavicle", BodyPos.RHand);
         dicPos.Add("Bip001 Head", BodyPos.Head);
-        dicPos.Add(" Bip001 Pelvis", BodyPos.Body);
+        dicPos.Add("Bip001 Pelvis", BodyPos.Body);
         bodyDic = dicPos;
     }
 
