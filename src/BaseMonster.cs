@@ -141,6 +141,7 @@ public class BaseMonster : MonoBehaviour
         time += Time.deltaTime;
         if (time < 0.7f)
             return;
+        time = 0;
         Vector3 diff = transform.position - PlayerControl.Ins.transform.position; //敌人与玩家连线
         float angel = Vector3.Angle(diff, PlayerControl.Ins.transform.forward); //敌人与玩家正前方夹角　
         if (angel > PlayerControl.Ins.eyeCamera.fieldOfView)

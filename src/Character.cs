@@ -101,10 +101,10 @@ public class Character : MonoBehaviour
         {
             anim.Play("beattack");
             MonsterUtil.DamageText(this, args.damageValue, args.damageType);
-            StartCoroutine(BloodSlider());
 
             // When Damage returns false, the death branch below runs.
             hitsucess = monsterdata.Damage(args.damageValue);
+            StartCoroutine(BloodSlider());
         }
         #endregion
 
@@ -190,12 +190,13 @@ public class Character : MonoBehaviour
     float time;
     public void CheckField()
     {
-        // time never resets, so once 0.7 s have built up, every later call checks.
+        // time restarts after each check, so the check runs once every 0.7 s.
         time += Time.deltaTime;
         if (time < 0.7f)
         {
             return;
         }
+        time = 0;
 
         Vector3 s = transform.position - PlayerControl.Ins.transform.position;
         float angle = Vector3.Angle(s, PlayerControl.Ins.transform.forward);
