@@ -146,6 +146,7 @@ public class EnemySpawn : MonoBehaviour
 				}
 				else
 				{
+					spawnMonsterState = false;
 					yield break;
 				}
 				yield return new WaitForSeconds(0.5f);
