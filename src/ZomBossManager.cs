@@ -65,7 +65,7 @@ public class ZomBossManager : BaseMonster
     {
         string[] temp = GetDropInfo();
         int _drop = 0;
-        if (temp[0] == "1" && Random.Range(1, 101) < int.Parse(temp[3]))
+        if (temp[0] == "1" && Random.Range(1, 101) <= int.Parse(temp[3]))
         {
             _drop = Random.Range(int.Parse(temp[1]), int.Parse(temp[2]) + 1);
         }
@@ -191,7 +191,8 @@ public class ZomBossManager : BaseMonster
     {
         AttackPlayer();
         CharactorMove();
-        GetHint();
+        if (!dieState)
+            GetHint();
     }
 
     public void ApplyDamage(string attackPos, Vector3 attackDir, int damage)
@@ -220,6 +221,8 @@ public class ZomBossManager : BaseMonster
         }
         else
         {
+            PlayerControl.Ins.Left = false;
+            PlayerControl.Ins.Right = false;
             if (_left && _right)
             {
                 Debug.Log("左前");
