@@ -61,8 +61,8 @@ public class CharacterSystem : Character
             RagDoll ra = go.GetComponent<RagDoll>();
             if (!ra)
             {
-                // Without a RagDoll component, the method returns here before the timed Destroy
-                // below.
+                // Without a RagDoll component, the ragdoll is only given its timed Destroy.
+                Destroy(go, dieLifeTime);
                 return;
             }
             ra.head.enabled = false;

@@ -49,14 +49,14 @@ public class MonsterValue
         {
             int[] temp = new int[2];
             string[] dropinfo = drop.Split('_');
-            if (dropinfo[0] == "1" && Random.Range(1, 101) < int.Parse(dropinfo[3]))
+            if (dropinfo[0] == "1" && Random.Range(1, 101) <= int.Parse(dropinfo[3]))
             {
                 int min = int.Parse(dropinfo[1]);
                 int max = int.Parse(dropinfo[2]);
                 temp[0] = Random.Range(min, max + 1);
                 temp[1] = 0;
             }
-            if (dropinfo[0] == "2" && Random.Range(1, 101) < int.Parse(dropinfo[3]))
+            if (dropinfo[0] == "2" && Random.Range(1, 101) <= int.Parse(dropinfo[3]))
             {
                 int min = int.Parse(dropinfo[1]);
                 int max = int.Parse(dropinfo[2]);

@@ -26,7 +26,7 @@ public class Test : MonoBehaviour
         float angle = Vector3.Angle(dir, mainCamera.transform.forward);
 
         //判断夹角是否在如果在摄像机的视角范围内，即是可以看到  
-        if (angle < mainCamera.fieldOfView)
+        if (angle < mainCamera.fieldOfView / 2)
         {
             text += string.Format(textViewFormat, "是");
         }

@@ -7,6 +7,7 @@ public class ZomDie : IzomDie
 
     public void Die(BaseMonster monster, Transform attackPos, Vector3 attackDir)
     {
+        this.monster = monster;
         MonsterUtil.PlayVoice(monster.audiofx, monster.dieSnd);
         DieCount(monster);
         if (monster.data.type == 3 || monster.data.type == 4)

@@ -126,8 +126,9 @@ public class tjJudge
 			hitcount++;
 		}
 		attackcount++;
+		hitRate = ((float)hitcount/(float)attackcount);
 		Judege();
-		return hitRate = ((float)hitcount/(float)attackcount);
+		return hitRate;
 	}
 
 	public void AddUseWeap(int weapID)
