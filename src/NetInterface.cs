@@ -46,7 +46,7 @@ public class NetServer : MonoBehaviour
         for (int i = 0; i < infos.Length; i++)
         {
             PropertyInfo info = infos[i];
-            if (method == Method.post)
+            if (method == Method.post || info.PropertyType == typeof(byte[]))
             {
                 para.form = para.form == null ? new WWWForm() : para.form;
             }
@@ -60,7 +60,7 @@ public class NetServer : MonoBehaviour
             }
             else
             {
-                para.para += info.Name + "=" + info.GetValue(obj, null) + "&";
+                para.para += info.Name + "=" + Uri.EscapeDataString(info.GetValue(obj, null) + string.Empty) + "&";
             }
         }
         if (!string.IsNullOrEmpty(para.para))
@@ -80,6 +80,8 @@ public class NetServer : MonoBehaviour
             else
             {
                 Debug.LogError(www.error);
+                if (error != null)
+                    error(www.error);
             }
         }));
     }
@@ -95,6 +97,8 @@ public class NetServer : MonoBehaviour
             else
             {
                 Debug.LogError(www.error);
+                if (error != null)
+                    error(www.error);
             }
         }));
     }
@@ -102,6 +106,12 @@ public class NetServer : MonoBehaviour
     {
         StartCoroutine(NetConnection(netInterface, para, (www) =>
         {
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                if (error != null)
+                    error(www.error);
+                return;
+            }
             string lueleuStoragefPath = Application.persistentDataPath + "/" + netInterface + "/" + fileName;
             Directory.CreateDirectory(Path.GetDirectoryName(lueleuStoragefPath));
             File.WriteAllBytes(lueleuStoragefPath, www.bytes);
@@ -125,6 +135,8 @@ public class NetServer : MonoBehaviour
             {
                 //标记网上资源无效
                 Debug.LogError(www.error);
+                if (error != null)
+                    error(www.error);
             }
         }));
     }
@@ -143,6 +155,7 @@ public class NetServer : MonoBehaviour
         {
             complete(www);
         }
+        www.Dispose();
     }
 
     public class NetParam

@@ -158,21 +158,30 @@ public class PartsTests
             var host = Game.Fresh();
             PlayerPrefs.SetString("webAddr", server.Address);
             var net = NetServer.Ins;
-            string text = null, posted = null, file = null;
+            string text = null, posted = null, file = null, sent = null;
             byte[] bytes = null;
             AssetBundle bundle = null;
             net.GetTextFromNet(NetInterface.GetARConfig, NetServer.GetNetParam(new { id = 1 }), t => text = t);
             var model = new byte[] { 1, 2, 3, 250 };
             net.GetTextFromNet(NetInterface.Getmodel, NetServer.GetNetParam(new { name = "zom", data = model }, NetServer.Method.post), t => posted = t);
-            Until(host, () => text != null && posted != null);
+            net.GetTextFromNet(NetInterface.GetARConfig, NetServer.GetNetParam(new { data = model }), t => sent = t);   // bytes go in a form even for get
+            Until(host, () => text != null && posted != null && sent != null);
             Assert.Equal("{\"marker\":\"zombie\"}", text);
+            Assert.Equal(model, File.ReadAllBytes(Path.Combine(folder, NetInterface.GetARConfig, "_")));
 
             var query = NetServer.GetNetParam(new { name = "zom" });
             net.GetByteFromNet(NetInterface.Getmodel, query, b => bytes = b);
             net.GetFileFromNet(NetInterface.Getmodel, "zom.bytes", query, p => file = p);
             net.GetAssetFromNet(NetInterface.Getmodel, query, a => bundle = a);
             net.GetTextFromNet(NetInterface.GetMarker, query, t => text = null);
-            Until(host, () => bytes != null && file != null && bundle != null && host.Log.Contains("Error: 404"));
+            var errors = new List<string>();   // a failed fetch reaches the error callback and nothing else
+            net.GetTextFromNet(NetInterface.GetMarker, query, t => text = null, errors.Add);
+            net.GetByteFromNet(NetInterface.GetMarker, query, b => errors.Add("bytes"), errors.Add);
+            net.GetFileFromNet(NetInterface.GetMarker, "zom.bytes", query, p => errors.Add("file"), errors.Add);
+            net.GetAssetFromNet(NetInterface.GetMarker, query, a => errors.Add("bundle"), errors.Add);
+            Until(host, () => bytes != null && file != null && bundle != null && host.Log.Contains("Error: 404") && errors.Count == 4);
+            Assert.All(errors, e => Assert.StartsWith("404", e));
+            Assert.False(Directory.Exists(Path.Combine(Application.persistentDataPath, NetInterface.GetMarker)));
             Assert.Equal(model, bytes);
             Assert.Equal(model, File.ReadAllBytes(file));
             Assert.Equal(Path.Combine(Application.persistentDataPath, "getmodel", "zom.bytes"), Path.GetFullPath(file));
