@@ -129,8 +129,10 @@ public class ColorARCore : MonoBehaviour
         videoCamera.targetTexture = null;
         RenderTexture.active = null;
         tex.Release();
+        Destroy(tex);
 
         Texture2D result = ExtractTexture(target, connerA);
+        Destroy(target);
         if (Complete != null)
         {
             Complete(result);
@@ -149,7 +151,7 @@ public class ColorARCore : MonoBehaviour
         Vector3 screenC = videoCamera.WorldToScreenPoint(connerC);
         Vector3 screenD = videoCamera.WorldToScreenPoint(connerD);
 
-        if ((screenA.x <= Screen.width || screenA.x <= Screen.height) && (screenA.y <= Screen.height || screenA.y <= Screen.width) && screenA.x > 0 && screenA.z > 0)
+        if (screenA.x <= Screen.width && screenA.y <= Screen.height && screenA.x > 0 && screenA.y > 0 && screenA.z > 0)
         {
             flag1 = 1;
         }
@@ -158,7 +160,7 @@ public class ColorARCore : MonoBehaviour
             flag1 = -1;
         }
 
-        if ((screenB.x <= Screen.width || screenB.x <= Screen.height) && (screenB.y <= Screen.height || screenB.y <= Screen.width) && screenB.x > 0 && screenB.z > 0)
+        if (screenB.x <= Screen.width && screenB.y <= Screen.height && screenB.x > 0 && screenB.y > 0 && screenB.z > 0)
         {
             flag2 = 1;
         }
@@ -167,7 +169,7 @@ public class ColorARCore : MonoBehaviour
             flag2 = -1;
         }
 
-        if ((screenC.x <= Screen.width || screenC.x <= Screen.height) && (screenC.y <= Screen.height || screenC.y <= Screen.width) && screenC.x > 0 && screenC.z > 0)
+        if (screenC.x <= Screen.width && screenC.y <= Screen.height && screenC.x > 0 && screenC.y > 0 && screenC.z > 0)
         {
             flag3 = 1;
         }
@@ -176,7 +178,7 @@ public class ColorARCore : MonoBehaviour
             flag3 = -1;
         }
 
-        if ((screenD.x <= Screen.width || screenD.x <= Screen.height) && (screenD.y <= Screen.height || screenD.y <= Screen.width) && screenD.x > 0 && screenD.z > 0)
+        if (screenD.x <= Screen.width && screenD.y <= Screen.height && screenD.x > 0 && screenD.y > 0 && screenD.z > 0)
         {
             flag4 = 1;
         }

@@ -98,6 +98,9 @@ public class PartsTests
         ar.ExcuteAsync(t => got = t);
         host.Play("wait 1");
         Assert.Null(got);
+        ar.SetTextureArea(at(-0.5f, 1.5f), at(0.5f, 1.5f), at(0.5f, 3.5f), at(-0.5f, 3.5f));   // near corners below the bottom edge
+        host.Play("wait 0.3");
+        Assert.Null(got);
 
         ar.SetTextureArea(at(-2, 4), at(2, 4), at(2, 6), at(-2, 6));       // turned into view
         host.Play("wait 0.3");
@@ -111,6 +114,7 @@ public class PartsTests
     [InlineData(0f, 0f, true)]
     [InlineData(0f, -10f, false)]    // a corner behind the camera
     [InlineData(-30f, -10f, false)]  // a corner left of the view
+    [InlineData(0.5f, -4f, false)]   // a corner above the top edge, though below the screen's width
     public void ColorARCore_needs_all_four_corners_in_view(float dx, float dy, bool inView)
     {
         Game.Fresh();
