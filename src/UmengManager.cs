@@ -1,6 +1,6 @@
 /*
- * Keeps one analytics session alive across scenes: it reports a resume on Start, flips between
- * pause and resume reports on each pause callback, and reports process end on quit.
+ * Keeps one analytics session alive across scenes: it reports a resume on Start, a pause or a resume
+ * as each pause callback says, and reports process end on quit.
  */
 using UnityEngine;
 using Umeng;
@@ -8,7 +8,7 @@ using Umeng;
 public class UmengManager : MonoBehaviour
 {
     /// <summary>
-    /// Starts true so that the first pause callback reports a pause.
+    /// Whether the last pause callback said paused.
     /// </summary>
     private bool isPause = true;
     void Start()
@@ -18,9 +18,9 @@ public class UmengManager : MonoBehaviour
         Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
     }
 
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
-        if (isPause)
+        if (pauseStatus)
         {
             Umeng.Analytics.onPause();
         }
@@ -28,7 +28,7 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
         }
-        isPause = !isPause;
+        isPause = pauseStatus;
     }
 
     void OnApplicationQuit()
