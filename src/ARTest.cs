@@ -24,6 +24,8 @@ public class ARTest : MonoBehaviour {
         if (Application.HasUserAuthorization(UserAuthorization.WebCam))
         {
             WebCamDevice[] devices = WebCamTexture.devices;
+            if (devices.Length == 0)
+                yield break;
             deviceName = devices[0].name;
             tex = new WebCamTexture(deviceName, Screen.width/2, Screen.height/2, 24);
             uitex.mainTexture = tex;
