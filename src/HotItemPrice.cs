@@ -109,11 +109,11 @@ public class HotItemPrice : MonoBehaviour
 			});
 		}else{
 			MessageBox.Show("是否花费"+l_gold.text+"金币购买该商品",MessageBox.boxType.okcance).OnComplete(()=>{
-				// The item is added before the gold is charged, and the success message only shows
-				// when CastGold reports success.
-				PlayerDB.Ins.AddItem(sh.goodsID,sh.shopNum);
+				// The item is added, and the success message shown, only when CastGold reports
+				// success.
 				PlayerDB.Ins.CastGold(int.Parse(l_gold.text),(s)=>{
 					if(s){
+						PlayerDB.Ins.AddItem(sh.goodsID,sh.shopNum);
 						MessageBox.Show("恭喜您获得"+sh.name+sh.shopNum+"个，已经放入您的背包，请查收",MessageBox.boxType.ok);
 					}
 				});
@@ -135,9 +135,9 @@ public class HotItemPrice : MonoBehaviour
 			});
 		}else{
 			MessageBox.Show("是否花费"+l_dia.text+"钻石购买该商品",MessageBox.boxType.okcance).OnComplete(()=>{
-				PlayerDB.Ins.AddItem(sh.goodsID,sh.shopNum);
 				PlayerDB.Ins.CastDiamonds(int.Parse(l_dia.text),(s)=>{
 					if(s){
+						PlayerDB.Ins.AddItem(sh.goodsID,sh.shopNum);
 						MessageBox.Show("恭喜您获得"+sh.name+sh.shopNum+"个，已经放入您的背包，请查收",MessageBox.boxType.ok);
 					}
 				});

@@ -2,8 +2,8 @@
  * Shows one shop item with a single price. Set runs Init and loads the icons. It then reads the
  * first ';'-group of the price string as type_amount, picks the currency sprite from spr by the
  * 1-based type and sets the label's colour by affordability. That colour is rechecked on each
- * playerChange. Buying asks for confirmation, adds the item, then charges the amounts
- * ComputeExpend derives from the full price string.
+ * playerChange. Buying asks for confirmation, charges the amounts ComputeExpend derives from the
+ * full price string, and adds the item once the charge succeeds.
  */
 using System;
 using UnityEngine;
@@ -132,14 +132,13 @@ public class ItemPrice : MonoBehaviour
 		else
 		{
 			MessageBox.Show("是否花费" + str[1] + GetBuyType() + "购买该商品", MessageBox.boxType.okcance).OnComplete(() => {
-				PlayerDB.Ins.AddItem(shopData.goodsID,shopData.shopNum);
-
 				int gold,diamond;
 				// The charge is computed from the whole price string, while affordability uses
 				// only the first group.
 				FPSUtil.ComputeExpend(shopData.price,out gold,out diamond,false);
 				PlayerDB.Ins.CastMoney(gold,diamond,(s)=>{
 					if(s){
+						PlayerDB.Ins.AddItem(shopData.goodsID,shopData.shopNum);
 						MessageBox.Show("恭喜您获得"+shopData.name+shopData.shopNum+"个，已经放入您的背包，请查收",MessageBox.boxType.ok);
 					}else{
 						Debug.LogError("走开，穷比！余额不足");

@@ -103,6 +103,10 @@ public class shopItem :MonoBehaviour {
                             isGet.SetActive(true);
                         });
                     }
+                    else
+                    {
+                        list.Remove(info);
+                    }
                 });
             });
         }
@@ -121,6 +125,10 @@ public class shopItem :MonoBehaviour {
                         MessageBox.Show("恭喜您获得" + data.name + "一件，已经放入您的背包，请查收", MessageBox.boxType.ok).OnComplete(() => {
                             isGet.SetActive(true);
                         });
+                    }
+                    else
+                    {
+                        list.Remove(info);
                     }
                 });
             });

@@ -84,10 +84,20 @@ public class MenuTests
         Assert.Contains("恭喜您获得治疗包5个", host.Show());
         Assert.Contains("diamonds \"291\"", host.Show("ViewManager/shopView"));
         host.Play("click ok");
+        // a charge that fails after the confirmation (the balance fell meanwhile) adds nothing
+        host.Play("click ViewManager/shopView/blood/hp2/zuanShiBuy");
+        PlayerDB.Ins.Diamonds = 5;
+        host.Play("click okdouble", "click ok", "click ViewManager/shopView/blood/hp2/JinbiBuy");
+        PlayerDB.Ins.Diamonds = 291;
+        PlayerDB.Ins.Gold = 100;
+        host.Play("click okdouble", "click ok");
         // the item page: first item's gold price; with too little gold it is red, buying refuses and opens the gold tab
         host.Play("click ViewManager/shopView/tabs/shouYe", "wait 1");
         Assert.Contains("price \"200\"", host.Show("ViewManager/shopView/shouYe"));
+        PlayerDB.Ins.Gold = 200;
+        host.Play("click buy");
         PlayerDB.Ins.Gold = 100;
+        host.Play("click okdouble", "click ok");
         Assert.Equal(Color.red, Host.Find("price").GetComponent<UILabel>().color);
         host.Play("click buy");
         Assert.Contains("抱歉！您的金币不足，购买失败！", host.Show());

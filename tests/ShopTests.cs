@@ -28,6 +28,12 @@ public class ShopTests
         Assert.Contains("price \"2000\" <jinBi>", tab);
         Assert.Equal(3, tab.Split('\n').Count(l => l.Contains("isGet \"已拥有\"")));
 
+        // a charge that fails after the confirmation (the balance fell meanwhile) adds no gun
+        host.Play("click buy");
+        PlayerDB.Ins.Diamonds = 10;
+        host.Play("click okdouble", "click ok");
+        Assert.Null(Stored(10061));
+        PlayerDB.Ins.Diamonds = 300;
         host.Play("click buy", "click okdouble", "wait 0.1");
         Assert.Contains("恭喜您获得狙击枪一件", host.Show());
         host.Play("click ok", "wait 0.1");
