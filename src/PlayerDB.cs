@@ -321,16 +321,17 @@ public class PlayerDB
 
     public void CastDiamonds(int num, System.Action<bool> result)
     {
-        // Deducts first, then checks the sign. With 100 diamonds and num 150: -50, message, false,
-        // then +150 restores 100. Each assignment fires DiamondsChange and a save.
+        // Deducts first, then checks the sign, with or without a callback. With 100 diamonds and
+        // num 150: -50, message, false, then +150 restores 100. Each assignment fires
+        // DiamondsChange and a save.
         Diamonds = Diamonds - num;
-        if (result != null)
+        if (result != null || Diamonds < 0)
         {
             if (Diamonds < 0)
             {
 
                 MessageBox.Show("抱歉！您的钻石不足，购买失败！", MessageBox.boxType.ok);
-                result(false);
+                if (result != null) result(false);
                 Diamonds = Diamonds + num;
             }
             else
@@ -344,12 +345,12 @@ public class PlayerDB
     {
         // Same deduct-then-check flow as CastDiamonds, on gold.
         Gold = Gold - num;
-        if (result != null)
+        if (result != null || Gold < 0)
         {
             if (Gold < 0)
             {
                 MessageBox.Show("抱歉！您的金币不足，购买失败！", MessageBox.boxType.ok);
-                result(false);
+                if (result != null) result(false);
                 Gold = Gold + num;
             }
             else
@@ -455,6 +456,10 @@ public class PlayerDB
                         // completes.
                         result(false, 0);
                     }
+                }
+                else
+                {
+                    result(false, 0);
                 }
             }
             else

@@ -173,11 +173,13 @@ public class ShopTests
     }
 
     // PlayerDB's upgrade rule: the stored gun moves to the next grade and the current grade's price
-    // is charged; too little money is refused with a message whose OK opens that currency's shop tab.
+    // is charged; too little money is refused with a message whose OK opens that currency's shop tab;
+    // a top grade is refused at once, without a message.
     [Theory]
     [InlineData(10041, 50000, 300, 10042, 50000, 290, null, null)]
     [InlineData(10001, 999, 300, 10001, 999, 300, "你的金币不足升级失败", "jinBi")]
     [InlineData(10041, 50000, 9, 10041, 50000, 9, "你的钻石不足升级失败", "zuanShi")]
+    [InlineData(10003, 50000, 300, 10001, 50000, 300, "", null)]
     public void UpgradeChargesOrRefuses(int id, int gold, int dia, int storedAfter, int goldAfter, int diaAfter, string message, string shopTab)
     {
         var host = Game.Fresh().Play("wait 0.1");
@@ -188,7 +190,7 @@ public class ShopTests
         PlayerDB.Ins.UpWeap(id, (s, t) => { ok = s; to = t; });
         Assert.Equal(message == null, ok);
         Assert.Equal(message == null ? storedAfter : 0, to);
-        if (message != null)
+        if (!string.IsNullOrEmpty(message))
         {
             host.Play("wait 0.1");
             Assert.Contains(message, host.Show());
