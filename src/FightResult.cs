@@ -59,7 +59,7 @@ public class FightResult : BaseView
 					//图标
 					zhuangbeiIcon.sprite2D = FPSUtil.GetSprite<Sprite>(itemInfo.icon3, ResType.dropIcon);
 					//装备数量
-					shuLiangLabel.text = ZombieDeadManager.Ins.itemStore.Count + "";
+					shuLiangLabel.text = ZombieDeadManager.Ins.itemStore [j].num + "";
 				}
 			}		
 

@@ -77,7 +77,7 @@ public class jieSuan : BaseView
                     item it = Config.GetInfo<item>(ZombieDeadManager.Ins.itemStore[k].id + "");
 
                     s.sprite2D = FPSUtil.GetSprite<Sprite>(it.icon3, ResType.dropIcon);
-                    num.text = ZombieDeadManager.Ins.itemStore.Count + "";
+                    num.text = ZombieDeadManager.Ins.itemStore[k].num + "";
                 }
             }
         }

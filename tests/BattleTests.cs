@@ -247,13 +247,15 @@ public class BattleTests
     [Fact]
     public void Settlement_ShowsAndCreditsEachDropOnce()
     {
-        // Level 4: a zombie, then a fat zombie that drops a health pack.
+        // Level 4: a zombie, then a fat zombie that drops a health pack; a grenade is dropped too.
         var host = Level(3).Play("wait 3");
+        ZombieDeadManager.Ins.ItemCount(new ItemStore { id = Def.shoulei, num = 1 });
         for (int i = 0; i < 30 && ZombieDeadManager.Ins.sumDeadCount < 2; i++) host.Play("aim Bip001 Head", "button OK", "wait 1");
         host.Play("wait 3");
-        Assert.Contains("num \"1\"", host.Show("ViewManager/jieSuan/drops/drop1"));
+        Assert.Equal(2, Regex.Matches(host.Show("ViewManager/jieSuan/drops/drop2"), "num \"1\"").Count);
         Game.Restart();
         Assert.Equal(1, PlayerDB.Ins.GetItem(Def.hpID));
+        Assert.Equal(1, PlayerDB.Ins.GetItem(Def.shoulei));
     }
 
     [Fact]

@@ -234,6 +234,7 @@ public class EndlessTests
         Assert.Equal(gold + "", Label("FightResult/gold"));
         Assert.Equal("2", Label("FightResult/waveNum"));
         Assert.True(Shown("FightResult/items/1") && !Shown("FightResult/items/0"));
+        Assert.All(Get("FightResult/items/1").GetComponentsInChildren<UILabel>(), l => Assert.Equal("1", l.text));
         Assert.Equal(50000 + gold, PlayerDB.Ins.Gold);
         host.Play("click ok", "wait 1");
         Assert.Contains("2 \"AR模式\"", host.Show("wuJin"));
