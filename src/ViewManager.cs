@@ -181,6 +181,7 @@ public class ViewManager : MonoBehaviour
 
         GameObject orgin = currentView;
         currentView = bv.gameObject;
+        if (orgin == currentView) { HideOldView(orgin); orgin = null; }
         GameObject target = ShowNewView(bv.gameObject);
         if (root)
         {

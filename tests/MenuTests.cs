@@ -20,6 +20,9 @@ public class MenuTests
         Assert.Equal("mainView", Current());
         Assert.DoesNotContain("startView", host.Show());
         Assert.Contains("gunShop", host.Show("ViewManager/mainView"));
+        // showing the current view again keeps it shown
+        ViewManager.Ins.Show<mainView>();
+        Assert.True(Host.Find("ViewManager/mainView").activeSelf);
     }
 
     // Counts show; each button opens its view, shop tab or panel; back returns to the view that opened it.
