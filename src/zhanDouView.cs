@@ -85,6 +85,10 @@ private float cdMax = 5;
 		DataBind.Ins.weapCD -= HeavyCD;
 		DataBind.Ins.weapCDEnd -=  heavyCdEnd;
 		InputEvent.Ins.computeCD -= CDCompute;
+		InputEvent.Ins.InView -= InView;
+		InputEvent.Ins.ChangeWeapComplete -= ChangeWeapComplete;
+		InputEvent.Ins.AmmoNum -= AmmoNum;
+		InputEvent.Ins.judge -= judge;
 	}
 
 	public void ChangeWeapComplete (int index)
@@ -362,8 +366,8 @@ private float cdMax = 5;
 		if (gLeft && gRight) {
 			return;
 		}
-		bool left = Judge(Vector3.Cross (-PlayerControl.Ins.transform.forward, (-PlayerControl.Ins.transform.position + transform.position).normalized));
-		bool right = Judge(Vector3.Cross (-PlayerControl.Ins.transform.right, (-PlayerControl.Ins.transform.position + transform.position).normalized));
+		bool left = Judge(Vector3.Cross (-PlayerControl.Ins.transform.forward, (-PlayerControl.Ins.transform.position + go.transform.position).normalized));
+		bool right = Judge(Vector3.Cross (-PlayerControl.Ins.transform.right, (-PlayerControl.Ins.transform.position + go.transform.position).normalized));
 		if (left && right) {
 			leftArrow.SetActive(true);
 			gLeft=go;

@@ -194,7 +194,9 @@ public class EndlessTests
     {
         try
         {
-            var host = Endless(PatternType.VR).Play("wait 3", "click pause");
+            var host = Endless(PatternType.VR).Play("wait 3");
+            int handlers = InputEvent.Ins.AmmoNum.GetInvocationList().Length + InputEvent.Ins.InView.GetInvocationList().Length;
+            host.Play("click pause");
             Assert.Equal(0, Time.timeScale);
             var z = Monsters()[0].transform.position;
             host.Play("wait 1");
@@ -210,6 +212,12 @@ public class EndlessTests
             Assert.Equal(1, Time.timeScale);
             Assert.NotEqual(z, Monsters()[0].transform.position);
             Assert.True(Shown("zhanDouView") && !Shown("PauseView"));
+            Assert.Equal(handlers, InputEvent.Ins.AmmoNum.GetInvocationList().Length + InputEvent.Ins.InView.GetInvocationList().Length);
+            // a monster out of sight on the left raises the left arrow
+            var m = Monsters()[0].gameObject;
+            m.transform.position = PlayerControl.Ins.transform.position - PlayerControl.Ins.transform.right * 8;
+            InputEvent.Ins.InViewExqute(m);
+            Assert.True(Shown("zhanDouView/leftArrow") && !Shown("zhanDouView/rightArrow"));
             host.Play("click pause", "click menu", "wait 1");
             Assert.Equal(1, Time.timeScale);
             Assert.Contains("1 \"VR模式\"", host.Show("wuJin"));
