@@ -78,9 +78,9 @@ public class GuankaMenu : MonoBehaviour
              // levels per chapter, a child whose name ends in 3 gets global index 9 + 2 = 11.
              int i2 = (zj.ID - 1) * PlayerDB.Ins.zjguankaNum + guankaIndex - 1;
              bool isPass = (PlayerDB.Ins.passMaxGuankaIndex >= ((zj.ID - 1) * PlayerDB.Ins.zjguankaNum + guankaIndex - 1));
-            // Only levels of the current chapter, up to the newest unlocked one, are opened; every
-            // other child shows just its lock.
-            if (isCurZj && isPass)
+            // Levels up to the newest unlocked one are opened, in this chapter or an earlier one;
+            // every other child shows just its lock.
+            if (isPass)
             {
                 child.gameObject.SetActive(true);
                 child.FindChild("guanka").gameObject.SetActive(true);

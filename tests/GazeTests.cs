@@ -172,10 +172,10 @@ public class GazeTests
         Assert.Equal(new[] { 2000, 5 }, new[] { PlayerDB.Ins.Gold, PlayerDB.Ins.Diamonds });
     }
 
-    // Only the chapter holding the newest level opens its levels up to that one; all else shows locks.
+    // Levels up to the newest one open, in its chapter and the earlier ones; all else shows locks.
     // A level lights as many stars, in order, as its result has of its three low bits.
     [Theory]
-    [InlineData("chapter1", 1, false, "")]
+    [InlineData("chapter1", 1, true, "starWhite,starWhite,starWhite")]
     [InlineData("chapter2", 1, true, "starWhite,starWhite,starBlack")]
     [InlineData("chapter2", 2, true, "starBlack,starBlack,starBlack")]
     [InlineData("chapter2", 3, false, "")]
