@@ -65,6 +65,7 @@ public class DieView : BaseView
     /// 退出战斗
     public void ExitFight()
     {
+        para = 1;
         zuanShi.text = needDiamondsNum + string.Empty;
         if (PlayerDB.Ins.selectedMode == GameMode.Endless)
         {

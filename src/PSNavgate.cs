@@ -40,6 +40,7 @@ public class PSNavgate : MonoBehaviour
 
     void Up()
     {
+        if (gk.Count == 0) return;
         int index = gk.FindIndex(i => i == currentSelect);
         // The index wraps: with 3 entries, index 2 goes to 0. When currentSelect is not in gk,
         // FindIndex gives -1, so Up picks the first entry and Down the last.
@@ -51,6 +52,7 @@ public class PSNavgate : MonoBehaviour
 
     void Down()
     {
+        if (gk.Count == 0) return;
         int index = gk.FindIndex(i => i == currentSelect);
         int dest = index - 1 < 0 ? gk.Count - 1 : index - 1;
         currentSelect = gk[dest];

@@ -71,7 +71,9 @@ public class gunShop : BaseView
         int index = btns.FindIndex(i => i.name == go.name);
 
         NGUITools.DestroyChildren(grid.transform);//每次删除所有的子物体
+        GetComponent<Navigate>().RemoveRows();
         grid.gameObject.SetActive(false);
+        StopAllCoroutines();
         StartCoroutine(LoadData(index));
         selected = go;
     }
@@ -141,7 +143,6 @@ public class gunShop : BaseView
     {
         int index = 0;
         ListWrapper wrapper = null;
-        GetComponent<Navigate>().RemoveRows();
         foreach (var gun in guns)
         {
             var gunInfo = Config.GetInfo<global::gun>(gun.goodsID + "");

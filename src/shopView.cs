@@ -112,6 +112,7 @@ public class shopView : BaseView
             GameObject go = new GameObject();
             go.name = "shouYe";
             ToggleClick(go);
+            Destroy(go);
         }
     }
 
