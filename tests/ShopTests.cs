@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Play;
 using UnityEngine;
 using Xunit;
@@ -51,6 +52,24 @@ public class ShopTests
         Assert.Null(Stored(10141));
         Assert.Equal(250, PlayerDB.Ins.Diamonds);
         Assert.Equal(50000, PlayerDB.Ins.Gold);
+    }
+
+    // Eight main guns fill two pages whose rows all navigate; a tab switched before the first tab has
+    // loaded shows only its own guns.
+    [Fact]
+    public void GunShopPagesAndQuickTabSwitch()
+    {
+        var shops = Config.GetTableByDic<shop>();
+        var zhu = shops.Values.Where(s => s.type == 2).ToList();
+        for (int i = 0; i < 4; i++) shops.Add("x" + i, zhu[i]);
+        try
+        {
+            var host = Game.Fresh().Play("click start", "click ViewManager/mainView/power/jinBi", "click gunBtn", "click fu", "wait 1");
+            Assert.Equal(2, Regex.Matches(host.Show("ViewManager/gunShop/grid"), "name ").Count);
+            host.Play("click zhu", "wait 1");
+            Assert.Equal(4, Host.Find("ViewManager/gunShop").GetComponent<Navigate>().btngrid.Count);
+        }
+        finally { for (int i = 0; i < 4; i++) shops.Remove("x" + i); }
     }
 
     [Fact]
