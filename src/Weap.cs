@@ -126,6 +126,7 @@ public class Weap : MonoBehaviour
 
         if (!readyState)
         {
+            readyState = true;
             StartCoroutine(Task(ReadyStart, ReadyINI));
         }
     }
@@ -158,8 +159,8 @@ public class Weap : MonoBehaviour
     {
         if (start == null) yield break;
         float waitTime = start();
-        if (waitTime <= 0) yield break;
-        yield return new WaitForSeconds(waitTime);
+        if (waitTime > 0)
+            yield return new WaitForSeconds(waitTime);
         if (end != null)
             end();
     }
@@ -214,6 +215,7 @@ public class Weap : MonoBehaviour
     public virtual void Hide()
     {
         StopAllCoroutines();
+        if (attackState) InputEvent.Ins.AttackExqute(false);
         ResetState();
         gameObject.SetActive(false);
         readyComplete = false;

@@ -98,6 +98,11 @@ public class BattleTests
         Do(host, "aim Bip001 Head", "button OK", "wait 0.5");
         Assert.Equal(20, ZombieDeadManager.Ins.CurrentScore);
         Assert.Equal(2, ZombieDeadManager.Ins.sumDeadCount);
+        // An attack that takes no time ends at once.
+        bool? attacking = null;
+        InputEvent.Ins.Attack += s => attacking = s;
+        new GameObject("bare").AddComponent<Weap>().Attack();
+        Assert.False(attacking);
     }
 
     [Theory]
