@@ -12,7 +12,7 @@ public class Crosshair:MonoBehaviour
     void Start()
     {
         PlayerControl.Ins.SetCrosshair(this);
-        InputEvent.Ins.ChangeWeap += SelectCrosshair;
+        InputEvent.Ins.ChangeWeapComplete += SelectCrosshair;
         InputEvent.Ins.Attack += FirePress;
     }
     public void SelectCrosshair(int index)
@@ -90,6 +90,7 @@ public class Crosshair:MonoBehaviour
     }
     public void OnDestroy()
     {
-        InputEvent.Ins.ChangeWeap -= SelectCrosshair;
+        InputEvent.Ins.ChangeWeapComplete -= SelectCrosshair;
+        InputEvent.Ins.Attack -= FirePress;
     }
 }

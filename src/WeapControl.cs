@@ -57,6 +57,10 @@ public class WeapControl : MonoBehaviour
             Weap weap;
             if (weapList.TryGetValue(index, out weap))
             {
+                if (weap.weapType == WeapType.heavy && weapCd > 0)
+                {
+                    return;
+                }
 				PreviousWeapIndex = CurrentWeapIndex;
 				CurrentWeapIndex = index;
 
@@ -69,10 +73,6 @@ public class WeapControl : MonoBehaviour
 					}
 					previousWeap.Hide();
 				}
-                if (weap.weapType == WeapType.heavy && weapCd > 0)
-                {
-                    return;
-                }
                 PlayerControl.Ins.currentWeap = weap;
                 currentWeap = weap;
                 weap.Ready();
@@ -114,7 +114,7 @@ public class WeapControl : MonoBehaviour
 
     public void ReloadDown()
     {
-        if (currentWeap.weapType == WeapType.shoot)
+        if (currentWeap && currentWeap.weapType == WeapType.shoot)
         {
             currentWeap.Reload();
         }

@@ -48,7 +48,7 @@ public static class WeapUtil
     public static bool CheckTime(float startTime,float maxTime)
     {
         float time = Time.time - startTime;
-        float restTime = maxTime - time;
+        float restTime = Mathf.Max(0, maxTime - time);
         System.DateTime dt = System.DateTime.Parse("1970-01-01 00:00:00").AddSeconds(restTime);
         InputEvent.Ins.AmmoNumExqute(dt.ToString("mm:ss.ff"),string.Empty);
         var boolvalue = time > maxTime;

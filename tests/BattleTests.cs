@@ -147,8 +147,11 @@ public class BattleTests
         Assert.Equal("手枪", Weapon());
         Assert.NotNull(Hud("crosshair/normal"));
         Assert.NotNull(Host.Find("heavyCd"));
+        Assert.Equal("00:00.00", Label("weapons/heavy/ammo"));
+        // Meanwhile the heavy button leaves the pistol in hand.
         Do(host, "click heavy", "wait 0.5");
-        Assert.Equal("", Weapon());
+        Assert.Equal("手枪", Weapon());
+        Assert.NotNull(Hud("crosshair/normal"));
         Do(host, "click fu", "wait 10");
         Assert.Null(Host.Find("heavyCd"));
         Do(host, "click heavy", "wait 0.5");
