@@ -166,7 +166,7 @@ public class PlayerControl : MonoBehaviour
             canCure = false;
             GameObject light = MemPool.ins.Create("addHP", new Vector3(0, 0, 6), Quaternion.Euler(new Vector3(-90, 0, 0)), Vector3.one, this.transform);
             MemPool.ins.CollectAndDestory(light, 3.5f);
-            ApplyDamage(-addHp, null);
+            ApplyDamage(-Mathf.Min(addHp, (int)(HPMax * PlayerDB.Ins.Increase) - HP), null);
         }
         PlayerDB.Ins.AddItem(Def.hpID, -1);
         ZombieDeadManager.Ins.tjjudge.UsedAddHp++;

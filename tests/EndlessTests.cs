@@ -109,9 +109,10 @@ public class EndlessTests
         Assert.Equal(1, PlayerDB.Ins.GetItem(Def.hpID));
         host.Play("wait 5.2");
         Assert.False(Shown("zhanDouView/heal/CD"));
-        hp = Hp;
+        // Within a pack of the maximum, the pack fills HP up to it and no further.
+        Assert.InRange(Hp, 1201, 1499);
         host.Play("click heal");
-        Assert.Equal(hp + 300, Hp);
+        Assert.Equal(1500, Hp);
         Assert.Equal("0", Label("zhanDouView/heal/num"));
         Game.Restart();
         Assert.Equal(0, PlayerDB.Ins.GetItem(Def.hpID));
