@@ -150,9 +150,9 @@ public static class WeapUtil
     {
         Vector3 pos = PlayerControl.Ins.eyeTran.position;
         Vector3 pos1 = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.forward;
-        RaycastHit[] all = Physics.CapsuleCastAll(pos, pos1, 3,PlayerControl.Ins.eyeTran.forward, attackRange,layer);
+        RaycastHit[] all = Physics.CapsuleCastAll(pos, pos1, radius,PlayerControl.Ins.eyeTran.forward, attackRange,layer);
         int result = all.Length < attackNum ? all.Length : attackNum;
-        for(int i = 0; i < all.Length; i++)
+        for(int i = 0; i < result; i++)
         {
             if (attackTarget != null) attackTarget(all[i]);
         }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Play;
@@ -103,6 +104,20 @@ public class BattleTests
         InputEvent.Ins.Attack += s => attacking = s;
         new GameObject("bare").AddComponent<Weap>().Attack();
         Assert.False(attacking);
+        // A range attack reaches what lies within its radius, at most attackNum of it.
+        var eye = PlayerControl.Ins.eyeTran;
+        foreach (var x in new[] { 0f, 0.6f, 2.2f })
+        {
+            var box = new GameObject("box" + x).AddComponent<BoxCollider>();
+            box.gameObject.layer = 8;
+            box.transform.position = eye.position + eye.forward * 8 + eye.right * x;
+        }
+        var hits = new List<string>();
+        WeapUtil.AttackCheckRange(13f, 1f, 6, h => hits.Add(h.transform.name), 256);
+        Assert.Equal(new[] { "box0", "box0.6" }, hits.Where(n => n.StartsWith("box")).OrderBy(n => n));
+        hits.Clear();
+        WeapUtil.AttackCheckRange(13f, 1f, 1, h => hits.Add(h.transform.name), 256);
+        Assert.Single(hits);
     }
 
     [Theory]
