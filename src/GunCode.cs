@@ -45,10 +45,16 @@ public class GunCode : MonoBehaviour
         for (int i = 0; i < joystickNames.Length; i++)
         {
             // Input.GetAxis throws when no axis with this joystick name is set up in the Input
-            // Manager.
-            if (Input.GetAxis(joystickNames[i]) > 0.5f)
+            // Manager; such a name is skipped.
+            try
             {
-                Debug.LogError(joystickNames[i] + Input.GetAxis(joystickNames[i]));
+                if (Input.GetAxis(joystickNames[i]) > 0.5f)
+                {
+                    Debug.LogError(joystickNames[i] + Input.GetAxis(joystickNames[i]));
+                }
+            }
+            catch (System.ArgumentException)
+            {
             }
         }
 

@@ -267,6 +267,7 @@ public class PartsTests
         test.mainCamera = eye;
         host.Play("gui shake", "wait 0.3");
         Assert.NotEqual(Quaternion.identity, shaker.transform.localRotation);
+        Input.JoystickNames = new[] { "Gamepad", "" };
         host.Play("wait 1", "key W", "button OK");
         Assert.Equal(Quaternion.identity, shaker.transform.localRotation);
         Assert.Contains("Error: W        119", host.Log);
