@@ -66,7 +66,7 @@ public class Grenade:MonoBehaviour
         }
 
         int value=0;
-        if (tgts.Length < 0 || (tgts.Length==1&&tgts[0].name== name))
+        if (tgts.Length == 0 || (tgts.Length==1&&tgts[0].name== name))
         {
             value = 1;
         }
