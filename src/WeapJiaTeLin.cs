@@ -170,7 +170,7 @@ public class WeapJiaTeLin : FlamerWeap
 
 	public void NoTarget()
 	{
-		var view = PlayerControl.Ins.eyeTran.transform.forward * 5000f - PlayerControl.Ins.eyeTran.position;
+		var view = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.transform.forward * 5000f - muzzleFlash.position;
 		tracer.transform.position = muzzleFlash.position + muzzleFlash.forward * 0.5f;
 		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, view);
 		tracer.Emit();
