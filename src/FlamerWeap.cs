@@ -40,6 +40,8 @@ public class FlamerWeap:WeapAdv {
                 soundfx.loop = true;
                 soundfx.volume = 1f;
                 soundfx.Play();
+                transform.DOGoto(0, false);
+                transform.DOKill();
                 transform.DOShakePosition(0.1f, 0.01f, 90, 90, false).SetLoops(-1, LoopType.Yoyo);
                 WeapUtil.PlayParticle(fireParticle, true, 2);
                 WeapUtil.PlayParticle(smokeParticle, true, 2);

@@ -1,5 +1,5 @@
 // Stand-in for the DOTween plug-in: the Transform shortcuts (DOShakeRotation, DOShakePosition,
-// DOScale, DOMove) and DOGoto on a target's tweens.
+// DOScale, DOMove) and DOGoto and DOKill on a target's tweens.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -41,6 +41,13 @@ namespace DG.Tweening
         {
             var list = TweenRunner.ForTarget(target);
             foreach (var t in list) t.Goto(to, andPlay);
+            return list.Count;
+        }
+
+        public static int DOKill(this Component target)
+        {
+            var list = TweenRunner.ForTarget(target);
+            foreach (var t in list) t.killed = true;
             return list.Count;
         }
     }
