@@ -24,7 +24,8 @@ public static class Voice
 
     public static void Play(this AudioSource source, AudioClip clip, voiceType type)
     {
-        if (type == voiceType.back)
+        audios.RemoveAll(a => !a);
+        if (type == voiceType.back && !audios.Contains(source))
             audios.Add(source);
 
         if (source && clip)
@@ -39,7 +40,8 @@ public static class Voice
 
     public static void Play(this AudioSource source, voiceType type)
     {
-        if (type == voiceType.back)
+        audios.RemoveAll(a => !a);
+        if (type == voiceType.back && !audios.Contains(source))
             audios.Add(source);
 
         if (type == voiceType.back && back)
