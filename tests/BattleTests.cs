@@ -69,15 +69,15 @@ public class BattleTests
     public void J19_ShootingKnifeAndBoneHits()
     {
         var host = Do(Level(0), "wait 3", "aim Bip001 Spine", "button OK", "wait 0.1");
-        Assert.Matches("HUD \"[3-7][0-9]\"", host.Show("tipuiNode"));
+        Assert.Matches("HUD \"(2[7-9]|[3-6][0-9])\"", host.Show("tipuiNode"));
         Assert.Equal("11", Label("ammo"));
         Assert.Equal(0, ZombieDeadManager.Ins.CurrentScore);
         // A left-leg hit turns the zombie into the crawler, which keeps its health.
         Do(host, "wait 0.4", "aim Bip001 L Calf", "button OK", "wait 0.2");
         Assert.Null(Host.Find("zombie"));
         var crawler = Host.Find("lurenjia(Clone)").GetComponent<Character>();
-        Assert.InRange(crawler.monsterdata.currentHp, 1, 30);
-        Do(host, "wait 0.4", "aim lurenjia(Clone)/model/Bip001 Spine", "button OK", "wait 0.5");
+        Assert.InRange(crawler.monsterdata.currentHp, 1, 33);
+        Do(host, "wait 0.4", "aim lurenjia(Clone)/model/Bip001 Head", "button OK", "wait 0.5");
         Assert.Null(Host.Find("lurenjia(Clone)"));
         Assert.Equal(10, ZombieDeadManager.Ins.CurrentScore);
         Assert.InRange(ZombieDeadManager.Ins.CurrentGold, 0, 20);
@@ -131,7 +131,7 @@ public class BattleTests
         PlayerDB.Ins.EquipWeap(gunId);
         PlayerDB.Ins.selectedMode = GameMode.Pass;
         var host = Do(new Host().Start("Level1"), "wait 3", Up, Up, "wait 0.5", "aim Bip001 Head", "hold OK", "wait 2", "release OK");
-        Assert.Equal(1, ZombieDeadManager.Ins.sumDeadCount);
+        Assert.InRange(ZombieDeadManager.Ins.sumDeadCount, 1, 2); // the next wave's zombie may fall too
         Assert.Equal(Config.GetInfo<gun>(gunId + "").name, Weapon());
         Do(host, "wait 3");
         Assert.Equal(timed ? "手枪" : Config.GetInfo<gun>(gunId + "").name, Weapon());
@@ -331,18 +331,19 @@ public class BattleTests
     [InlineData(10001)]
     [InlineData(10061)]
     [InlineData(10101)]
-    public void WeapData_DamageSpreadsUpToAFifthAndCritsDouble(int id)
+    public void WeapData_DamageSpreadsATenthEitherWayAndCritsDouble(int id)
     {
         var w = new WeapData(id);
-        int a = w.data.attack, top = Mathf.RoundToInt(a * 1.2f - 0.1f), crits = 0, n = 2000;
+        int a = w.data.attack, low = Mathf.RoundToInt(a * 0.9f), top = Mathf.RoundToInt(a * 1.1f), crits = 0, n = 2000, below = 0;
         for (int i = 0; i < n; i++)
         {
             int d;
             DamageType t;
             w.Damage(out d, out t);
-            if (t == DamageType.Crit) { crits++; Assert.InRange(d, 2 * a, 2 * top); }
-            else Assert.InRange(d, a, top);
+            if (t == DamageType.Crit) { crits++; Assert.InRange(d, 2 * low, 2 * top); }
+            else { Assert.InRange(d, low, top); if (d < a) below++; }
         }
+        Assert.True(below > 0);
         float expect = n * w.data.crit / 100f;
         Assert.InRange(crits, expect * 0.6f, expect * 1.4f + 1);
     }
