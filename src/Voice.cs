@@ -24,9 +24,11 @@ public static class Voice
 
     public static void Play(this AudioSource source, AudioClip clip, voiceType type)
     {
-        audios.RemoveAll(a => !a);
         if (type == voiceType.back && !audios.Contains(source))
+        {
+            audios.RemoveAll(a => !a);
             audios.Add(source);
+        }
 
         if (source && clip)
         {
@@ -40,9 +42,11 @@ public static class Voice
 
     public static void Play(this AudioSource source, voiceType type)
     {
-        audios.RemoveAll(a => !a);
         if (type == voiceType.back && !audios.Contains(source))
+        {
+            audios.RemoveAll(a => !a);
             audios.Add(source);
+        }
 
         if (type == voiceType.back && back)
             source.Play();
