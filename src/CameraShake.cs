@@ -3,10 +3,6 @@ using DG.Tweening;
 
 public class CameraShake : MonoBehaviour
 {
-    public CameraShake()
-    {
-    }
-
     void Start()
     {
 

@@ -19,8 +19,8 @@ public class EndlessClick : MonoBehaviour
     void OnClick()
     {
         PlayerDB.Ins.selectedMode = GameMode.Endless;
-        PlayerDB.Ins.SelectedPattern = (PatternType)(int.Parse("1"));
+        PlayerDB.Ins.SelectedPattern = PatternType.VR;
 
-        PlayerDB.LoadScene(((PatternType)(int.Parse("1"))).ToString(), null);
+        PlayerDB.LoadScene(PatternType.VR.ToString(), null);
     }
 }

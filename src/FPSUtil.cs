@@ -9,9 +9,8 @@ public static class FPSUtil
 
     static public GameObject LoadObj(string path)
     {
-        var mainRole = Resources.Load<GameObject>(path);
-        GameObject roleObj = Object.Instantiate(mainRole) as GameObject;
-        return roleObj;
+        var prefab = Resources.Load<GameObject>(path);
+        return Object.Instantiate(prefab);
     }
 
     /// <summary>
@@ -94,7 +93,7 @@ public static class FPSUtil
         int num = 0;
         for (int i = 0; i < 3; i++)
         {
-            bool hasStar = ((stateCode & (1 << i)) > 0) ? true : false;
+            bool hasStar = (stateCode & (1 << i)) > 0;
             if (hasStar)
             {
                 num++;
@@ -110,7 +109,7 @@ public static class FPSUtil
     /// <param name="index">Index.</param>
     public static bool GetBoxState(int index)
     {
-        return ((PlayerDB.Ins.BoxState & (1 << index)) > 0) ? true : false;
+        return (PlayerDB.Ins.BoxState & (1 << index)) > 0;
     }
 
     /// <summary>

@@ -69,7 +69,7 @@ public class FightResult : BaseView
 		PlayerDB.Ins.AddItems (ZombieDeadManager.Ins.itemStore);
 
 		//延时三秒退出！
-		Invoke ("OkClick", 3);
+		Invoke ("OkClick", exitTime);
 	}
 	//确定退出	
 	public void OkClick(GameObject go)
