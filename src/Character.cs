@@ -76,11 +76,11 @@ public class Character : MonoBehaviour
         attackargs = args;
 
         #region HitPos
-        bool hitsucess = true;
+        bool alive = true;
         // A head hit skips Damage and goes straight to the death branch below.
         if (args.posName == "Bip001 Head")
         {
-            hitsucess = false;
+            alive = false;
         }
         else if (args.posName == "Bip001 L Thigh" || args.posName == "Bip001 L Calf")
         {
@@ -89,7 +89,7 @@ public class Character : MonoBehaviour
             MonsterUtil.CopyBone(transform.GetChild(0), go);
             go.transform.position = transform.position;
             CharacterSystem cs = go.GetComponent<CharacterSystem>();
-            // The replacement gets the same ids and this enemy's current health. hitsucess stays
+            // The replacement gets the same ids and this enemy's current health. alive stays
             // true, so this object is removed without the death branch or a kill count.
             cs.Create(monsterid, batchid);
             cs.monsterdata.currentHp = monsterdata.currentHp;
@@ -103,13 +103,13 @@ public class Character : MonoBehaviour
             MonsterUtil.DamageText(this, args.damageValue, args.damageType);
 
             // When Damage returns false, the death branch below runs.
-            hitsucess = monsterdata.Damage(args.damageValue);
+            alive = monsterdata.Damage(args.damageValue);
             StartCoroutine(BloodSlider());
         }
         #endregion
 
 
-        if (!hitsucess)
+        if (!alive)
         {
             // This flag keeps a second hit from running the death again before Destroy takes
             // effect at the end of the frame. SetActive(false) hides the enemy until then.
@@ -146,7 +146,7 @@ public class Character : MonoBehaviour
 
         if (blood == null)
         {
-            blood = GameObject.Instantiate(go) as GameObject;
+            blood = GameObject.Instantiate(go);
         }
         else
         {
@@ -155,7 +155,7 @@ public class Character : MonoBehaviour
         blood.transform.parent = PlayerControl.Ins.tipuiNode;
         blood.transform.position = Vector3.zero;
         blood.transform.localScale = Vector3.one;
-        blood.transform.position = new Vector3(p.x, p.y, p.z);
+        blood.transform.position = p;
         // The bar fills to the health fraction: 30 of 120 gives 0.25.
         blood.GetComponent<UISlider>().value = monsterdata.currentHp / monsterdata.maxHP;
         blood.GetComponentInChildren<UILabel>().text = monsterdata.Name;

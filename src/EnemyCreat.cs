@@ -11,13 +11,13 @@ public class EnemyCreat : MonoBehaviour
     private List<GameObject> monsterCache = new List<GameObject>(25);
     private GameObject go;//生成时候创建的预制体;
     public float spawnRange = 5f;
-    private List<GameObject> temp = new List<GameObject>();
-    private List<GameObject> temp_ = new List<GameObject>();
+    private List<GameObject> spawnPoints = new List<GameObject>();
+    private List<GameObject> usedSpawnPoints = new List<GameObject>();
     void Start()
     {
         for (int i = 0; i < transform.childCount; i++)
         {
-            temp.Add(transform.GetChild(i).gameObject);
+            spawnPoints.Add(transform.GetChild(i).gameObject);
         }
         go = Resources.Load("yan") as GameObject;
         elm = Config.GetTable<endlessMode>().FindAll(i => i.type == (int)PlayerDB.Ins.SelectedPattern);
@@ -105,16 +105,16 @@ public class EnemyCreat : MonoBehaviour
     /// <returns></returns>
     IEnumerator AttackNum(string attackCmd, int batchid)
     {
-        string[] str = attackCmd.Split(';');
-        foreach (var cmd in str)
+        string[] cmds = attackCmd.Split(';');
+        foreach (var cmd in cmds)
         {
             /*@怪物ID_数量_波数 */
             int wavenum = 0;
             int monsterNum = 0;
-            string[] array = cmd.Split('_');
-            string monsterID = array[0];
-            monsterNum = int.Parse(array[1]);
-            wavenum = int.Parse(array[2]);
+            string[] parts = cmd.Split('_');
+            string monsterID = parts[0];
+            monsterNum = int.Parse(parts[1]);
+            wavenum = int.Parse(parts[2]);
             StartCoroutine(SpawnMonster(monsterID, wavenum, monsterNum, batchid));
             while (spawnMonsterState) //上一个波次刷完再刷下一波，没怪再重刷下一波
             {
@@ -175,14 +175,14 @@ public class EnemyCreat : MonoBehaviour
         
         monster monsterProp = Config.GetTable<monster>().Find(i => (i.ID + string.Empty).Equals(monsterID));
         Vector3 vec = PlayerDB.Ins.SelectedPattern == PatternType.VR ? GetVec() : GetRanVec() + new Vector3(Random.value * spawnRange, 0, Random.value * spawnRange);
-        GameObject go2 = (GameObject)Instantiate(go);
-        go2.transform.position = vec;
-        go2.transform.rotation = Quaternion.identity;
-        go2.transform.localScale = Vector3.one;
-        WeapUtil.PlayAllParticle(go2, true);
-        go2.AddComponent<AutoDestroy>();
+        GameObject smoke = Instantiate(go);
+        smoke.transform.position = vec;
+        smoke.transform.rotation = Quaternion.identity;
+        smoke.transform.localScale = Vector3.one;
+        WeapUtil.PlayAllParticle(smoke, true);
+        smoke.AddComponent<AutoDestroy>();
         GameObject monsterPreb = MemPool.ins.CreateMonster(monsterProp.image);
-        GameObject monsterObj = (GameObject)Instantiate(monsterPreb);
+        GameObject monsterObj = Instantiate(monsterPreb);
         monsterObj.name = monsterProp.image;
         if (!monsterObj)
         {
@@ -207,8 +207,8 @@ public class EnemyCreat : MonoBehaviour
     }
     private Vector3 GetVec()
     {
-        List<GameObject> current = temp.Count > 0 ? temp : temp_;
-        List<GameObject> other = temp.Count > 0 ? temp_ : temp;
+        List<GameObject> current = spawnPoints.Count > 0 ? spawnPoints : usedSpawnPoints;
+        List<GameObject> other = spawnPoints.Count > 0 ? usedSpawnPoints : spawnPoints;
         int idx = Random.Range(0, current.Count);
         Vector3 vector = current[idx].transform.position;
         other.Add(current[idx]);

@@ -4,7 +4,7 @@
  * order, and SpawnMonster spawns each group's waves one at a time. The shared spawnMonsterState
  * flag holds the next group back until the current one finishes. Each monster appears beside a
  * spawn point with a smoke effect. GetVec hands out the points without repeats by moving them
- * between temp and temp_.
+ * between spawnPoints and usedSpawnPoints.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -20,11 +20,11 @@ public class EnemySpawn : MonoBehaviour
 	[NonSerialized]
 	public List<GameObject> monsterList;
 
-	List<Vector3> temp = new List<Vector3>();        //刷怪点列表
+	List<Vector3> spawnPoints = new List<Vector3>();        //刷怪点列表
 	/// <summary>
-	/// Holds points already handed out by GetVec; once temp is empty the two lists swap roles.
+	/// Holds points already handed out by GetVec; once spawnPoints is empty the two lists swap roles.
 	/// </summary>
-	List<Vector3> temp_ = new List<Vector3>();
+	List<Vector3> usedSpawnPoints = new List<Vector3>();
 
 	private List<pass>                  data;
 	private int maxtime;             //刷怪间隔
@@ -42,14 +42,14 @@ public class EnemySpawn : MonoBehaviour
 	//初始化刷怪点
 	public void InitPlayer()
 	{
-		temp.Clear ();
+		spawnPoints.Clear ();
 		// The table key is the 1-based level number as a string, so index 0 reads row "1".
 		pass p=Config.GetInfo<pass>((PlayerDB.Ins.currentGuankaIndex+1)+"");
 		// mPoint is a ';'-separated list, and each entry is parsed by ToVector3.
 		string[] listPoints = p.mPoint.Split(';');
 		foreach (var item in listPoints)
 		{
-			temp.Add(item.ToVector3());
+			spawnPoints.Add(item.ToVector3());
 		}
 
 		CreatStart(PlayerDB.Ins.currentGuankaIndex+1);
@@ -128,8 +128,7 @@ public class EnemySpawn : MonoBehaviour
 
 		spawnMonsterState = true;
 		float monsterWaveTempTime = 0f;//每波间隔 即上波死亡到下波刷前等待时间
-		int wavenum = waveNum;
-		for (int i = 0; i < wavenum; i++)
+		for (int i = 0; i < waveNum; i++)
 		{
 
 			//每一波  
@@ -195,13 +194,13 @@ public class EnemySpawn : MonoBehaviour
 		// from stacking exactly.
 		Vector3 VecPos = GetVec() + new Vector3(UnityEngine.Random.value * spawnRange, 0, UnityEngine.Random.value * spawnRange);
 
-		GameObject mess = MemPool.ins.CreateMonster(monsterData.image);
+		GameObject monsterPrefab = MemPool.ins.CreateMonster(monsterData.image);
 
-		GameObject monsterObj = Instantiate(mess);
+		GameObject monsterObj = Instantiate(monsterPrefab);
 		monsterObj.name = monsterData.image;
 
 		//烟雾
-		GameObject temgo = Instantiate(go) as GameObject;
+		GameObject temgo = Instantiate(go);
 		temgo.transform.position = VecPos;
 		temgo.transform.rotation = Quaternion.identity;
 		temgo.transform.localScale = Vector3.one;
@@ -220,15 +219,15 @@ public class EnemySpawn : MonoBehaviour
 	}
 	private Vector3 GetVec()
 	{
-		// After every point has been used once, draws come from temp_ and go back into temp. With
-		// 3 points, the 4th draw takes from temp_.
-		List<Vector3> list1 = temp.Count > 0 ? temp : temp_;
-		List<Vector3> list2 = temp.Count > 0 ? temp_ : temp;
-		int ran = UnityEngine.Random.Range(0, list1.Count);
+		// After every point has been used once, draws come from usedSpawnPoints and go back into spawnPoints. With
+		// 3 points, the 4th draw takes from usedSpawnPoints.
+		List<Vector3> current = spawnPoints.Count > 0 ? spawnPoints : usedSpawnPoints;
+		List<Vector3> other = spawnPoints.Count > 0 ? usedSpawnPoints : spawnPoints;
+		int ran = UnityEngine.Random.Range(0, current.Count);
 
-		var pos = list1[ran];
-		list2.Add(list1[ran]);
-		list1.RemoveAt(ran);
+		var pos = current[ran];
+		other.Add(current[ran]);
+		current.RemoveAt(ran);
 		return pos;
 	}
 }
