@@ -10,13 +10,13 @@ public class Beattack : StateMachineBehaviour
     //被攻击回弹
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {       
-        var _agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
-        _agent.speed = -_agent.speed;
+        var agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
+        agent.speed = -agent.speed;
     }
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        var _agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
+        var agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
         // Abs gives a positive speed whatever sign earlier entries left.
-        _agent.speed = Mathf.Abs(_agent.speed);
+        agent.speed = Mathf.Abs(agent.speed);
     }
 }

@@ -39,7 +39,7 @@ public class ColorARCore : MonoBehaviour
     Vector3 connerA, connerB, connerC, connerD;
 
     //4个角是否出现在相机的可视范围内
-    int flag1, flag2, flag3, flag4;
+    int inViewA, inViewB, inViewC, inViewD;
 
     /// <summary>
     /// 设定标志图片的4个角点
@@ -153,40 +153,40 @@ public class ColorARCore : MonoBehaviour
 
         if (screenA.x <= Screen.width && screenA.y <= Screen.height && screenA.x > 0 && screenA.y > 0 && screenA.z > 0)
         {
-            flag1 = 1;
+            inViewA = 1;
         }
         else
         {
-            flag1 = -1;
+            inViewA = -1;
         }
 
         if (screenB.x <= Screen.width && screenB.y <= Screen.height && screenB.x > 0 && screenB.y > 0 && screenB.z > 0)
         {
-            flag2 = 1;
+            inViewB = 1;
         }
         else
         {
-            flag2 = -1;
+            inViewB = -1;
         }
 
         if (screenC.x <= Screen.width && screenC.y <= Screen.height && screenC.x > 0 && screenC.y > 0 && screenC.z > 0)
         {
-            flag3 = 1;
+            inViewC = 1;
         }
         else
         {
-            flag3 = -1;
+            inViewC = -1;
         }
 
         if (screenD.x <= Screen.width && screenD.y <= Screen.height && screenD.x > 0 && screenD.y > 0 && screenD.z > 0)
         {
-            flag4 = 1;
+            inViewD = 1;
         }
         else
         {
-            flag4 = -1;
+            inViewD = -1;
         }
-        int flag = flag1 + flag2 + flag3 + flag4;
+        int flag = inViewA + inViewB + inViewC + inViewD;
         return flag >= 4;
     }
 

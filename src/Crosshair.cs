@@ -35,7 +35,7 @@ public class Crosshair:MonoBehaviour
 
 
     float fireTime;
-    float waittime=12;
+    float spread=12;
     void Update()
     {
         UDMove();
@@ -44,48 +44,48 @@ public class Crosshair:MonoBehaviour
 
         if (isFire)
         {
-            waittime += Time.deltaTime * 80;
+            spread += Time.deltaTime * 80;
             fireTime += Time.deltaTime;
         }
         else
-            waittime -= Time.deltaTime * 30;
+            spread -= Time.deltaTime * 30;
 
-        if (waittime >= 10)
-            waittime = 10;
+        if (spread >= 10)
+            spread = 10;
 
-        if (waittime <= 0)
+        if (spread <= 0)
         {
             fireTime= 0;
-            waittime = 0;
+            spread = 0;
         }
 
         if (fireTime <= 0.1f)
         {
-            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12,0) + new Vector3(0, waittime * 0.6f, 0);
-            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -waittime * 0.6f, 0);
-            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-waittime * 0.6f, 0, 0);
-            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(waittime * 0.6f, 0, 0);
+            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12,0) + new Vector3(0, spread * 0.6f, 0);
+            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -spread * 0.6f, 0);
+            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-spread * 0.6f, 0, 0);
+            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(spread * 0.6f, 0, 0);
         }
         else if (fireTime <= 0.2)
         {
-            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, waittime * 1.2f, 0);
-            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -waittime * 1.2f, 0);
-            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-waittime * 1.2f, 0, 0);
-            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(waittime * 1.2f, 0, 0);
+            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, spread * 1.2f, 0);
+            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -spread * 1.2f, 0);
+            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-spread * 1.2f, 0, 0);
+            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(spread * 1.2f, 0, 0);
         }
         else if (fireTime <= 0.3)
         {
-            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, waittime * 1.4f, 0);
-            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -waittime * 1.4f, 0);
-            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-waittime * 1.4f, 0, 0);
-            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(waittime * 1.4f, 0, 0);
+            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, spread * 1.4f, 0);
+            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -spread * 1.4f, 0);
+            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-spread * 1.4f, 0, 0);
+            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(spread * 1.4f, 0, 0);
         }
         else
         {
-            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, waittime * 1.6f, 0);
-            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -waittime * 1.6f, 0);
-            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-waittime * 1.6f, 0, 0);
-            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(waittime * 1.6f, 0, 0);
+            top.localPosition = new Vector3(0, 0, 0) + new Vector3(0, 12, 0) + new Vector3(0, spread * 1.6f, 0);
+            down.localPosition = new Vector3(0, 0, 0) + new Vector3(0, -12, 0) + new Vector3(0, -spread * 1.6f, 0);
+            left.localPosition = new Vector3(0, 0, 0) + new Vector3(-12, 0, 0) + new Vector3(-spread * 1.6f, 0, 0);
+            right.localPosition = new Vector3(0, 0, 0) + new Vector3(12, 0, 0) + new Vector3(spread * 1.6f, 0, 0);
         }
     }
     public void OnDestroy()

@@ -8,9 +8,9 @@ public class EffectManager : MonoBehaviour
     public GameObject floorEffect;
     public AudioSource audSound;
     public AudioClip knife_light;
-    private AudioClip[] audClip;
-    private AudioClip[] audClip1;
-    List<gun> clm = new List<gun>();
+    private AudioClip[] hitClips;
+    private AudioClip[] wallHitClips;
+    List<gun> gunTable = new List<gun>();
     public static EffectManager Ins
     {
         get;
@@ -19,12 +19,12 @@ public class EffectManager : MonoBehaviour
     void Awake()
     {
         Ins = this;
-        clm = Config.GetTable<gun>();
+        gunTable = Config.GetTable<gun>();
     }
     private void Start()
     {
-        audClip = Resources.LoadAll<AudioClip>("FPSVoice/hitSound");
-        audClip1 = Resources.LoadAll<AudioClip>("FPSVoice/colliderSound/colliderQiangmian");
+        hitClips = Resources.LoadAll<AudioClip>("FPSVoice/hitSound");
+        wallHitClips = Resources.LoadAll<AudioClip>("FPSVoice/colliderSound/colliderQiangmian");
     }
     // Update is called once per frame
     void Update()
@@ -61,10 +61,10 @@ public class EffectManager : MonoBehaviour
     //敌人地面的特效;
     public void FloorEffect(Vector3 vecFloor)
     {
-        GameObject flooresurue = MemPool.ins.Create("sniper_flare_small", vecFloor, Quaternion.identity, Vector3.one, null);
-        flooresurue.transform.position = vecFloor;
-        PlayEffect(flooresurue);
-        Voice.PlayAtPoint(audClip1[0], vecFloor, voiceType.forward);
+        GameObject flare = MemPool.ins.Create("sniper_flare_small", vecFloor, Quaternion.identity, Vector3.one, null);
+        flare.transform.position = vecFloor;
+        PlayEffect(flare);
+        Voice.PlayAtPoint(wallHitClips[0], vecFloor, voiceType.forward);
     }
 
     public void KnifeEffect(RaycastHit hit)
@@ -76,7 +76,7 @@ public class EffectManager : MonoBehaviour
         if (hit.collider.gameObject.layer == LayerMask.NameToLayer("enemy"))
         {
             BloodEffect(hit.point);
-            Voice.PlayAtPoint(audClip[1], hit.point, voiceType.forward);
+            Voice.PlayAtPoint(hitClips[1], hit.point, voiceType.forward);
         }
     }
     /// <summary>
@@ -104,21 +104,21 @@ public class EffectManager : MonoBehaviour
     }
     public void DifferentSound(RaycastHit hit, int Id)
     {
-        gun gunInfo = clm.Find(i => i.ID == Id);
+        gun gunInfo = gunTable.Find(i => i.ID == Id);
         int type = gunInfo.type;
         if (hit.collider.tag == "enemy")
         {
             if (type == 1)
             {
-                Voice.PlayOneShot(audSound, audClip[0], 1 / audSound.volume, voiceType.forward);
+                Voice.PlayOneShot(audSound, hitClips[0], 1 / audSound.volume, voiceType.forward);
             }
             if (type == 2)
             {
-                Voice.PlayOneShot(audSound, audClip[1], 1 / audSound.volume, voiceType.forward);
+                Voice.PlayOneShot(audSound, hitClips[1], 1 / audSound.volume, voiceType.forward);
             }
             if (type == 3)
             {
-                Voice.PlayOneShot(audSound, audClip[0], 1 / audSound.volume, voiceType.forward);
+                Voice.PlayOneShot(audSound, hitClips[0], 1 / audSound.volume, voiceType.forward);
             }
         }
     }
