@@ -71,9 +71,9 @@ public class Grenade:MonoBehaviour
             value = 1;
         }
 
-        ParticleSystem par = Instantiate(particle[value]) as ParticleSystem;
+        ParticleSystem par = Instantiate(particle[value]);
         par.transform.position = transform.position;
-        WeapUtil.PlayAllParticle(par.gameObject, isNodeDistory: true);
+        WeapUtil.PlayAllParticle(par.gameObject, play: true);
         Destroy(par.gameObject, 3);
     }
 
@@ -84,15 +84,13 @@ public class Grenade:MonoBehaviour
 
     public static GameObject AddLei()
     {
-        GameObject go =FPSUtil.LoadObj("Items/shoulei");
-        return go;
+        return FPSUtil.LoadObj("Items/shoulei");
     }
 
     public static Grenade Create()
     {
         GameObject node=AddLei();
         node.SetActive(true);
-        Grenade grenade=node.GetComponent<Grenade>();
-        return grenade;
+        return node.GetComponent<Grenade>();
     }
 }

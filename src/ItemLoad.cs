@@ -42,7 +42,7 @@ public class ItemLoad : MonoBehaviour {
 				// and 2.
 				if (temp.Count >= 6 || i==gunList.Count-1) 
 				{
-					var tableclon = Instantiate(table) as GameObject;
+					var tableclon = Instantiate(table);
 					tableclon.SetActive(true);
 					dataCount++;
 					tableclon.name = dataCount + "";
@@ -82,12 +82,12 @@ public class ItemLoad : MonoBehaviour {
 		int i=0;
 		foreach(var item in items)
 		{
-			GameObject mess = Instantiate(this.itempre) as GameObject;
-			mess.transform.parent = table.transform;
-			mess.transform.localPosition = Vector3.zero;
-			mess.transform.localScale = Vector3.one;
-			mess.SetActive(true); 
-			var ip = mess.GetComponent<ItemPrice>(); 
+			GameObject itemObj = Instantiate(this.itempre);
+			itemObj.transform.parent = table.transform;
+			itemObj.transform.localPosition = Vector3.zero;
+			itemObj.transform.localScale = Vector3.one;
+			itemObj.SetActive(true); 
+			var ip = itemObj.GetComponent<ItemPrice>(); 
 			ip.Set(item);
 			// i restarts for each table, so a six-item page always forms two rows of three;
 			// buttons go into the row opened at every third item.

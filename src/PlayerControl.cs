@@ -223,7 +223,7 @@ public class PlayerControl : MonoBehaviour
         this.GetComponent<WeapControl>().currentWeap.Hide();
         this.gameObject.SetActive(false);
         StopAllCoroutines();
-        dieTemp = Instantiate(dieBody, transform.position, transform.rotation) as GameObject;
+        dieTemp = Instantiate(dieBody, transform.position, transform.rotation);
         Vector3 rot = (transform.position - enemy.transform.position).normalized;
         dieTemp.GetComponent<Rigidbody>().AddRelativeTorque(rot);
         InputEvent.Ins.DieExqute();

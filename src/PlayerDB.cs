@@ -509,7 +509,7 @@ public class PlayerDB
         }
         // Unequips the equipped weapon of the same type before equipping the new one, so one
         // weapon per type stays equipped.
-        var geq = playerdata.weapStoreList.Find(i => i.gun.type == data.type && i.eqump == true);
+        var geq = playerdata.weapStoreList.Find(i => i.gun.type == data.type && i.eqump);
         if (geq != null)
         {
             geq.eqump = false;

@@ -270,7 +270,7 @@ public class WeapControl : MonoBehaviour
         for (int i = 0; i < PlayerDB.Ins.GetweapSotreList().Count; i++)
         {
             GunStore weapinfo = PlayerDB.Ins.GetweapSotreList()[i];
-			if (weapinfo.eqump == true)
+			if (weapinfo.eqump)
              {
                  if (weapList.ContainsKey(weapinfo.gun .type-1))
                  {
@@ -301,7 +301,7 @@ public class WeapControl : MonoBehaviour
         {
             Debug.LogError(name);
         }
-        GameObject g1 = Instantiate(g) as GameObject;
+        GameObject g1 = Instantiate(g);
         g1.SetActive(false);
         return g1;
     }

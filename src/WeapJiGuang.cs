@@ -12,7 +12,7 @@ public class WeapJiGuang : WeapAdv
 	protected override void Init(int id)
 	{
 		animState = anim["Fire"];
-		fireRate = (float)weapdata.data.attackSpeed;
+		fireRate = weapdata.data.attackSpeed;
 	}
 
 	void Start()

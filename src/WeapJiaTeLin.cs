@@ -92,7 +92,7 @@ public class WeapJiaTeLin : FlamerWeap
 					WeapUtil.Muzzle(muzzleFlash, ref muzzleColor, muzzleLight);
 
 
-					float inaccuracy = (float)weapdata.data.stabilization * 0.01f;
+					float inaccuracy = weapdata.data.stabilization * 0.01f;
 					WeapUtil.AttackCheck(inaccuracy, 5000, AttackTarget, NoTarget, 1, 1 << 8 | 1 << 9);
 
 					attackWait = fireAnimSpeed;
@@ -141,7 +141,7 @@ public class WeapJiaTeLin : FlamerWeap
 
 		if (readyComplete)
 		{
-			WeapUtil.CheckTime(startTime, (float)weapdata.data.time);
+			WeapUtil.CheckTime(startTime, weapdata.data.time);
 		}
 	}
 

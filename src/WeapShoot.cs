@@ -28,7 +28,7 @@ public class WeapShoot : WeapAdv
 	protected override void Init(int id)
 	{
 		weapdata = new WeapData(id);
-		fireAnimSpeed = (float)weapdata.data.attackSpeed;
+		fireAnimSpeed = weapdata.data.attackSpeed;
 
 		tracer = PlayerControl.Ins.GetComponent<WeapEffect>().Tracer.GetComponent<ParticleEmitter>();
 	}

@@ -8,7 +8,7 @@ public class ZomAttack :IzomAttack
         MonsterUtil.PlayVoice(monster.audiofx, monster.attackSnd);
         AnimationState state = monster.anim["Attack"];
         state.speed = 1f;
-        float time = state.length / (state.speed * 1f);
+        float time = state.length / state.speed;
         state.layer = 0;
         monster.anim.Rewind("Attack");
         monster.anim.CrossFade("Attack", 0.1f, PlayMode.StopAll);

@@ -79,7 +79,7 @@ public class gunUpgrades : BaseView
             obj = Resources.Load("WeaModel/" + info1.name) as GameObject;
             if (obj)
             {
-                weapmodel = GameObject.Instantiate(obj) as GameObject;
+                weapmodel = GameObject.Instantiate(obj);
                 weapmodel.transform.parent = weapType.transform.parent;
                 weapmodel.transform.localPosition = Vector3.zero;
                 weapmodel.transform.localRotation = Quaternion.identity;

@@ -130,7 +130,7 @@ public class gunView : BaseView
         int i = 0;
         foreach (gun item in gundata)
         {
-            GameObject zhuGun = Instantiate(gunItem) as GameObject;
+            GameObject zhuGun = Instantiate(gunItem);
             weapItem weap = zhuGun.GetComponent<weapItem>();
             weap.Set(item);
             zhuGun.transform.parent = node.transform;

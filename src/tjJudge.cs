@@ -229,7 +229,7 @@ public class tjJudge
 
     public void SetCompleteState(int index,bool state)
     {
-        if (state == true)
+        if (state)
         {
             tjResult |= (1 << index);
         }

@@ -43,7 +43,7 @@ public class weapItem : MonoBehaviour {
         upGrage.GetComponent<BoxCollider>().enabled = item != null;
         unequp.GetComponent<BoxCollider>().enabled = item != null;
 
-        var eq = (item!=null && item.eqump == true);
+        var eq = (item!=null && item.eqump);
 
         weapID = g.ID;
         if(eq) {
