@@ -129,8 +129,7 @@ public class MemPool : MonoBehaviour
     /// <returns>The monster.</returns>
     public GameObject CreateMonster(string name)
     {
-        GameObject temp = monsterList.Find(i => i.name == name);
-        return temp;
+        return monsterList.Find(i => i.name == name);
     }
 
     /// <summary>
@@ -139,8 +138,7 @@ public class MemPool : MonoBehaviour
     /// <returns>The ragdoll.</returns>
     public GameObject CreateRagdoll(string name)
     {
-        GameObject temp = ragdollList.Find(i => i.name == name);
-        return temp;
+        return ragdollList.Find(i => i.name == name);
     }
 
     /// <summary>

@@ -22,7 +22,6 @@ public class RES : MonoBehaviour
 
     public static RES GetRes()
     {
-        RES res = Resources.Load<RES>("RES");
-        return res;
+        return Resources.Load<RES>("RES");
     }
 }

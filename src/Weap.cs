@@ -18,8 +18,7 @@ public class Weap : MonoBehaviour
     {
         get
         {
-            WeapType type = (WeapType)(weapdata.data.type - 1);
-            return type;
+            return (WeapType)(weapdata.data.type - 1);
         }
     }
     protected WeapData weapdata;

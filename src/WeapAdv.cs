@@ -43,8 +43,7 @@ public class WeapAdv : Weap {
 
 	protected override float ReloadStart()
 	{
-		float time = WeapUtil.PlayAnim(anim,"Reload",ReloadSpeed);
-		return time;
+		return WeapUtil.PlayAnim(anim,"Reload",ReloadSpeed);
 	}
 
 	 

@@ -10,11 +10,11 @@ public class WeapKnife : WeapAdv
 
     protected override float AttackStart()
 	{
-		int num = Random.Range(1, 3);
+		int fireAnimIndex = Random.Range(1, 3);
 		
-		fireAnimSpeed = num == 1 ? 1f : 1.5f;
+		fireAnimSpeed = fireAnimIndex == 1 ? 1f : 1.5f;
         knifeLight.Emit(1);
-		float time = WeapUtil.PlayAnim(anim, "Fire" + num, fireAnimSpeed);
+		float time = WeapUtil.PlayAnim(anim, "Fire" + fireAnimIndex, fireAnimSpeed);
 		otherfx.volume = 1f;
 		Voice.PlayOneShot(otherfx, fireSnd, 3f / otherfx.volume, voiceType.forward);
 

@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class WeapUtil
 {
-    public static void PlayAllParticle(this GameObject particle, bool isNodeDistory)
+    public static void PlayAllParticle(this GameObject particle, bool play)
     {
         ParticleSystem[] all= particle.GetComponentsInChildren<ParticleSystem>();
         for (int i = 0; i < all.Length; i++)
         {
-            PlayParticle(all[i],isNodeDistory);
+            PlayParticle(all[i],play);
         }
     }
     public static void PlayParticle(ParticleSystem particle, bool play, float startSzie = -1)//-1保持默认值
@@ -40,8 +40,7 @@ public static class WeapUtil
         currAnim.speed = animSpeed;
         anim.Rewind(animName); //播放动画用CrossFade，会有点延时，导致AnimationState刚播放的时候权重为0，影响动画效果
         anim.CrossFade(animName, 0.35f, PlayMode.StopAll);
-        float realLenght = currAnim.length / animSpeed;
-        return realLenght;
+        return currAnim.length / animSpeed;
     }
 
     //换弹时卡弹夹
@@ -51,13 +50,13 @@ public static class WeapUtil
         float restTime = Mathf.Max(0, maxTime - time);
         System.DateTime dt = System.DateTime.Parse("1970-01-01 00:00:00").AddSeconds(restTime);
         InputEvent.Ins.AmmoNumExqute(dt.ToString("mm:ss.ff"),string.Empty);
-        var boolvalue = time > maxTime;
-        if(boolvalue)
+        var timeUp = time > maxTime;
+        if(timeUp)
         {
             PlayerControl.Ins.AllowChangeWeap = true;
             InputEvent.Ins.ChangeWeapExqute(0);
         }
-        return boolvalue;
+        return timeUp;
 
     }
     //抛弹壳
@@ -151,8 +150,8 @@ public static class WeapUtil
         Vector3 pos = PlayerControl.Ins.eyeTran.position;
         Vector3 pos1 = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.forward;
         RaycastHit[] all = Physics.CapsuleCastAll(pos, pos1, radius,PlayerControl.Ins.eyeTran.forward, attackRange,layer);
-        int result = all.Length < attackNum ? all.Length : attackNum;
-        for(int i = 0; i < result; i++)
+        int hitCount = all.Length < attackNum ? all.Length : attackNum;
+        for(int i = 0; i < hitCount; i++)
         {
             if (attackTarget != null) attackTarget(all[i]);
         }

@@ -113,10 +113,10 @@ public class ZomBossManager : BaseMonster
         gameObject.SetActive(true);
         GetComponent<Collider>().enabled = true;
         anim = GetComponent<Animation>();
-        AnimationState temp2 = anim["Beattack"];
-        temp2.layer = 1;
-        temp2.blendMode = AnimationBlendMode.Blend;
-        temp2.weight = 0.5f;
+        AnimationState beattackState = anim["Beattack"];
+        beattackState.layer = 1;
+        beattackState.blendMode = AnimationBlendMode.Blend;
+        beattackState.weight = 0.5f;
         move = true;
         dieState = false;
         attackState = false;

@@ -17,10 +17,10 @@ public class ZomDamage : IzomDamage
         MonsterUtil.PlayVoice(monster.audiofx, monster.beattackSnd);
         Animation anim = monster.GetComponent<Animation>();
         anim["Walk"].layer = 0;
-        AnimationState temp2 = anim["Beattack"];
-        temp2.layer = 1;
-        temp2.blendMode = AnimationBlendMode.Blend;
-        temp2.weight = 0.7f;
+        AnimationState beattackState = anim["Beattack"];
+        beattackState.layer = 1;
+        beattackState.blendMode = AnimationBlendMode.Blend;
+        beattackState.weight = 0.7f;
         anim.CrossFade("Beattack");
         monster.currentHP -= damage;
         if (monster.data.type == 2 || monster.data.type == 4)

@@ -99,7 +99,7 @@ public class ZomDie : IzomDie
         #endregion
     }
 
-    public IEnumerator IE(GameObject ragdoll)
+    public IEnumerator ShowRagdollAfterDelay(GameObject ragdoll)
     {
         yield return new WaitForSeconds(0.2f);
         MemPool.ins.Collect(this.monster.gameObject);

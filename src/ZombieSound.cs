@@ -59,7 +59,6 @@ public class ZombieSound : MonoBehaviour {
         Vector3 vec = PlayerControl.Ins.transform.position;
         // Cosine and sine of the same angle keep the point exactly r from the player, at height
         // zero.
-        Vector3 result = new Vector3(vec.x + r * Mathf.Cos(rv), 0, vec.z + r * Mathf.Sin(rv));
-        return result;
+        return new Vector3(vec.x + r * Mathf.Cos(rv), 0, vec.z + r * Mathf.Sin(rv));
     }
 }
