@@ -11,7 +11,7 @@ public class Grenade:MonoBehaviour
     public float startFireTime = 1;
     public float explosionForce=30;
     public float explosionRadis=3;
-    private int id = 10000005;
+    private int id = Def.shoulei;
 
     public void Throw()
     {

@@ -309,11 +309,11 @@ public class GuankaMenu : MonoBehaviour
     {
         // Gold and diamond ids go to the currency counters; everything else goes into the
         // inventory in one AddItems call.
-        List<ItemStore> allItems = items.FindAll(i => i.id != 10000003 && i.id != 10000004);
+        List<ItemStore> allItems = items.FindAll(i => i.id != Def.jinbi && i.id != Def.zuanshi);
         foreach (ItemStore i in items)
         {
-            if (i.id == 10000003) PlayerDB.Ins.Gold += i.num;
-            if (i.id == 10000004) PlayerDB.Ins.Diamonds += i.num;
+            if (i.id == Def.jinbi) PlayerDB.Ins.Gold += i.num;
+            if (i.id == Def.zuanshi) PlayerDB.Ins.Diamonds += i.num;
         }
         PlayerDB.Ins.AddItems(allItems);
     }

@@ -23,8 +23,8 @@ public class PassMenu : MonoBehaviour {
     {
         // Integer division gives the chapter index: passMaxGuankaIndex 7 with zjguankaNum 5 gives
         // 1, so chapter key "2" is loaded.
-        int passguankaid = PlayerDB.Ins.passMaxGuankaIndex / PlayerDB.Ins.zjguankaNum;
-        chapter zhangjie = Config.GetInfo<chapter>(passguankaid + 1 + "");
+        int chapterIndex = PlayerDB.Ins.passMaxGuankaIndex / PlayerDB.Ins.zjguankaNum;
+        chapter zhangjie = Config.GetInfo<chapter>(chapterIndex + 1 + "");
         guanka.GetComponent<GuankaMenu>().SetGuankaData(zhangjie);
         description.GetComponent<SetGuankaDes>().SetDescription(PlayerDB.Ins.passMaxGuankaIndex);
     }

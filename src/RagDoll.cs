@@ -13,7 +13,7 @@ public class RagDoll : MonoBehaviour
         if (MonsterUtil.bodyDic.TryGetValue(pos.name, out value) && value == BodyPos.Head && head)
         {
             head.enabled = false;
-            GameObject go = MemPool.ins.Create("blood", pos.localPosition, pos.localRotation, pos.localScale, pos);
+            MemPool.ins.Create("blood", pos.localPosition, pos.localRotation, pos.localScale, pos);
         }
     }
 }

@@ -16,12 +16,12 @@ public class SetGuankaDes : MonoBehaviour {
         System.Type type = p.GetType();
         for (int i=0;i<3;i++)
         {
-            string str = "star" + (i + 1) + "Desc";
+            string descFieldName = "star" + (i + 1) + "Desc";
             //获取每个字段
-            string fieldName = "star" + (i + 1) + "Value";
+            string valueFieldName = "star" + (i + 1) + "Value";
             //获取字段的值
-            string strvalue = type.GetField(fieldName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p).ToString();
-            string strDesc = type.GetField(str).GetValue(p).ToString();
+            string strvalue = type.GetField(valueFieldName, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p).ToString();
+            string strDesc = type.GetField(descFieldName).GetValue(p).ToString();
             // Each '@' in starNDesc is replaced by the value of starNValue, so "A @ B" with value
             // 30 becomes "A 30 B". tiaojianList needs at least three labels.
             tiaojianList[i].text = strDesc.Replace("@", strvalue); 

@@ -18,7 +18,7 @@ public class UIFollowTarget : MonoBehaviour
 
         Vector3 targetPos = uiCamera.ViewportToWorldPoint(new Vector3(pos.x, pos.y, 1.8f));
 
-        transform.position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+        transform.position = targetPos;
 
         transform.localPosition = new Vector3(Mathf.Abs(transform.localPosition.x), Mathf.Abs(transform.localPosition.y), Mathf.Abs(transform.localPosition.z));
     }

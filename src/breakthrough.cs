@@ -354,16 +354,16 @@ public class breakthrough : BaseView
         GameObject oneItem = boxinfo.items[0];
         GameObject threeitem = boxinfo.items[1];
 
-        List<ItemStore> nomoneyItems = items.FindAll(i => i.id != 10000003 && i.id != 10000004);
+        List<ItemStore> nomoneyItems = items.FindAll(i => i.id != Def.jinbi && i.id != Def.zuanshi);
         //改变界面数据显示
         foreach (var money in items)
         {
-            if (money.id == 10000003)
+            if (money.id == Def.jinbi)
             {
                 boxinfo.money[0].text = money.num + "";
                 PlayerDB.Ins.Gold += money.num;
             }
-            if (money.id == 10000004)
+            if (money.id == Def.zuanshi)
             {
                 boxinfo.money[1].text = money.num + "";
                 PlayerDB.Ins.Diamonds += money.num;

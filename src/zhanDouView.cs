@@ -439,10 +439,10 @@ private float cdMax = 5;
 
 	void Jiaxue (GameObject go)
 	{
-        Debug.LogError("currentHP:"+currentHP+"      HPMAX:"+1500+"        "+PlayerDB.Ins.Increase);
+        Debug.LogError("currentHP:"+currentHP+"      HPMAX:"+PlayerControl.HPMax+"        "+PlayerDB.Ins.Increase);
 		item al =Config.GetInfo<item> (Def.hpID+"");
 		int addhp=al.supplementHp;
-		if (currentHP == 1500f*PlayerDB.Ins.Increase) {
+		if (currentHP == PlayerControl.HPMax*PlayerDB.Ins.Increase) {
 			return;
 		}
 		int hp=PlayerDB.Ins.GetItem (Def.hpID);
@@ -498,8 +498,8 @@ private float cdMax = 5;
 	public void Damage (int value)
 	{
 		currentHP += value;
-		if (currentHP >= 1500f*PlayerDB.Ins.Increase) {
-			currentHP = 1500f*PlayerDB.Ins.Increase;
+		if (currentHP >= PlayerControl.HPMax*PlayerDB.Ins.Increase) {
+			currentHP = PlayerControl.HPMax*PlayerDB.Ins.Increase;
 		}
 		if (value < 0 ) {
             blood.ResetToBeginning();
@@ -533,7 +533,7 @@ private float cdMax = 5;
 
 	private void SliderSlide ()
 	{
-		var value = currentHP / (1500f*PlayerDB.Ins.Increase);	
+		var value = currentHP / (PlayerControl.HPMax*PlayerDB.Ins.Increase);	
 		var lv = 0.0f;
 		slider.fillAmount = Mathf.SmoothDamp(slider.fillAmount, value, ref lv, 0.08f);
 	}
