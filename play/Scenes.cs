@@ -42,7 +42,7 @@ namespace Play
         // An instance of a shipped prefab, placed in the scene under parent and named as given.
         public static GameObject Prefab(string path, Transform parent, string name = null)
         {
-            var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path), parent);
+            var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path), parent);
             go.name = name ?? go.name.Replace("(Clone)", "");
             return go;
         }

@@ -287,7 +287,7 @@ public class BattleTests
         Level(0);
         Assert.Null(new MonsterValue(1001, 1).itemDrop);
         var boss = new MonsterValue(1005, 1).itemDrop;
-        Assert.Equal(new[] { 10000005, 10000002 }, boss.Select(s => s.id));
+        Assert.Equal(new[] { Def.shoulei, Def.hpID }, boss.Select(s => s.id));
         Assert.All(boss, s => Assert.Equal(1, s.num));
     }
 

@@ -112,7 +112,7 @@ public class EndlessTests
         // Within a pack of the maximum, the pack fills HP up to it and no further.
         Assert.InRange(Hp, 1201, 1499);
         host.Play("click heal");
-        Assert.Equal(1500, Hp);
+        Assert.Equal(PlayerControl.HPMax, Hp);
         Assert.Equal("0", Label("zhanDouView/heal/num"));
         Game.Restart();
         Assert.Equal(0, PlayerDB.Ins.GetItem(Def.hpID));
@@ -199,9 +199,9 @@ public class EndlessTests
             int handlers = InputEvent.Ins.AmmoNum.GetInvocationList().Length + InputEvent.Ins.InView.GetInvocationList().Length;
             host.Play("click pause");
             Assert.Equal(0, Time.timeScale);
-            var z = Monsters()[0].transform.position;
+            var pausedPos = Monsters()[0].transform.position;
             host.Play("wait 1");
-            Assert.Equal(z, Monsters()[0].transform.position);
+            Assert.Equal(pausedPos, Monsters()[0].transform.position);
             host.Play("click shengYin", "click zhenDong", "click yinYue");
             Assert.Equal("PauseView\n  shengYin \"声音\"\n    jinZhi <>\n  zhenDong \"震动\"\n    jinZhi <>\n  yinYue \"音乐\"\n    jinZhi <>\n  resume \"继续\"\n  menu \"返回菜单\"\n",
                 host.Show("PauseView").Replace("\r", ""));
@@ -211,7 +211,7 @@ public class EndlessTests
             Assert.False(Shown("shengYin/jinZhi") || Shown("zhenDong/jinZhi") || Shown("yinYue/jinZhi"));
             host.Play("click resume", "wait 1");
             Assert.Equal(1, Time.timeScale);
-            Assert.NotEqual(z, Monsters()[0].transform.position);
+            Assert.NotEqual(pausedPos, Monsters()[0].transform.position);
             Assert.True(Shown("zhanDouView") && !Shown("PauseView"));
             Assert.Equal(handlers, InputEvent.Ins.AmmoNum.GetInvocationList().Length + InputEvent.Ins.InView.GetInvocationList().Length);
             // a monster out of sight on the left raises the left arrow
@@ -257,7 +257,7 @@ public class EndlessTests
     // PlayerControl.AddHP: a pack is spent only when there is one and HP is below the maximum.
     [Theory]
     [InlineData(0, 1000, 1000, 0)]
-    [InlineData(2, 1500, 1500, 2)]
+    [InlineData(2, PlayerControl.HPMax, PlayerControl.HPMax, 2)]
     [InlineData(2, 1000, 1300, 1)]
     public void HealNeedsAPackAndLostHp(int packs, int hp, int hpAfter, int packsAfter)
     {
