@@ -115,15 +115,15 @@ public static class FPSUtil
     /// <summary>
     /// 提示
     /// </summary>
-    /// <param name="str">String.</param>
+    /// <param name="message">String.</param>
     /// <param name="parent">Parent.</param>
-    public static void PopTip(string str, Transform parent)
+    public static void PopTip(string message, Transform parent)
     {
-        var temp = Resources.Load("View/tanChu");
-        var tip = Object.Instantiate(temp) as GameObject;
+        var prefab = Resources.Load("View/tanChu");
+        var tip = Object.Instantiate(prefab) as GameObject;
         tip.transform.parent = parent;
         tip.transform.localScale = new Vector3(1f, 1f, 1f);
-        tip.GetComponentInChildren<UILabel>().text = str;
+        tip.GetComponentInChildren<UILabel>().text = message;
         var tweens = tip.GetComponents<UITweener>();
         foreach (var tween in tweens)
         {

@@ -50,14 +50,14 @@ public class GuankaMenu : MonoBehaviour
             // ZjBoxClick parses this name back into an index.
             item.GetChild(0).GetChild(0).name = i + "";
 
-            GameObject go1 = item.GetChild(0).GetChild(0).gameObject;
-            DBField db = go1.GetComponent<DBField>();
-            if (!db) db = go1.AddComponent<DBField>();
+            GameObject box18Btn = item.GetChild(0).GetChild(0).gameObject;
+            DBField db = box18Btn.GetComponent<DBField>();
+            if (!db) db = box18Btn.AddComponent<DBField>();
             // ID 1 means the chest can be claimed; for ID 0, ZjBoxClick pops a tip instead.
             db.ID = show ? 1 : 0;
             // Assigning onClick replaces any earlier handler, so repeated SetGuankaData calls do
             // not stack handlers.
-            UIEventListener.Get(go1).onClick = ZjBoxClick;
+            UIEventListener.Get(box18Btn).onClick = ZjBoxClick;
             //设置27按钮
             i= (zj.ID - 1) * 2 + 1;
             light = ((PlayerDB.Ins.zjState  & (1<<i) )<= 0);
@@ -65,18 +65,18 @@ public class GuankaMenu : MonoBehaviour
             item.GetChild(1).GetChild(0).GetChild(0).gameObject.SetActive(show);
             item.GetChild(1).GetChild(0).name = i + "";
 
-            GameObject go2= item.GetChild(1).GetChild(0).gameObject;
-            db = go2.GetComponent<DBField>();
-            if (!db) db = go2.AddComponent<DBField>();
+            GameObject box27Btn= item.GetChild(1).GetChild(0).gameObject;
+            db = box27Btn.GetComponent<DBField>();
+            if (!db) db = box27Btn.AddComponent<DBField>();
             db.ID = show ? 1 : 0;
-            UIEventListener.Get(go2).onClick = ZjBoxClick;
+            UIEventListener.Get(box27Btn).onClick = ZjBoxClick;
         foreach (Transform child in guanka)
         {
             //将按钮根据名字的最后一个数字重新排序
             int guankaIndex = int.Parse(child.name.Substring(child.name.Length - 1));
              // Child names must end in one digit from 1 to 9. For example, with chapter ID 2 and 9
              // levels per chapter, a child whose name ends in 3 gets global index 9 + 2 = 11.
-             int i2 = (zj.ID - 1) * PlayerDB.Ins.zjguankaNum + guankaIndex - 1;
+             int levelIndex = (zj.ID - 1) * PlayerDB.Ins.zjguankaNum + guankaIndex - 1;
              bool isPass = (PlayerDB.Ins.passMaxGuankaIndex >= ((zj.ID - 1) * PlayerDB.Ins.zjguankaNum + guankaIndex - 1));
             // Levels up to the newest unlocked one are opened, in this chapter or an earlier one;
             // every other child shows just its lock.
@@ -87,7 +87,7 @@ public class GuankaMenu : MonoBehaviour
                 child.FindChild("baoXiang").gameObject.SetActive(true);
                 Transform guankaObj = child.FindChild("guanka");
                 Transform baoxiang = child.FindChild("baoXiang");
-                Transform star1 = guankaObj.FindChild("star");
+                Transform starGroup = guankaObj.FindChild("star");
                 Transform lockobj = child.FindChild("lock");
                 lockobj.gameObject.SetActive(false);
                 bool isboxOpen = false;
@@ -95,14 +95,14 @@ public class GuankaMenu : MonoBehaviour
                 baoxiang.gameObject.SetActive(false);
                 if (PlayerDB.Ins.PassInfo != null && PlayerDB.Ins.PassInfo.Count > 0)
                 {
-                    // A set BoxState bit i2 shows the unopened chest in place of the level button.
+                    // A set BoxState bit levelIndex shows the unopened chest in place of the level button.
                     // C# uses only the low five bits of an int shift count, so indexes of 32 and
                     // up reuse bits 0 to 31.
-                    int isopen = PlayerDB.Ins.BoxState & (1 << i2);
-                    baoxiang.gameObject.SetActive(isopen > 0);
-                    guankaObj.gameObject.SetActive(isopen <= 0);
+                    int boxBit = PlayerDB.Ins.BoxState & (1 << levelIndex);
+                    baoxiang.gameObject.SetActive(boxBit > 0);
+                    guankaObj.gameObject.SetActive(boxBit <= 0);
 
-                    isboxOpen = isopen > 0;
+                    isboxOpen = boxBit > 0;
                 }
 
                 DBField dbguanka = guankaObj.GetComponent<DBField>();
@@ -114,19 +114,18 @@ public class GuankaMenu : MonoBehaviour
                     dbguanka = guankaObj.gameObject.AddComponent<DBField>();
                     dbbaoxiang = baoxiang.gameObject.AddComponent<DBField>();
                 }
-                dbguanka.ID = i2;
-                dbbaoxiang.ID = i2;
+                dbguanka.ID = levelIndex;
+                dbbaoxiang.ID = levelIndex;
                     UIEventListener.Get(guankaObj.gameObject).onClick = SelectGuanKa;
                 UIEventListener.Get(baoxiang.gameObject).onClick = OpenBox;
                 //设置星级
-                star1.gameObject.SetActive(true);
+                starGroup.gameObject.SetActive(true);
                 // Star children are lit in order. A 2-star result lights children 0 and 1 and
                 // leaves the rest black, and levels without a PassInfo entry stay all black.
-                for (int j = 0; j < star1.childCount; j++)
+                for (int j = 0; j < starGroup.childCount; j++)
                 {
-                    bool hasstar = i2 < PlayerDB.Ins.PassInfo.Count && (FPSUtil.GetStarNum(PlayerDB.Ins.PassInfo[i2].tjResult) >= j + 1);
-                    Sprite starsp = hasstar ? starWhite : starBlack;
-                    star1.GetChild(j).GetComponent<UI2DSprite>().sprite2D = starsp;
+                    bool hasstar = levelIndex < PlayerDB.Ins.PassInfo.Count && (FPSUtil.GetStarNum(PlayerDB.Ins.PassInfo[levelIndex].tjResult) >= j + 1);
+                    starGroup.GetChild(j).GetComponent<UI2DSprite>().sprite2D = hasstar ? starWhite : starBlack;
                 }
 
 
@@ -134,7 +133,7 @@ public class GuankaMenu : MonoBehaviour
                 if (jiantouobj)
                 {
                     // Arrows follow every level before the newest one; the newest level gets none.
-                    if (i2 < PlayerDB.Ins.passMaxGuankaIndex)
+                    if (levelIndex < PlayerDB.Ins.passMaxGuankaIndex)
                     {
                         jiantouobj.gameObject.SetActive(true);
                     }
@@ -145,7 +144,7 @@ public class GuankaMenu : MonoBehaviour
                 }
                 // The newest unlocked level starts out selected, which fills the description
                 // panel.
-                if (i2 == PlayerDB.Ins.passMaxGuankaIndex) SelectGuanKa(guankaObj.gameObject);
+                if (levelIndex == PlayerDB.Ins.passMaxGuankaIndex) SelectGuanKa(guankaObj.gameObject);
             }
             else
             {
@@ -235,14 +234,14 @@ public class GuankaMenu : MonoBehaviour
     /// <summary>
     /// 在父物体下生成一个提示
     /// </summary>
-    /// <param name="str"></param>
-    public void PopTip(string str, Transform parent)
+    /// <param name="message"></param>
+    public void PopTip(string message, Transform parent)
     {
         // A missing prefab at this Resources path makes Instantiate fail.
         GameObject tip = (GameObject)GameObject.Instantiate(Resources.Load("VRUISprite/view/tanChu"));
         tip.transform.parent = parent;
         tip.transform.localScale = Vector3.one;
-        tip.GetComponentInChildren<UILabel>().text = str;
+        tip.GetComponentInChildren<UILabel>().text = message;
         // GameObject.Find returns null when the head object is absent, so the .transform access
         // would throw.
         tip.GetComponent<LookAtTarget>().target = GameObject.Find("MojingMain/MojingVrHead").transform;
@@ -286,14 +285,14 @@ public class GuankaMenu : MonoBehaviour
            int zjindex = id/2;
            int s18s27 =id%2;//0:18,1:27
            chapter zj = Config.GetInfo<chapter>((zjindex + 1) + "");
-           string pa = string.Empty;
+           string rewardPack = string.Empty;
            if (s18s27 > 0)
            {
-               pa = zj.star27Pack;
+               rewardPack = zj.star27Pack;
            }else{
-               pa = zj.star18Pack;
+               rewardPack = zj.star18Pack;
            }
-           string[] reward = pa.Split(';');
+           string[] reward = rewardPack.Split(';');
            List<ItemStore> itemList = new List<ItemStore>();
            for (int i = 0; i < reward.Length; i++)
            {
@@ -309,13 +308,13 @@ public class GuankaMenu : MonoBehaviour
     {
         // Gold and diamond ids go to the currency counters; everything else goes into the
         // inventory in one AddItems call.
-        List<ItemStore> allItems = items.FindAll(i => i.id != Def.jinbi && i.id != Def.zuanshi);
+        List<ItemStore> inventoryItems = items.FindAll(i => i.id != Def.jinbi && i.id != Def.zuanshi);
         foreach (ItemStore i in items)
         {
             if (i.id == Def.jinbi) PlayerDB.Ins.Gold += i.num;
             if (i.id == Def.zuanshi) PlayerDB.Ins.Diamonds += i.num;
         }
-        PlayerDB.Ins.AddItems(allItems);
+        PlayerDB.Ins.AddItems(inventoryItems);
     }
     /// <summary>
     /// 播放按钮放大消失动画
@@ -326,18 +325,18 @@ public class GuankaMenu : MonoBehaviour
     {
         // A clone is animated so the original can be hidden at once and handed to the callback
         // afterwards.
-        GameObject tem = GameObject.Instantiate(go);
-        tem.transform.parent = go.transform.parent;
-        tem.transform.position = go.transform.position;
-        tem.transform.rotation = go.transform.rotation;
-        tem.transform.localScale = go.transform.localScale;
+        GameObject clone = GameObject.Instantiate(go);
+        clone.transform.parent = go.transform.parent;
+        clone.transform.position = go.transform.position;
+        clone.transform.rotation = go.transform.rotation;
+        clone.transform.localScale = go.transform.localScale;
         go.SetActive(false);
         // The scale (0.45 s) and the move toward this menu's position (0.5 s) run together, and
         // the callback fires only after the longer move ends.
-        tem.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.45f);
-        tem.transform.DOMove(transform.position, 0.5f,false).OnComplete(() =>
+        clone.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.45f);
+        clone.transform.DOMove(transform.position, 0.5f,false).OnComplete(() =>
         {
-            Destroy(tem);
+            Destroy(clone);
             if (complete != null)
             {
                 complete(go);
@@ -347,20 +346,20 @@ public class GuankaMenu : MonoBehaviour
 
     private int GetZhanJieStarNum(int zjIndex)
     {
-        int num = 0;
-        int num2 = 0;
+        int total = 0;
+        int starNum = 0;
         // Always sums nine consecutive level indexes starting at zjIndex * zjguankaNum; indexes
         // beyond PassInfo count as zero stars.
         for (int i = 0; i < 9; i++)
         {
-            num2 = 0;
+            starNum = 0;
             int guankaindex=zjIndex * PlayerDB.Ins.zjguankaNum + i;
             if (guankaindex < PlayerDB.Ins.PassInfo.Count)
             {
-                num2 = FPSUtil.GetStarNum(PlayerDB.Ins.PassInfo[guankaindex].tjResult);
+                starNum = FPSUtil.GetStarNum(PlayerDB.Ins.PassInfo[guankaindex].tjResult);
             }
-            num += num2;
+            total += starNum;
         }
-        return num;
+        return total;
     }
 }

@@ -67,14 +67,14 @@ public class HUDTxt : MonoBehaviour
     //根据世界地图位置计算位置
     public void OverlayPosition(Vector3 worldPoint)
     {
-        Vector3 temp = PlayerControl.Ins.eyeCamera.WorldToViewportPoint(worldPoint);
+        Vector3 viewportPoint = PlayerControl.Ins.eyeCamera.WorldToViewportPoint(worldPoint);
         // Viewport coordinates carry over between the two cameras, and the fixed depth of 1.8 puts
         // the label on a plane in front of the UI camera.
-        Vector3 tempWorld = uiCamera.ViewportToWorldPoint(new Vector3(temp.x, temp.y, 1.8f));
+        Vector3 uiWorldPoint = uiCamera.ViewportToWorldPoint(new Vector3(viewportPoint.x, viewportPoint.y, 1.8f));
         // With speed 3 at 60 fps, each frame closes about 5% of the remaining gap, so the label
         // rises fast at first and levels off near range (0.3).
         upLerp = Mathf.Lerp(upLerp, range, Time.deltaTime * speed);
-        transform.position = new Vector3(tempWorld.x + offsetX, tempWorld.y + upLerp, tempWorld.z);
+        transform.position = new Vector3(uiWorldPoint.x + offsetX, uiWorldPoint.y + upLerp, uiWorldPoint.z);
         transform.localRotation = Quaternion.identity;
     }
 

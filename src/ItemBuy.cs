@@ -9,11 +9,11 @@ public class ItemBuy:MonoBehaviour
     {
         Navigate navigate = ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
         navigate.RemoveRows();
-        ListWrapper lw = new ListWrapper() { cells = new List<GameObject>() };
+        ListWrapper row = new ListWrapper() { cells = new List<GameObject>() };
         for (int i = 0; i < buyList.Count; i++)
         {
-            lw.cells.Add(buyList[i]);
+            row.cells.Add(buyList[i]);
         }
-        navigate.AddRow(lw);
+        navigate.AddRow(row);
     }
 }

@@ -26,33 +26,33 @@ public class ItemLoad : MonoBehaviour {
 	//载入数据 
 	IEnumerator LoadData(){
 		var goodsList = Config.GetTable<shop>();
-		var gunList = goodsList.FindAll(a => a.classes == 1);
-		if (gunList == null)
+		var itemRows = goodsList.FindAll(a => a.classes == 1);
+		if (itemRows == null)
 		{
 			Debug.LogError("载入item数据出错");
 		}
 		else
 		{
-			List<shop> temp = new List<shop>(6);
-			int dataCount = 0;//计算排序
-			for (int i = 0; i < gunList.Count; ++i)
+			List<shop> pageItems = new List<shop>(6);
+			int pageNumber = 0;//计算排序
+			for (int i = 0; i < itemRows.Count; ++i)
 			{
-				temp.Add(gunList[i]);
+				pageItems.Add(itemRows[i]);
 				// The second condition flushes the last partial page; 14 items give pages of 6, 6
 				// and 2.
-				if (temp.Count >= 6 || i==gunList.Count-1) 
+				if (pageItems.Count >= 6 || i==itemRows.Count-1) 
 				{
 					var tableclon = Instantiate(table);
 					tableclon.SetActive(true);
-					dataCount++;
-					tableclon.name = dataCount + "";
+					pageNumber++;
+					tableclon.name = pageNumber + "";
 					tableclon.transform.parent = this.grid.transform;
 					tableclon.transform.localPosition = Vector3.zero;
 					tableclon.transform.localScale = Vector3.one;
 					UIGrid tab = tableclon.transform.GetChild(0).GetComponent<UIGrid>();
 					tab.onCustomSort = SortByIndex;
-					CreateTable(tab,temp);
-					temp.Clear();
+					CreateTable(tab,pageItems);
+					pageItems.Clear();
 					tab.repositionNow=true;
 					// Waits 0.1 s between pages before the outer grid is repositioned and shown.
 					yield return new WaitForSeconds(0.1f);
@@ -69,15 +69,15 @@ public class ItemLoad : MonoBehaviour {
 		// LoadData has built some.
 		if(navRow.Count>0)
 		{
-			var temp=ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
-			temp.RemoveRows();
-			temp.AddRange(navRow);
+			var navigate=ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
+			navigate.RemoveRows();
+			navigate.AddRange(navRow);
 		}
 	}
 
 	public void CreateTable(UIGrid table, IEnumerable<shop> items)
 	{
-		ListWrapper rows = null;
+		ListWrapper row = null;
 		Navigate nav=ViewManager.Ins.GetCurrentView().GetComponent<Navigate>();
 		int i=0;
 		foreach(var item in items)
@@ -93,11 +93,11 @@ public class ItemLoad : MonoBehaviour {
 			// buttons go into the row opened at every third item.
 			if (i % 3 == 0)
 			{
-				rows = new ListWrapper { cells = new List<GameObject>() };
-				nav.AddRow(rows);
-				navRow.Add(rows);
+				row = new ListWrapper { cells = new List<GameObject>() };
+				nav.AddRow(row);
+				navRow.Add(row);
 			}
-			  rows.cells.Add(ip.buyBtn);
+			  row.cells.Add(ip.buyBtn);
 			i++;
         }
 	 

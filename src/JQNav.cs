@@ -36,8 +36,8 @@ public class JQNav : MonoBehaviour
             GameObject current = ViewManager.Ins.GetCurrentView();
             // The first child is sent if it is active; otherwise the second is sent, whatever its
             // own state.
-            bool dir = transform.GetChild(0).gameObject.activeSelf;
-            GameObject go = dir ? transform.GetChild(0).gameObject : transform.GetChild(1).gameObject;
+            bool firstActive = transform.GetChild(0).gameObject.activeSelf;
+            GameObject go = firstActive ? transform.GetChild(0).gameObject : transform.GetChild(1).gameObject;
             current.GetComponent<breakthrough>().LRClick(go);
         }
     }

@@ -12,11 +12,10 @@ public class Look : MonoBehaviour
 	void Awake ()
 	{
 	    pass p = Config.GetInfo<pass>(PlayerDB.Ins.currentGuankaIndex + 1 + "");
-	    Vector3 vector = p.point.ToVector3();
-	    transform.position = new Vector3(vector.x, vector.y, vector.z);
+	    transform.position = p.point.ToVector3();
 	    string[] lookTarget = p.mPoint.Split(';');
-	    Vector3 o = lookTarget[2].ToVector3();
-	    transform.LookAt(o);
+	    Vector3 lookPoint = lookTarget[2].ToVector3();
+	    transform.LookAt(lookPoint);
 	    // Zero X and Z in the Euler angles keep only the yaw, so the camera stays level even if
 	    // LookAt tilted it.
 	    transform.localRotation = Quaternion.Euler(0, transform.rotation.eulerAngles.y + 30, 0);
@@ -27,9 +26,9 @@ public class Look : MonoBehaviour
     {
         pass p = Config.GetInfo<pass>(PlayerDB.Ins.currentGuankaIndex + 1 + "");
         string[] lookTarget = p.mPoint.Split(';');
-        Vector3 o = lookTarget[2].ToVector3();
+        Vector3 lookPoint = lookTarget[2].ToVector3();
         // Marks the same look target with a unit cube in the editor.
-        Gizmos.DrawCube(o,Vector3.one);
+        Gizmos.DrawCube(lookPoint,Vector3.one);
     }
 
     void Update ()

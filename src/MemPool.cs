@@ -83,13 +83,13 @@ public class MemPool : MonoBehaviour
         }
         else
         {
-            GameObject temp = resList.Find(i => i.name == objName);
-            if (!temp)
+            GameObject prefab = resList.Find(i => i.name == objName);
+            if (!prefab)
             {
                 Debug.LogError("对象池中没有这个物体：" + objName);
                 return null;
             }
-            go = Instantiate(temp);
+            go = Instantiate(prefab);
             DBField db = go.AddComponent<DBField>();
             db.type = objName;
         }
@@ -107,20 +107,20 @@ public class MemPool : MonoBehaviour
     /// <param name="parentNode">Parent node.</param>
     public GameObject Create(string name, Vector3 pos, Quaternion rot, Vector3 scal, Transform parentNode = null)
     {
-        GameObject HookSpider = GetPoolObj(name);
-        if (HookSpider)
+        GameObject obj = GetPoolObj(name);
+        if (obj)
         {
             if (parentNode)
             {
-                HookSpider.transform.parent = parentNode;
+                obj.transform.parent = parentNode;
             }
 
-            HookSpider.transform.localPosition = pos;
-            HookSpider.transform.localRotation = rot;
-            HookSpider.transform.localScale = scal;
-            HookSpider.SetActive(true);
+            obj.transform.localPosition = pos;
+            obj.transform.localRotation = rot;
+            obj.transform.localScale = scal;
+            obj.SetActive(true);
         }
-        return HookSpider;
+        return obj;
     }
 
     /// <summary>
@@ -168,19 +168,19 @@ public class MemPool : MonoBehaviour
             name = "feijiangshi";
         }
 
-        GameObject HookSpider = GetPoolObj(name);
-        if (HookSpider)
+        GameObject obj = GetPoolObj(name);
+        if (obj)
         {
             if (parentNode != null)
             {
-                HookSpider.transform.parent = parentNode;
+                obj.transform.parent = parentNode;
             }
-            HookSpider.name = type.ToString();
-            HookSpider.transform.position = pos;
-            HookSpider.transform.rotation = rot;
-            HookSpider.SetActive(true);
+            obj.name = type.ToString();
+            obj.transform.position = pos;
+            obj.transform.rotation = rot;
+            obj.SetActive(true);
         }
-        return HookSpider;
+        return obj;
     }
 
     /// <summary>

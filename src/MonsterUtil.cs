@@ -23,17 +23,17 @@ public static class MonsterUtil
     /// <param name="target">Target.</param>
     public static void SetBone(Transform src, Transform target)
     {
-        Transform[] tts = target.GetComponentsInChildren<Transform>(true);
-        Transform[] mts = src.GetComponentsInChildren<Transform>(true);
-        for (int i = 0; i < mts.Length; i++)
+        Transform[] targetBones = target.GetComponentsInChildren<Transform>(true);
+        Transform[] srcBones = src.GetComponentsInChildren<Transform>(true);
+        for (int i = 0; i < srcBones.Length; i++)
         {
-            for (int j = 0; j < tts.Length; j++)
+            for (int j = 0; j < targetBones.Length; j++)
             {
-                if (mts[i].name == tts[j].name)
+                if (srcBones[i].name == targetBones[j].name)
                 {
-                    tts[j].position = mts[i].position;
-                    tts[j].rotation = mts[i].rotation;
-                    tts[j].localScale = mts[i].localScale;
+                    targetBones[j].position = srcBones[i].position;
+                    targetBones[j].rotation = srcBones[i].rotation;
+                    targetBones[j].localScale = srcBones[i].localScale;
                     break;
                 }
             }
@@ -66,10 +66,10 @@ public static class MonsterUtil
     /// <param name="onORoff">If set to <c>true</c> on O ro off.</param>
     public static void TurnOnOffColider(Transform target, bool onORoff)
     {
-        Collider[] _cs = target.GetComponentsInChildren<Collider>();
-        for (int i = 0; i < _cs.Length; i++)
+        Collider[] colliders = target.GetComponentsInChildren<Collider>();
+        for (int i = 0; i < colliders.Length; i++)
         {
-            _cs[i].enabled = onORoff;
+            colliders[i].enabled = onORoff;
         }
     }
 
@@ -83,10 +83,10 @@ public static class MonsterUtil
         {
             return;
         }
-        ParticleSystem[] pss = particle.GetComponentsInChildren<ParticleSystem>();
-        for (int i = 0; i < pss.Length; i++)
+        ParticleSystem[] particleSystems = particle.GetComponentsInChildren<ParticleSystem>();
+        for (int i = 0; i < particleSystems.Length; i++)
         {
-            pss[i].Play();
+            particleSystems[i].Play();
         }
     }
 
@@ -94,13 +94,13 @@ public static class MonsterUtil
     /// 播放随机音效
     /// </summary>
     /// <param name="audiosource">Audiosource.</param>
-    /// <param name="clip">Clip.</param>
-    public static void PlayVoice(AudioSource audiosource, List<AudioClip> clip)
+    /// <param name="clips">Clip.</param>
+    public static void PlayVoice(AudioSource audiosource, List<AudioClip> clips)
     {
-        if (audiosource && clip != null && clip.Count > 0)
+        if (audiosource && clips != null && clips.Count > 0)
         {
-            int temp = UnityEngine.Random.Range(0, clip.Count);
-            Voice.PlayOneShot(audiosource, clip[temp], voiceType.forward);
+            int index = UnityEngine.Random.Range(0, clips.Count);
+            Voice.PlayOneShot(audiosource, clips[index], voiceType.forward);
         }
     }
 
@@ -121,8 +121,8 @@ public static class MonsterUtil
     /// <param name="src">Source.</param>
     public static void Fly(CharacterController src, float flyHeight)
     {
-        Vector3 temp = (PlayerControl.Ins.transform.position - src.transform.position + new Vector3(0, flyHeight, 0)).normalized;
-        src.Move(temp * Time.deltaTime * 2);
+        Vector3 direction = (PlayerControl.Ins.transform.position - src.transform.position + new Vector3(0, flyHeight, 0)).normalized;
+        src.Move(direction * Time.deltaTime * 2);
     }
 
     /// <summary>

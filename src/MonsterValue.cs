@@ -47,23 +47,23 @@ public class MonsterValue
     {
         get
         {
-            int[] temp = new int[2];
+            int[] amounts = new int[2];
             string[] dropinfo = drop.Split('_');
             if (dropinfo[0] == "1" && Random.Range(1, 101) <= int.Parse(dropinfo[3]))
             {
                 int min = int.Parse(dropinfo[1]);
                 int max = int.Parse(dropinfo[2]);
-                temp[0] = Random.Range(min, max + 1);
-                temp[1] = 0;
+                amounts[0] = Random.Range(min, max + 1);
+                amounts[1] = 0;
             }
             if (dropinfo[0] == "2" && Random.Range(1, 101) <= int.Parse(dropinfo[3]))
             {
                 int min = int.Parse(dropinfo[1]);
                 int max = int.Parse(dropinfo[2]);
-                temp[1] = Random.Range(min, max + 1);
-                temp[0] = 0;
+                amounts[1] = Random.Range(min, max + 1);
+                amounts[0] = 0;
             }
-            return temp;
+            return amounts;
         }
     }
 
@@ -75,14 +75,14 @@ public class MonsterValue
             {
                 return null;
             }
-            string[] ss = data.dropitems.Split(';');
+            string[] entries = data.dropitems.Split(';');
             List<ItemStore> items = new List<ItemStore>();
-            for (int i = 0, iMax = ss.Length; i < iMax; i++)
+            for (int i = 0, iMax = entries.Length; i < iMax; i++)
             {
-                string[] ss2 = ss[i].Split('_');
+                string[] parts = entries[i].Split('_');
                 ItemStore store = new ItemStore();
-                store.id = int.Parse(ss2[0]);
-                store.num = int.Parse(ss2[1]);
+                store.id = int.Parse(parts[0]);
+                store.num = int.Parse(parts[1]);
                 items.Add(store);
             }
             return items;
