@@ -23,7 +23,7 @@ public class breakthrough : BaseView
     GameObject preSelected;
     List<dialogue> dialogData;
     bool txtComplete;
-    TypewriterEffect temp;
+    TypewriterEffect typewriter;
     bool continueNext;
 
     #region 初始化
@@ -137,12 +137,12 @@ public class breakthrough : BaseView
             zjBoxroot.GetChild(0).gameObject.SetActive(bulingqu);
             zjBoxroot.GetChild(0).GetChild(0).name = zjBoxIndex + "";
             GameObject zjBox = zjBoxroot.GetChild(0).GetChild(0).gameObject;
-            DBField zjBoxtms = zjBox.GetComponent<DBField>();
-            if (!zjBoxtms)
+            DBField zjBoxField = zjBox.GetComponent<DBField>();
+            if (!zjBoxField)
             {
-                zjBoxtms = zjBox.AddComponent<DBField>();
+                zjBoxField = zjBox.AddComponent<DBField>();
             }
-            zjBoxtms.ID = keKai ? 1 : 0;
+            zjBoxField.ID = keKai ? 1 : 0;
             UIEventListener.Get(zjBox).onClick = ZjBoxClick;
 
 
@@ -154,12 +154,12 @@ public class breakthrough : BaseView
             zjBoxroot.GetChild(1).GetChild(0).GetChild(0).gameObject.SetActive(keKai);
             zjBoxroot.GetChild(1).GetChild(0).name = zjBoxIndex + "";
             zjBox = zjBoxroot.GetChild(1).GetChild(0).gameObject;
-            zjBoxtms = zjBox.GetComponent<DBField>();
-            if (!zjBoxtms)
+            zjBoxField = zjBox.GetComponent<DBField>();
+            if (!zjBoxField)
             {
-                zjBoxtms = zjBox.AddComponent<DBField>();
+                zjBoxField = zjBox.AddComponent<DBField>();
             }
-            zjBoxtms.ID = keKai ? 1 : 0;
+            zjBoxField.ID = keKai ? 1 : 0;
             UIEventListener.Get(zjBox).onClick = ZjBoxClick;
 
 
@@ -262,23 +262,23 @@ public class breakthrough : BaseView
             g.transform.parent.gameObject.SetActive(false);
             int index = int.Parse(g.name);
             int zjIndex = index / 2;//章节索引 从0开始
-            int flag = index % 2; //0:中星 1：高星
+            int starTier = index % 2; //0:中星 1：高星
             chapter zjInfo = Config.GetInfo<chapter>((zjIndex + 1) + "");
-            string item = string.Empty;
-            if (flag > 0)
+            string packSpec = string.Empty;
+            if (starTier > 0)
             {
-                item = zjInfo.star27Pack;
+                packSpec = zjInfo.star27Pack;
             }
             else
             {
-                item = zjInfo.star18Pack;
+                packSpec = zjInfo.star18Pack;
             }
-            string[] items = item.Split(new char[] { ';' });
+            string[] items = packSpec.Split(new char[] { ';' });
             List<ItemStore> itemSore = new List<ItemStore>();
             for (int j = 0; j < items.Length; j++)
             {
-                string[] temp = items[j].Split(new char[] { '_' });
-                itemSore.Add(new ItemStore { id = int.Parse(temp[0]), num = int.Parse(temp[1]) });
+                string[] idAndNum = items[j].Split(new char[] { '_' });
+                itemSore.Add(new ItemStore { id = int.Parse(idAndNum[0]), num = int.Parse(idAndNum[1]) });
             }
             PlayerDB.Ins.zjState |= (1 << ((index) & (31)));
 
@@ -292,14 +292,14 @@ public class breakthrough : BaseView
     private void OpenBox(GameObject go)
     {
         Transform trans = go.transform.parent.FindChild("guanka");
-        int nindex = nav.gk.FindIndex(i => go == i);
-        nav.gk[nindex] = trans.gameObject;
+        int navIndex = nav.gk.FindIndex(i => go == i);
+        nav.gk[navIndex] = trans.gameObject;
         PlayBoxAnim(go, delegate (GameObject g)
         {
             BoxTanChu(g);
-            Transform trans1 = g.transform.parent.FindChild("guanka");
-            trans1.gameObject.SetActive(true);
-            trans1.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
+            Transform guankaTrans = g.transform.parent.FindChild("guanka");
+            guankaTrans.gameObject.SetActive(true);
+            guankaTrans.SendMessage("OnHover", true, SendMessageOptions.DontRequireReceiver);
         });
     }
 
@@ -307,16 +307,16 @@ public class breakthrough : BaseView
     void PlayBoxAnim(GameObject go, Action<GameObject> complete)
     {
         GameObject src = go;
-        GameObject tem = Instantiate(src);
-        tem.transform.parent = go.transform.parent;
-        tem.transform.position = src.transform.position;
-        tem.transform.rotation = src.transform.rotation;
-        tem.transform.localScale = src.transform.localScale;
+        GameObject clone = Instantiate(src);
+        clone.transform.parent = go.transform.parent;
+        clone.transform.position = src.transform.position;
+        clone.transform.rotation = src.transform.rotation;
+        clone.transform.localScale = src.transform.localScale;
         src.SetActive(false);
-        tem.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.45f);
-        tem.transform.DOMove(transform.position, 0.5f).OnComplete(delegate ()
+        clone.transform.DOScale(new Vector3(1.3f, 1.3f, 1.3f), 0.45f);
+        clone.transform.DOMove(transform.position, 0.5f).OnComplete(delegate ()
             {
-                Destroy(tem);
+                Destroy(clone);
                 if (complete != null)
                 {
                     complete(src);
@@ -337,8 +337,8 @@ public class breakthrough : BaseView
         List<ItemStore> itemSore = new List<ItemStore>();
         for (int i = 0; i < items.Length; i++)
         {
-            string[] temp = items[i].Split(new char[] { '_' });
-            itemSore.Add(new ItemStore { id = int.Parse(temp[0]), num = int.Parse(temp[1]) });
+            string[] idAndNum = items[i].Split(new char[] { '_' });
+            itemSore.Add(new ItemStore { id = int.Parse(idAndNum[0]), num = int.Parse(idAndNum[1]) });
         }
         ShowBox(itemSore);
     }
@@ -356,17 +356,17 @@ public class breakthrough : BaseView
 
         List<ItemStore> nomoneyItems = items.FindAll(i => i.id != Def.jinbi && i.id != Def.zuanshi);
         //改变界面数据显示
-        foreach (var money in items)
+        foreach (var reward in items)
         {
-            if (money.id == Def.jinbi)
+            if (reward.id == Def.jinbi)
             {
-                boxinfo.money[0].text = money.num + "";
-                PlayerDB.Ins.Gold += money.num;
+                boxinfo.money[0].text = reward.num + "";
+                PlayerDB.Ins.Gold += reward.num;
             }
-            if (money.id == Def.zuanshi)
+            if (reward.id == Def.zuanshi)
             {
-                boxinfo.money[1].text = money.num + "";
-                PlayerDB.Ins.Diamonds += money.num;
+                boxinfo.money[1].text = reward.num + "";
+                PlayerDB.Ins.Diamonds += reward.num;
             }
         }
 
@@ -459,12 +459,12 @@ public class breakthrough : BaseView
 
     void PlayTxt(GameObject g)
     {
-        temp = g.AddComponent<TypewriterEffect>();
-        temp.charsPerSecond = 10;
-        temp.onFinished.Add(new EventDelegate(delegate ()
+        typewriter = g.AddComponent<TypewriterEffect>();
+        typewriter.charsPerSecond = 10;
+        typewriter.onFinished.Add(new EventDelegate(delegate ()
         {
             txtComplete = true;
-            Destroy(temp);
+            Destroy(typewriter);
         }));
     }
 

@@ -25,7 +25,7 @@ public class gunUpgrades : BaseView
     private int currentWeapID;//当前武器ID
     public GameObject[] chongzhi;//充值按钮
 
-    private GameObject obj;//存储武器模型
+    private GameObject modelPrefab;//存储武器模型
     private GameObject weapmodel;//实例化出来的武器模型  
     public override void Init()
     {
@@ -73,13 +73,13 @@ public class gunUpgrades : BaseView
     /// <param name="weapID"></param>
     public void GetModel(int weapID)
     {
-        gun info1 = Config.GetInfo<gun>(weapID + "");
-        if (info1 != null)
+        gun gunInfo = Config.GetInfo<gun>(weapID + "");
+        if (gunInfo != null)
         {
-            obj = Resources.Load("WeaModel/" + info1.name) as GameObject;
-            if (obj)
+            modelPrefab = Resources.Load("WeaModel/" + gunInfo.name) as GameObject;
+            if (modelPrefab)
             {
-                weapmodel = GameObject.Instantiate(obj);
+                weapmodel = GameObject.Instantiate(modelPrefab);
                 weapmodel.transform.parent = weapType.transform.parent;
                 weapmodel.transform.localPosition = Vector3.zero;
                 weapmodel.transform.localRotation = Quaternion.identity;

@@ -49,8 +49,8 @@ public class gunView : BaseView
         {
             ToggleButton(barList[0]);
         }
-        List<GunStore> gun = PlayerDB.Ins.GetweapSotreList();
-        foreach (GunStore item in gun)
+        List<GunStore> ownedGuns = PlayerDB.Ins.GetweapSotreList();
+        foreach (GunStore item in ownedGuns)
         {
          
             if (item.eqump)

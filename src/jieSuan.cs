@@ -39,21 +39,21 @@ public class jieSuan : BaseView
 
         pass info = Config.GetInfo<pass>((PlayerDB.Ins.currentGuankaIndex + 1) + "");
 
-        System.Type pp = info.GetType();
+        System.Type passType = info.GetType();
 
         starnum = ZombieDeadManager.Ins.tjjudge.GetStarNum();
         //条件的个数最好和星星的个数一样多
         for (int i = 0; i < starList.Count; i++)
         {
-            string desc = "star" + (i + 1) + "Desc";
-            string value = "star" + (i + 1) + "Value";
-            string val = pp.GetField(value).GetValue(info).ToString();
-            string tjStr = pp.GetField(desc).GetValue(info).ToString();
+            string descFieldName = "star" + (i + 1) + "Desc";
+            string valueFieldName = "star" + (i + 1) + "Value";
+            string starValue = passType.GetField(valueFieldName).GetValue(info).ToString();
+            string tjStr = passType.GetField(descFieldName).GetValue(info).ToString();
 
             starList[i].transform.FindChild("succeed").gameObject.SetActive(false);
             starList[i].transform.FindChild("fail").gameObject.SetActive(false);
 
-            tjList[i].GetComponentInChildren<UILabel>().text = (tjState[i] ? "[39FA02]" : "[D13D09]") + tjStr.Replace("@", val);
+            tjList[i].GetComponentInChildren<UILabel>().text = (tjState[i] ? "[39FA02]" : "[D13D09]") + tjStr.Replace("@", starValue);
             tjList[i].transform.FindChild("panDuan/gou").gameObject.SetActive(tjState[i]);
             tjList[i].transform.FindChild("panDuan/cha").gameObject.SetActive(!tjState[i]);
         }
@@ -72,11 +72,11 @@ public class jieSuan : BaseView
                 for (int k = 0; k < ZombieDeadManager.Ins.itemStore.Count; k++)
                 {
 
-                    UI2DSprite s = diaojuList[i].transform.GetChild(k).FindChild("2D Sprite").GetComponent<UI2DSprite>();
+                    UI2DSprite icon = diaojuList[i].transform.GetChild(k).FindChild("2D Sprite").GetComponent<UI2DSprite>();
                     UILabel num = diaojuList[i].transform.GetChild(k).FindChild("shuLiang").GetComponentInChildren<UILabel>();
-                    item it = Config.GetInfo<item>(ZombieDeadManager.Ins.itemStore[k].id + "");
+                    item itemInfo = Config.GetInfo<item>(ZombieDeadManager.Ins.itemStore[k].id + "");
 
-                    s.sprite2D = FPSUtil.GetSprite<Sprite>(it.icon3, ResType.dropIcon);
+                    icon.sprite2D = FPSUtil.GetSprite<Sprite>(itemInfo.icon3, ResType.dropIcon);
                     num.text = ZombieDeadManager.Ins.itemStore[k].num + "";
                 }
             }

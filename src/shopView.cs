@@ -39,10 +39,10 @@ public class shopView : BaseView
         GameObject btn = btns.Find(i => { return i.name == go.name; });
         if (btn)
         {
-            UI2DSprite spr2 = btn.GetComponent<UI2DSprite>();
-            if (spr2)
+            UI2DSprite btnSprite = btn.GetComponent<UI2DSprite>();
+            if (btnSprite)
             {
-                spr2.sprite2D = sprites[1];
+                btnSprite.sprite2D = sprites[1];
             }
         }
 
