@@ -148,8 +148,8 @@ public class tjJudge
 
 		for (int i = 0; i < 3; i++) {
 			
-			bool bo = (tjResult & (1 << i))>0;
-			InputEvent.Ins.jugdeExqute(i, bo);
+			bool met = (tjResult & (1 << i))>0;
+			InputEvent.Ins.jugdeExqute(i, met);
 		}
 	}
 
@@ -158,14 +158,14 @@ public class tjJudge
     /// </summary>
    public void GetResult()
     {
-        pass c = Config.GetInfo<pass>((gkindex + 1).ToString());
-        var t = c.GetType();
+        pass passInfo = Config.GetInfo<pass>((gkindex + 1).ToString());
+        var passType = passInfo.GetType();
         for (int i = 0; i < 3; i++)
         {
             var indexStr = "star" + (i + 1);
             var valueIndexStr = "star" + (i + 1) + "Value";
-            var judegeValue = (t.GetField(valueIndexStr).GetValue(c).ToString());
-            int judgeType = (int)t.GetField(indexStr).GetValue(c);
+            var judegeValue = (passType.GetField(valueIndexStr).GetValue(passInfo).ToString());
+            int judgeType = (int)passType.GetField(indexStr).GetValue(passInfo);
             int judgeValue = 0;
             bool isnumber = int.TryParse(judegeValue, out judgeValue);
             if (isnumber)
@@ -185,20 +185,19 @@ public class tjJudge
     /// </summary>
     public List<bool> ShowResult()
     {
-        pass c = Config.GetInfo<pass>((gkindex + 1).ToString());
-        var t = c.GetType();
+        pass passInfo = Config.GetInfo<pass>((gkindex + 1).ToString());
+        var passType = passInfo.GetType();
         for (int i = 0; i < 3; i++)
         {
             var indexStr = "star" + (i + 1);
             var valueIndexStr = "star" + (i + 1) + "Value";
-            var judegeValue = (t.GetField(valueIndexStr).GetValue(c).ToString());
-            int judgeType = (int)t.GetField(indexStr).GetValue(c);
+            var judegeValue = (passType.GetField(valueIndexStr).GetValue(passInfo).ToString());
+            int judgeType = (int)passType.GetField(indexStr).GetValue(passInfo);
             int judgeValue = 0;
             bool isnumber = int.TryParse(judegeValue, out judgeValue);
             if (isnumber)
             {
-                bool result = showAction[judgeType - 1](judgeValue);
-                resultState[i] = result;
+                resultState[i] = showAction[judgeType - 1](judgeValue);
             }
         }
         return resultState;
@@ -330,11 +329,11 @@ public class tjJudge
     }
     public bool weapUsed(int id)
     {
-        var c = Config.GetInfo<gun>(id.ToString());
+        var targetGun = Config.GetInfo<gun>(id.ToString());
         foreach(var wpId in useWeap)
         {
-            var temp = Config.GetInfo<gun>(wpId.ToString());
-            if (temp.name.Contains(c.name))
+            var usedGun = Config.GetInfo<gun>(wpId.ToString());
+            if (usedGun.name.Contains(targetGun.name))
                 return true;
         }
         return false;
@@ -346,10 +345,10 @@ public class tjJudge
 
         foreach (var wpId in useWeap)
         {
-            var temp = Config.GetInfo<gun>(wpId.ToString());
-            if (temp != null)
+            var usedGun = Config.GetInfo<gun>(wpId.ToString());
+            if (usedGun != null)
             {
-                WeapType wt = (WeapType)(temp.type - 1);
+                WeapType wt = (WeapType)(usedGun.type - 1);
                 weapTypes.Add(wt);
             }
         }
@@ -361,14 +360,13 @@ public class tjJudge
     /// </summary>
     public bool UsedOnly(int id)
     {
-        var c = Config.GetInfo<gun>(id.ToString());
+        var targetGun = Config.GetInfo<gun>(id.ToString());
         return useWeap.Count == 0||
-            (useWeap.Count==1&&Config.GetInfo<gun>(useWeap[0].ToString()).name==c.name);
+            (useWeap.Count==1&&Config.GetInfo<gun>(useWeap[0].ToString()).name==targetGun.name);
     }
     public bool Tj3(int value)
     {
-        var bo = true;
-        return UsedOnly(value) == bo;
+        return UsedOnly(value);
     }
 
 

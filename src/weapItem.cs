@@ -21,7 +21,7 @@ public class weapItem : MonoBehaviour {
 
     public void Set(gun g) {
 
-        var item = PlayerDB.Ins.GetweapSotreList().Find(i=> {
+        var storedGun = PlayerDB.Ins.GetweapSotreList().Find(i=> {
             if(i.weapID == g.ID) {
                 return true;
             }
@@ -29,31 +29,31 @@ public class weapItem : MonoBehaviour {
             // gives the base entry. For example, weapID 1005 at grade 3 gives key "1003". That
             // config entry must have the same name as g.
             int weapIndex = i.weapID - i.gun.grade + 1;
-            var tmp = Config.GetInfo<gun>(weapIndex + "");
-            if(tmp == null) {
+            var baseGun = Config.GetInfo<gun>(weapIndex + "");
+            if(baseGun == null) {
                 return false;
             }
-            return tmp.name == g.name;
+            return baseGun.name == g.name;
         });
 
-        g = item != null ? item.gun : g;
+        g = storedGun != null ? storedGun.gun : g;
         // Without a stored entry, the not-obtained cover shows, and the upgrade and unequip
         // colliders ignore clicks.
-        notGet.SetActive(item==null);
-        upGrage.GetComponent<BoxCollider>().enabled = item != null;
-        unequp.GetComponent<BoxCollider>().enabled = item != null;
+        notGet.SetActive(storedGun==null);
+        upGrage.GetComponent<BoxCollider>().enabled = storedGun != null;
+        unequp.GetComponent<BoxCollider>().enabled = storedGun != null;
 
-        var eq = (item!=null && item.eqump);
+        var equipped = (storedGun!=null && storedGun.eqump);
 
         weapID = g.ID;
-        if(eq) {
+        if(equipped) {
             equp.SetActive(true);
             // An equipped row calls the gun view's Equipment on every Set, not only on click.
             Equipment();
         } else {
             equp.SetActive(false);
         }
-        unequp.SetActive(!eq);
+        unequp.SetActive(!equipped);
 
         level.text = "lv." + g.grade;
         gunName.text = g.name ;

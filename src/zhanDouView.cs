@@ -28,13 +28,13 @@ private float cdMax = 5;
 	public UI2DSprite weapIcon;
 	public UI2DSprite heavyCd;
     public GameObject fireButton;
-	private float current_b;
-	private int max_b;
+	private float bossHpCurrent;
+	private int bossHpMax;
 	private UILabel complete;
-	private string strcom;
+	private string completeTimeDesc;
 	private int maxTime;
 	private UILabel bossdie;
-	private string strboss;
+	private string bossTimeDesc;
 	private int bossMaxTime;
 	private bool bossInit;
 	private UI2DSprite cdSprite;
@@ -127,25 +127,25 @@ private float cdMax = 5;
 		pass info=Config.GetInfo<pass>((index+1)+"");
 		Type type=info.GetType ();
 		for (int i = 0; i < 3; i++) {
-			string stari="star"+(i+1);
-			string startype=type.GetField(stari).GetValue(info).ToString();
+			string starField="star"+(i+1);
+			string starType=type.GetField(starField).GetValue(info).ToString();
 
-			string startari="star"+(i+1)+"Desc";
-			string startaridesc=type.GetField(startari).GetValue(info).ToString();
+			string descField="star"+(i+1)+"Desc";
+			string starDesc=type.GetField(descField).GetValue(info).ToString();
 
-			string stav="star"+(i+1)+"Value";
-			string stavvalue=type.GetField(stav).GetValue(info).ToString();
+			string valueField="star"+(i+1)+"Value";
+			string starValue=type.GetField(valueField).GetValue(info).ToString();
 
-			if (startype=="1") {
-				strcom=startaridesc;
+			if (starType=="1") {
+				completeTimeDesc=starDesc;
 				complete=tiaojian[i];
-				maxTime=int.Parse(stavvalue);
+				maxTime=int.Parse(starValue);
 				InvokeRepeating ("CompeteTime",0,1);
 			}
-			if (startype=="11") {
-				strboss=startaridesc;
+			if (starType=="11") {
+				bossTimeDesc=starDesc;
 				bossdie=tiaojian[i];
-				bossMaxTime=int.Parse(stavvalue);
+				bossMaxTime=int.Parse(starValue);
 				bossInit=true;
 			}
 		}
@@ -155,7 +155,7 @@ private float cdMax = 5;
 	{
 		if(complete.transform.FindChild("panDuan").FindChild("cha").gameObject.activeSelf) {
 			complete.color=new Color(1f/255*209,1f/255*61,1f/255*9);
-			complete.text=strcom.Replace("@",0+"");
+			complete.text=completeTimeDesc.Replace("@",0+"");
 		}
 	}
 
@@ -163,7 +163,7 @@ private float cdMax = 5;
 	{
 		if(bossdie.transform.FindChild("panDuan").FindChild("cha").gameObject.activeSelf) {
 			bossdie.color=new Color(1f/255*209,1f/255*61,1f/255*9);
-			bossdie.text=strboss.Replace("@",0+"");
+			bossdie.text=bossTimeDesc.Replace("@",0+"");
 		}
 	}
 
@@ -176,7 +176,7 @@ private float cdMax = 5;
 			complete.transform.FindChild("panDuan").FindChild("gou").gameObject.SetActive(false);
 			CancelInvoke("CompeteTime");
 		}
-		complete.text=strcom.Replace("@",maxTime+"");
+		complete.text=completeTimeDesc.Replace("@",maxTime+"");
 	}
 
 	public void BossDieTime ()
@@ -188,7 +188,7 @@ private float cdMax = 5;
 			bossdie.transform.FindChild("panDuan").FindChild("gou").gameObject.SetActive(false);
 			CancelInvoke("BossDieTime");
 		}
-		bossdie.text=strboss.Replace("@",bossMaxTime+"");
+		bossdie.text=bossTimeDesc.Replace("@",bossMaxTime+"");
 	}
 
 	public void LeftDisplay ()
@@ -205,25 +205,25 @@ private float cdMax = 5;
 			pass info=Config.GetInfo<pass>((index+1)+"");
 			Type type=info.GetType ();
 			for (int i = 0; i < 3; i++) {
-				string startari="star"+(i+1)+"Desc";
-				string startaridesc=type.GetField(startari).GetValue(info).ToString();
+				string descField="star"+(i+1)+"Desc";
+				string starDesc=type.GetField(descField).GetValue(info).ToString();
 
-				string stav="star"+(i+1)+"Value";
-				string stavvalue=type.GetField(stav).GetValue(info).ToString();
+				string valueField="star"+(i+1)+"Value";
+				string starValue=type.GetField(valueField).GetValue(info).ToString();
 
-                string sti = "star" + (i+1);
-                string stitype = type.GetField(sti).GetValue(info).ToString();
+                string starField = "star" + (i+1);
+                string starType = type.GetField(starField).GetValue(info).ToString();
 
-				tiaojian [i].text = startaridesc.Replace ("@", stavvalue);
+				tiaojian [i].text = starDesc.Replace ("@", starValue);
 				tiaojian [i].color=new Color(1,1f/255*237,0);
 
-				if (stitype=="1") {
-					strcom=startaridesc;
+				if (starType=="1") {
+					completeTimeDesc=starDesc;
 					complete=tiaojian[i];
 					GameTimeOver ();
 				}
-				if (stitype=="11") {
-					strboss=startaridesc;
+				if (starType=="11") {
+					bossTimeDesc=starDesc;
 					bossdie=tiaojian[i];
 					BossTimeOver ();
 				}
@@ -247,20 +247,20 @@ private float cdMax = 5;
 
 	private void judge (int index,bool state)
 	{
-		int ind=PlayerDB.Ins.currentGuankaIndex;
-		pass info=Config.GetInfo<pass>((ind+1)+"");
+		int gkIndex=PlayerDB.Ins.currentGuankaIndex;
+		pass info=Config.GetInfo<pass>((gkIndex+1)+"");
 		Type type=info.GetType ();
-		string startat="type"+(index+1);
-		string startat2="star"+(index+1);
-		string startattype=type.GetField(startat2).GetValue(info).ToString();
-		string startype=type.GetField(startat).GetValue(info).ToString();
-		if (startype== "1"&&startattype!= "1"&&startattype!= "11") {
+		string typeField="type"+(index+1);
+		string starField="star"+(index+1);
+		string starType=type.GetField(starField).GetValue(info).ToString();
+		string condType=type.GetField(typeField).GetValue(info).ToString();
+		if (condType== "1"&&starType!= "1"&&starType!= "11") {
 			if (index >= tiaojian.Length)
 				return;
 			tiaojian [index].color = state ? new Color (1, 237f / 255, 0) : new Color (1f / 255 * 209, 1f / 255 * 61, 1f / 255 * 9);
 			tiaojian[index].transform.FindChild("panDuan").FindChild("cha").gameObject.SetActive(!state);
 			tiaojian[index].transform.FindChild("panDuan").FindChild("gou").gameObject.SetActive(false);
-		} else if (startype== "2") {
+		} else if (condType== "2") {
 			if (index >= tiaojian.Length)
 				return;
 			tiaojian [index].color = state ? new Color (1f/255*57,1f/255*250,1f/255*2) : new Color (1, 237f / 255, 0);
@@ -297,9 +297,9 @@ private float cdMax = 5;
 			jiaxueBtn.GetComponentInChildren<UILabel> ().text = hpv;
 		} else if (name == "shoulei") {
 			int sl=PlayerDB.Ins.GetItem (Def.shoulei);
-			GameObject hpshow=shouleiBtn.transform.FindChild("CD").gameObject;
-			hpshow.SetActive(true);
-			hpcdSprite=hpshow.GetComponent<UI2DSprite>();
+			GameObject shouleiCd=shouleiBtn.transform.FindChild("CD").gameObject;
+			shouleiCd.SetActive(true);
+			hpcdSprite=shouleiCd.GetComponent<UI2DSprite>();
 			hpcdSprite.fillAmount=1;
 			if(hpcd < hpcdMax)
 			{
@@ -341,8 +341,7 @@ private float cdMax = 5;
 	    while (cdSprite.fillAmount>=0.001f)
 		{
 	        cdValue -= Time.deltaTime;
-	        float value = cdValue / cdMax;
-			cdSprite.fillAmount = value;
+			cdSprite.fillAmount = cdValue / cdMax;
 	        yield return new WaitForFixedUpdate();
 	    }
 	    cdValue=cdMax;
@@ -354,9 +353,9 @@ private float cdMax = 5;
         InputEvent.Ins.ReloadDownExqute();
     }
 
-	bool Judge (Vector3 temp)
+	bool Judge (Vector3 cross)
 	{
-		if (temp.y > 0) {
+		if (cross.y > 0) {
 			return true;
 		}
 		return false;
@@ -415,15 +414,15 @@ private float cdMax = 5;
 
 	private void GetBossHp (int current, int max)
 	{
-		current_b = current;
-		max_b = max;
+		bossHpCurrent = current;
+		bossHpMax = max;
 	}
 
 	public void GetBossHp_ ()
 	{
-		var value = current_b / max_b;	
-	    var lv = 0.0f;
-	    bossHp.value = Mathf.SmoothDamp(bossHp.value, value, ref lv, 0.08f);
+		var value = bossHpCurrent / bossHpMax;	
+	    var velocity = 0.0f;
+	    bossHp.value = Mathf.SmoothDamp(bossHp.value, value, ref velocity, 0.08f);
 		if (value <= 0.001f) {
 			bossHp.gameObject.SetActive(false);
 		}
@@ -440,8 +439,8 @@ private float cdMax = 5;
 	void Jiaxue (GameObject go)
 	{
         Debug.LogError("currentHP:"+currentHP+"      HPMAX:"+PlayerControl.HPMax+"        "+PlayerDB.Ins.Increase);
-		item al =Config.GetInfo<item> (Def.hpID+"");
-		int addhp=al.supplementHp;
+		item hpItem =Config.GetInfo<item> (Def.hpID+"");
+		int addhp=hpItem.supplementHp;
 		if (currentHP == PlayerControl.HPMax*PlayerDB.Ins.Increase) {
 			return;
 		}
@@ -472,8 +471,7 @@ private float cdMax = 5;
 	    while (hpcdSprite.fillAmount>=0.001f)
 		{
             hpcd -= Time.deltaTime;
-	        float value = hpcd / hpcdMax;
-			hpcdSprite.fillAmount = value;
+			hpcdSprite.fillAmount = hpcd / hpcdMax;
 	        yield return new WaitForFixedUpdate();
 	    }
 	    hpcd=hpcdMax;
@@ -534,8 +532,8 @@ private float cdMax = 5;
 	private void SliderSlide ()
 	{
 		var value = currentHP / (PlayerControl.HPMax*PlayerDB.Ins.Increase);	
-		var lv = 0.0f;
-		slider.fillAmount = Mathf.SmoothDamp(slider.fillAmount, value, ref lv, 0.08f);
+		var velocity = 0.0f;
+		slider.fillAmount = Mathf.SmoothDamp(slider.fillAmount, value, ref velocity, 0.08f);
 	}
 
 	public void DieUIShow ()

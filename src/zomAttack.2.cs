@@ -11,9 +11,9 @@ public class zomAttack : StateMachineBehaviour {
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         attack = false;
         var agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
-        var ob = animator.GetComponentInParent<UnityEngine.NavMeshObstacle>();
+        var obstacle = animator.GetComponentInParent<UnityEngine.NavMeshObstacle>();
         agent.enabled = false;
-        ob.enabled = true;
+        obstacle.enabled = true;
     }
 
     // OnStateUpdate is called on each Update frame between OnStateEnter and OnStateExit callbacks
@@ -40,8 +40,8 @@ public class zomAttack : StateMachineBehaviour {
 
     override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) {
         var agent = animator.GetComponentInParent<UnityEngine.NavMeshAgent>();
-        var ob = animator.GetComponentInParent<UnityEngine.NavMeshObstacle>();
+        var obstacle = animator.GetComponentInParent<UnityEngine.NavMeshObstacle>();
         agent.enabled = true;
-        ob.enabled = false;
+        obstacle.enabled = false;
     }
 }
