@@ -38,7 +38,7 @@ public class WeapControl : MonoBehaviour
 
 
     float waitime = 0.3f;
-    RaycastHit? Hit;
+    RaycastHit? lastAimHit;
     float timesub;
 
 
@@ -183,11 +183,11 @@ public class WeapControl : MonoBehaviour
     }
 
     void PlayerDie() {
-        if (Hit.HasValue)
+        if (lastAimHit.HasValue)
         {
-            if (Hit.Value.transform)
+            if (lastAimHit.Value.transform)
             {
-                CharacterSystem cs = Hit.Value.transform.parent.GetComponent<CharacterSystem>();
+                CharacterSystem cs = lastAimHit.Value.transform.parent.GetComponent<CharacterSystem>();
                 if (cs)
                 {
                     cs.DestroyBlood();
@@ -205,28 +205,28 @@ public class WeapControl : MonoBehaviour
 
         RaycastHit hit;
         var dir = WeapUtil.AttackDirection(0);
-        var ss = Physics.Raycast(PlayerControl.Ins.eyeCamera.transform.position, dir, out hit, 5000f, 1 << 12);
+        var hitTarget = Physics.Raycast(PlayerControl.Ins.eyeCamera.transform.position, dir, out hit, 5000f, 1 << 12);
 
-        if (ss && hit.transform != null)
+        if (hitTarget && hit.transform != null)
         {
             CharacterSystem cs = hit.transform.parent.GetComponent<CharacterSystem>();
             if (cs)
             {
 
 
-                if (Hit.HasValue)
+                if (lastAimHit.HasValue)
                 {
-                    if (Hit.Value.transform != null)
+                    if (lastAimHit.Value.transform != null)
                     {
-                        if (Hit.Value.transform == hit.transform)
+                        if (lastAimHit.Value.transform == hit.transform)
                         {
                             return;
                         }
 
-                        CharacterSystem cs1 = Hit.Value.transform.parent.GetComponent<CharacterSystem>();
-                        if (Hit.Value.transform != hit.transform && cs1!=null)
+                        CharacterSystem previousTarget = lastAimHit.Value.transform.parent.GetComponent<CharacterSystem>();
+                        if (lastAimHit.Value.transform != hit.transform && previousTarget!=null)
                         {
-                            cs1.DestroyBlood();
+                            previousTarget.DestroyBlood();
                             cs.BeCheckAsTarget();
                         }
                     }
@@ -235,21 +235,21 @@ public class WeapControl : MonoBehaviour
 
                 cs.BeCheckAsTarget();
 
-                Hit = hit;
+                lastAimHit = hit;
             }
         }
         else
         {
-            if (Hit.HasValue)
+            if (lastAimHit.HasValue)
             {
-                if (Hit.Value.transform != null)
+                if (lastAimHit.Value.transform != null)
                 {
-                    CharacterSystem cs =  Hit.Value.transform.parent.GetComponent<CharacterSystem>();
+                    CharacterSystem cs =  lastAimHit.Value.transform.parent.GetComponent<CharacterSystem>();
                     if (cs)
                     {
                         cs.DestroyBlood();
                     }
-                    Hit = null;
+                    lastAimHit = null;
                 }
             }
         }
@@ -296,14 +296,14 @@ public class WeapControl : MonoBehaviour
     GameObject LoadWeap(string name)
     {
         name = name.Trim();
-        GameObject g = Resources.Load<GameObject>("Weap/" + name);
-        if (g == null)
+        GameObject prefab = Resources.Load<GameObject>("Weap/" + name);
+        if (prefab == null)
         {
             Debug.LogError(name);
         }
-        GameObject g1 = Instantiate(g);
-        g1.SetActive(false);
-        return g1;
+        GameObject weapGo = Instantiate(prefab);
+        weapGo.SetActive(false);
+        return weapGo;
     }
 
 	public void OnDestroy()

@@ -10,9 +10,9 @@ public class WeapEffect : MonoBehaviour
         GameObject bulletEffect = (hit.transform.tag == "enemy") ? fleshImpact : dirtImpact;
         foreach (Transform emit in bulletEffect.transform)
         {
-            ParticleEmitter pe = emit.GetComponent<ParticleEmitter>();
+            ParticleEmitter emitter = emit.GetComponent<ParticleEmitter>();
             Transform et = emit.transform;
-            GameObject go = hit.transform.gameObject;
+            GameObject hitObject = hit.transform.gameObject;
             if (emit.name == "HitSpark" || emit.name == "HitSpark2")
             {
                 et.position = hit.point + hit.normal * 0.075f;
@@ -29,13 +29,13 @@ public class WeapEffect : MonoBehaviour
             {
                 et.position = hit.point;
             }
-            if (((go.layer == 9 || go.layer == 13) && (emit.name == "SlowSmoke" || emit.name == "FastSmoke" || emit.name == "Debris")))
+            if (((hitObject.layer == 9 || hitObject.layer == 13) && (emit.name == "SlowSmoke" || emit.name == "FastSmoke" || emit.name == "Debris")))
             {// Debris hits a object "Surface", remove Debris, SlowSmoke, FastSmoke 
             }
             else
             {
                 et.rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
-                pe.Emit();
+                emitter.Emit();
             }
         }
 

@@ -66,8 +66,8 @@ public class WeapJiaTeLin : FlamerWeap
 			var anistate = anim["Fire"];
 
 
-			float itemspeed = Mathf.Lerp(anistate.speed, fireAnimSpeedMax, Time.deltaTime * rotSpeed);
-			anistate.speed = itemspeed;
+			float animSpeed = Mathf.Lerp(anistate.speed, fireAnimSpeedMax, Time.deltaTime * rotSpeed);
+			anistate.speed = animSpeed;
 
 
 			if (waitTime <= 0)
@@ -78,7 +78,7 @@ public class WeapJiaTeLin : FlamerWeap
 			}
 
 
-			waitTime -= Time.deltaTime * fireWait * itemspeed;
+			waitTime -= Time.deltaTime * fireWait * animSpeed;
 			fireEnter = true;
 
 
@@ -108,9 +108,9 @@ public class WeapJiaTeLin : FlamerWeap
 			{
 				var anistate = anim["Fire"];
 
-				float itemspeed = Mathf.Lerp(anistate.speed, 0, Time.deltaTime * fireStopSpeed);
+				float animSpeed = Mathf.Lerp(anistate.speed, 0, Time.deltaTime * fireStopSpeed);
 
-				anistate.speed = itemspeed;
+				anistate.speed = animSpeed;
 
 				if (waitTime <= 0)
 				{
@@ -124,7 +124,7 @@ public class WeapJiaTeLin : FlamerWeap
 				soundfx.volume = volume;
 
 
-				waitTime -= Time.deltaTime * fireStop * itemspeed;
+				waitTime -= Time.deltaTime * fireStop * animSpeed;
 			}
 
 
@@ -150,9 +150,9 @@ public class WeapJiaTeLin : FlamerWeap
 	public void AttackTarget(RaycastHit hit)
 	{
 
-		var view = hit.point - muzzleFlash.position;
+		var tracerDir = hit.point - muzzleFlash.position;
 		tracer.transform.position = muzzleFlash.position + muzzleFlash.forward * 0.5f;
-		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, view);
+		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, tracerDir);
 		tracer.Emit();
         
 
@@ -170,9 +170,9 @@ public class WeapJiaTeLin : FlamerWeap
 
 	public void NoTarget()
 	{
-		var view = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.transform.forward * 5000f - muzzleFlash.position;
+		var tracerDir = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.transform.forward * 5000f - muzzleFlash.position;
 		tracer.transform.position = muzzleFlash.position + muzzleFlash.forward * 0.5f;
-		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, view);
+		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, tracerDir);
 		tracer.Emit();
 	}
 }

@@ -107,9 +107,9 @@ public class WeapShoot : WeapAdv
 
 	public void AttackTarget(RaycastHit hit)
 	{
-		var view = hit.point - muzzleFlash.position;
+		var tracerDir = hit.point - muzzleFlash.position;
 		tracer.transform.position = muzzleFlash.position + muzzleFlash.forward * 0.5f;
-		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, view);
+		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, tracerDir);
 		tracer.Emit();
 
 		
@@ -132,9 +132,9 @@ public class WeapShoot : WeapAdv
 
 	public void NoTarget()
 	{
-		var view = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.transform.forward * 5000f - muzzleFlash.position;
+		var tracerDir = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.transform.forward * 5000f - muzzleFlash.position;
 		tracer.transform.position = muzzleFlash.position + muzzleFlash.forward * 0.5f;
-		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, view);
+		tracer.transform.rotation = Quaternion.FromToRotation(Vector3.forward, tracerDir);
 		tracer.Emit();
 	}
 

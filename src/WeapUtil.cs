@@ -132,9 +132,9 @@ public static class WeapUtil
         for(int i = 0; i < attackTimes; i++)
         {
             Vector3 dir = AttackDirection(accuracy);
-            bool isshoot = Physics.Raycast(PlayerControl.Ins.eyeCamera.transform.position, dir, out hit, AttackRange, layer);
+            bool hitSomething = Physics.Raycast(PlayerControl.Ins.eyeCamera.transform.position, dir, out hit, AttackRange, layer);
             ZombieDeadManager.Ins.tjjudge.HitRate(hit);
-            if (isshoot)
+            if (hitSomething)
             {
                 if(attackTarget != null)attackTarget(hit);
             }
@@ -147,9 +147,9 @@ public static class WeapUtil
 
     public static void AttackCheckRange(float attackRange,float radius,int attackNum, System.Action<RaycastHit> attackTarget, int layer = 256)
     {
-        Vector3 pos = PlayerControl.Ins.eyeTran.position;
-        Vector3 pos1 = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.forward;
-        RaycastHit[] all = Physics.CapsuleCastAll(pos, pos1, radius,PlayerControl.Ins.eyeTran.forward, attackRange,layer);
+        Vector3 capsuleStart = PlayerControl.Ins.eyeTran.position;
+        Vector3 capsuleEnd = PlayerControl.Ins.eyeTran.position + PlayerControl.Ins.eyeTran.forward;
+        RaycastHit[] all = Physics.CapsuleCastAll(capsuleStart, capsuleEnd, radius,PlayerControl.Ins.eyeTran.forward, attackRange,layer);
         int hitCount = all.Length < attackNum ? all.Length : attackNum;
         for(int i = 0; i < hitCount; i++)
         {
@@ -177,8 +177,8 @@ public static class WeapUtil
     /// </summary>
     public static void ApplyFireEffect(RaycastHit hit)
     {
-        Transform t = hit.transform.FindChild("fire03");
-        if (t) return;
+        Transform existingFire = hit.transform.FindChild("fire03");
+        if (existingFire) return;
         GameObject fire = MemPool.ins.Create("fire03", hit.transform.localPosition, hit.transform.localRotation, Vector3.one, hit.transform);
         fire.name = "fire03";
 

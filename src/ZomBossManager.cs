@@ -35,8 +35,8 @@ public class ZomBossManager : BaseMonster
 
     private void InitData(int monsterID, int batchid)
     {
-        List<monster> list = Config.GetTable<monster>();
-        data = list.Find(i =>
+        List<monster> monsters = Config.GetTable<monster>();
+        data = monsters.Find(i =>
         {
             return i.ID == monsterID;
         });
@@ -63,13 +63,13 @@ public class ZomBossManager : BaseMonster
     /// </summary>
     int GetDropMoney()
     {
-        string[] temp = GetDropInfo();
-        int _drop = 0;
-        if (temp[0] == "1" && Random.Range(1, 101) <= int.Parse(temp[3]))
+        string[] dropInfo = GetDropInfo();
+        int dropMoney = 0;
+        if (dropInfo[0] == "1" && Random.Range(1, 101) <= int.Parse(dropInfo[3]))
         {
-            _drop = Random.Range(int.Parse(temp[1]), int.Parse(temp[2]) + 1);
+            dropMoney = Random.Range(int.Parse(dropInfo[1]), int.Parse(dropInfo[2]) + 1);
         }
-        return _drop;
+        return dropMoney;
     }
 
     private void GetHurt(int damage)
@@ -207,14 +207,14 @@ public class ZomBossManager : BaseMonster
     {
         #region 方位计算和显示
         //玩家正前方为X轴  玩家右边为Y轴  进行向量叉积
-        Vector3 result1 = Vector3.Cross(-1 * PlayerControl.Ins.transform.forward, (-PlayerControl.Ins.transform.position + transform.position).normalized);
-        bool _left = Judge(result1);
-        Vector3 result2 = Vector3.Cross(-1 * PlayerControl.Ins.transform.right, (-PlayerControl.Ins.transform.position + transform.position).normalized);
-        bool _right = Judge(result2);
-        Vector3 dirve = transform.position - PlayerControl.Ins.transform.position;
+        Vector3 sideCross = Vector3.Cross(-1 * PlayerControl.Ins.transform.forward, (-PlayerControl.Ins.transform.position + transform.position).normalized);
+        bool isLeft = Judge(sideCross);
+        Vector3 frontCross = Vector3.Cross(-1 * PlayerControl.Ins.transform.right, (-PlayerControl.Ins.transform.position + transform.position).normalized);
+        bool isFront = Judge(frontCross);
+        Vector3 toBoss = transform.position - PlayerControl.Ins.transform.position;
 
-        float of = Vector3.Angle(dirve, PlayerControl.Ins.transform.forward);
-        if (of < PlayerControl.Ins.eyeCamera.fieldOfView)
+        float angleFromForward = Vector3.Angle(toBoss, PlayerControl.Ins.transform.forward);
+        if (angleFromForward < PlayerControl.Ins.eyeCamera.fieldOfView)
         {
             PlayerControl.Ins.Left = false;
             PlayerControl.Ins.Right = false;
@@ -223,17 +223,17 @@ public class ZomBossManager : BaseMonster
         {
             PlayerControl.Ins.Left = false;
             PlayerControl.Ins.Right = false;
-            if (_left && _right)
+            if (isLeft && isFront)
             {
                 Debug.Log("左前");
                 PlayerControl.Ins.Left = true;
             }
-            else if (_left && !_right)
+            else if (isLeft && !isFront)
             {
                 Debug.Log("左后");
                 PlayerControl.Ins.Left = true;
             }
-            else if (!_left && _right)
+            else if (!isLeft && isFront)
             {
                 Debug.Log("右前");
                 PlayerControl.Ins.Right = true;
@@ -247,9 +247,9 @@ public class ZomBossManager : BaseMonster
         #endregion
     }
 
-    bool Judge(Vector3 temp)
+    bool Judge(Vector3 cross)
     {
-        if (temp.y > 0)
+        if (cross.y > 0)
         {
             return true;
         }

@@ -78,10 +78,10 @@ public class ZomDie : IzomDie
             MemPool.ins.Collect(monster.gameObject);
             return;
         }
-        RagDoll r = ragdoll.GetComponent<RagDoll>();
-        if (r)
+        RagDoll ragDollScript = ragdoll.GetComponent<RagDoll>();
+        if (ragDollScript)
         {
-            r.Create(attackPos);
+            ragDollScript.Create(attackPos);
         }
         #region 替换骨骼
         MonsterUtil.TurnOnOffColider(monster.transform, false);

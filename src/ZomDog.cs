@@ -12,11 +12,11 @@ public class ZomDog : CharacterSystem
     {
         string ragdollName = transform.name;
         ragdollName += "_ragdoll";
-        GameObject r = MemPool.ins.CreateRagdoll(ragdollName);
-        GameObject go = Instantiate(r);
+        GameObject ragdollPrefab = MemPool.ins.CreateRagdoll(ragdollName);
+        GameObject ragdoll = Instantiate(ragdollPrefab);
 
-        go.transform.position = transform.position;
-        go.transform.rotation = transform.rotation;
-        Destroy(go, dieLifeTime);
+        ragdoll.transform.position = transform.position;
+        ragdoll.transform.rotation = transform.rotation;
+        Destroy(ragdoll, dieLifeTime);
     }
 }

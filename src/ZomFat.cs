@@ -12,10 +12,10 @@ public class ZomFat : CharacterSystem
     {
         string ragdollName = transform.name;
         ragdollName += "_ragdoll";
-        GameObject r = MemPool.ins.CreateRagdoll(ragdollName);
-        GameObject go = Instantiate(r);
-        go.transform.position = transform.position;
-        go.transform.rotation = transform.rotation;
-        Destroy(go, dieLifeTime);
+        GameObject ragdollPrefab = MemPool.ins.CreateRagdoll(ragdollName);
+        GameObject ragdoll = Instantiate(ragdollPrefab);
+        ragdoll.transform.position = transform.position;
+        ragdoll.transform.rotation = transform.rotation;
+        Destroy(ragdoll, dieLifeTime);
     }
 }

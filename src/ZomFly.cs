@@ -11,9 +11,9 @@ public class ZomFly : CharacterSystem
 
     public override void Die()
     {
-        GameObject d = MemPool.ins.Create("dieFlyEffect", transform.position, transform.rotation, Vector3.one, null);
-        d.SetActive(true);
-        MonsterUtil.PlayParticle(d);
-        Destroy(d, dieLifeTime);
+        GameObject dieEffect = MemPool.ins.Create("dieFlyEffect", transform.position, transform.rotation, Vector3.one, null);
+        dieEffect.SetActive(true);
+        MonsterUtil.PlayParticle(dieEffect);
+        Destroy(dieEffect, dieLifeTime);
     }
 }

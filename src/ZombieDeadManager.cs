@@ -72,9 +72,9 @@ public class ZombieDeadManager : MonoBehaviour
         }
     }
 
-    public void AddItem(IEnumerable<ItemStore> item)
+    public void AddItem(IEnumerable<ItemStore> items)
     {
-        foreach (ItemStore store in item)
+        foreach (ItemStore store in items)
         {
             ItemCount(store);
         }
@@ -86,14 +86,14 @@ public class ZombieDeadManager : MonoBehaviour
     /// <param name="store">Store.</param>
     public void ItemCount(ItemStore store)
     {
-        ItemStore value = itemStore.Find(i => i.id == store.id);
-        if (value == null)
+        ItemStore existing = itemStore.Find(i => i.id == store.id);
+        if (existing == null)
         {
             itemStore.Add(store);
         }
         else
         {
-            value.num += store.num;
+            existing.num += store.num;
         }
     }
 

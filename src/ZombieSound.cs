@@ -9,10 +9,10 @@ public class ZombieSound : MonoBehaviour {
     public AudioClip[] ac;
     public AudioClip[] bgm;
     AudioSource source;
-    private bool flag;
+    private bool playing;
     public void PlayZS()
     {
-        if (flag)
+        if (playing)
         {
             // Integer Random.Range excludes its upper bound, so only ac[0] or ac[1] is ever
             // chosen.
@@ -25,7 +25,7 @@ public class ZombieSound : MonoBehaviour {
     IEnumerator Start() 
     {
         InputEvent.Ins.zhandouComplete+= StopSound;
-        flag = true;
+        playing = true;
         yield return new WaitForSeconds(0.1f);
         // The interval is drawn once, so every sound in a run uses the same gap of 3 to 7 seconds.
         // After StopSound the loop keeps waiting but plays nothing.
@@ -42,7 +42,7 @@ public class ZombieSound : MonoBehaviour {
 
     void StopSound()
     {
-        flag = false;
+        playing = false;
     }
     public void PlayBGM() 
     {
@@ -55,10 +55,10 @@ public class ZombieSound : MonoBehaviour {
     Vector3 GetRanVec()
     {
         float r = UnityEngine.Random.Range(10f, 15.0f);
-        float rv = UnityEngine.Random.Range(0.0f, 360.0f);
-        Vector3 vec = PlayerControl.Ins.transform.position;
+        float angle = UnityEngine.Random.Range(0.0f, 360.0f);
+        Vector3 playerPos = PlayerControl.Ins.transform.position;
         // Cosine and sine of the same angle keep the point exactly r from the player, at height
         // zero.
-        return new Vector3(vec.x + r * Mathf.Cos(rv), 0, vec.z + r * Mathf.Sin(rv));
+        return new Vector3(playerPos.x + r * Mathf.Cos(angle), 0, playerPos.z + r * Mathf.Sin(angle));
     }
 }
