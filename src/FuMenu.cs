@@ -10,26 +10,26 @@ public class FuMenu:MonoBehaviour
 {
     public GameObject[] weapPre;
     private List<gun> gunList;
-    private List<gun> templist;
+    private List<gun> showcaseGuns;
     public GameObject notation;
     public void OnEnable()
     {
         gunList = Config.GetTable<gun>();
-        templist = gunList.FindAll(i =>
+        showcaseGuns = gunList.FindAll(i =>
         {
             return i.type == 2 && i.grade == 1;
         });
-        if (templist == null)
+        if (showcaseGuns == null)
             Debug.LogError("载入item数据出错");
         Init();
         LoadData();
-        notation.GetComponent<WeapNote>().SetData(templist[0]);
+        notation.GetComponent<WeapNote>().SetData(showcaseGuns[0]);
     }
     void Init()
     {
         // weapPre needs at least as many entries as there are matching guns, or the indexing
         // throws.
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < showcaseGuns.Count; i++)
         {
             weapPre[i].GetComponent<SetWeapData>().Init();
         }
@@ -37,9 +37,9 @@ public class FuMenu:MonoBehaviour
     }
     void LoadData()
     {
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < showcaseGuns.Count; i++)
         {
-            weapPre[i].GetComponent<SetWeapData>().SetData(templist[i]);
+            weapPre[i].GetComponent<SetWeapData>().SetData(showcaseGuns[i]);
         }
     }
 }

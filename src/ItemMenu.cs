@@ -9,14 +9,14 @@ using System.Collections.Generic;
 public class ItemMenu : MonoBehaviour {
 
     public GameObject[] itemPre;
-    private List<shop> gunList;
-    private List<shop> templist;
+    private List<shop> shopRows;
+    private List<shop> itemRows;
     public GameObject notation;
     public void OnEnable()
     {
-        gunList = Config.GetTable<shop>();
-        templist = gunList.FindAll(i => (i.classes == 1 && i.shopNum != 50));
-        if (templist == null)
+        shopRows = Config.GetTable<shop>();
+        itemRows = shopRows.FindAll(i => (i.classes == 1 && i.shopNum != 50));
+        if (itemRows == null)
         {
             Debug.LogError("载入item数据出错");
         }
@@ -24,11 +24,11 @@ public class ItemMenu : MonoBehaviour {
         LoadData();
         // Init has already run, so Notation's labels exist. This line needs at least one matching
         // row, and itemPre must have a slot for every match.
-        notation.GetComponent<Notation>().SetData(templist[0]);
+        notation.GetComponent<Notation>().SetData(itemRows[0]);
     }
     private void Init()
     {
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < itemRows.Count; i++)
         {
             itemPre[i].GetComponent<SetItemData>().Init();
         }
@@ -36,9 +36,9 @@ public class ItemMenu : MonoBehaviour {
     }
     private void LoadData()
     {
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < itemRows.Count; i++)
         {
-            itemPre[i].GetComponent<SetItemData>().SetData(templist[i]);
+            itemPre[i].GetComponent<SetItemData>().SetData(itemRows[i]);
         }
     }
 

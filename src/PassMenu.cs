@@ -9,13 +9,13 @@ public class PassMenu : MonoBehaviour {
 
     public GameObject[] zhangjiePre;
     private List<chapter> ChapterList;
-    private List<chapter> tempList;
+    private List<chapter> listedChapters;
     public GameObject guanka;
     public GameObject description;
     public void OnEnable()
     {
         ChapterList = Config.GetTable<chapter>();
-        tempList = ChapterList.FindAll(i => (i.ID <= 3));
+        listedChapters = ChapterList.FindAll(i => (i.ID <= 3));
         Init();
         LoadData();
     }
@@ -30,10 +30,10 @@ public class PassMenu : MonoBehaviour {
     }
     private void LoadData()
     {
-        for (int i = 0; i < tempList.Count; i++)
+        for (int i = 0; i < listedChapters.Count; i++)
         {
 
-            zhangjiePre[i].GetComponentInChildren<SetZhangjie>().SetGuankaData(tempList[i]);
+            zhangjiePre[i].GetComponentInChildren<SetZhangjie>().SetGuankaData(listedChapters[i]);
         }
     }
 }

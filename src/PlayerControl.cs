@@ -59,9 +59,9 @@ public class PlayerControl : MonoBehaviour
         }
     }
 
-    public void SetCrosshair(Crosshair hair)
+    public void SetCrosshair(Crosshair crosshair)
     {
-        Crosshair = hair;
+        Crosshair = crosshair;
     }
 
     public bool AllowChangeWeap
@@ -150,8 +150,8 @@ public class PlayerControl : MonoBehaviour
     {
         item it=Config.GetInfo<item>(Def.hpID + string.Empty);
         int addHp = it.supplementHp;
-        int num = PlayerDB.Ins.GetItem(Def.hpID);
-        if (num <= 0 || !canCure)
+        int hpPackCount = PlayerDB.Ins.GetItem(Def.hpID);
+        if (hpPackCount <= 0 || !canCure)
         {
             return;
         }
@@ -175,8 +175,8 @@ public class PlayerControl : MonoBehaviour
     float time_Shoulei;
     public void ThrowShouLei()
     {
-        int sl = PlayerDB.Ins.GetItem(Def.shoulei);
-        if (!canShoulei||sl<=0)
+        int grenadeCount = PlayerDB.Ins.GetItem(Def.shoulei);
+        if (!canShoulei||grenadeCount<=0)
         {
             return;
         }
@@ -194,8 +194,8 @@ public class PlayerControl : MonoBehaviour
         HP -= value;
         ZombieDeadManager.Ins.tjjudge.HpRate = HP/(float)HPMax*100;
 
-        float f = UnityEngine.Random.value;
-        if (f < 0.1f&&PlayerDB.Ins.shake)
+        float shakeRoll = UnityEngine.Random.value;
+        if (shakeRoll < 0.1f&&PlayerDB.Ins.shake)
         {
             eyeCamera.transform.DOShakeRotation(0.5f, 8, 10, 90).OnComplete(()=> { eyeCamera.transform.localRotation = Quaternion.identity;});
         }
@@ -207,14 +207,14 @@ public class PlayerControl : MonoBehaviour
         }
     }
 
-    GameObject dieTemp;
+    GameObject corpse;
     public void ReLivePlayer(int hp)
     {
         this.gameObject.SetActive(true);
         PlayerDB.Ins.Increase *= 1.2f;
         HP=(int)(HPMax * PlayerDB.Ins.Increase);
         GetComponent<WeapControl>().currentWeap.Ready();
-        Destroy(dieTemp);
+        Destroy(corpse);
     }
 
     public void Die(GameObject enemy)
@@ -223,9 +223,9 @@ public class PlayerControl : MonoBehaviour
         this.GetComponent<WeapControl>().currentWeap.Hide();
         this.gameObject.SetActive(false);
         StopAllCoroutines();
-        dieTemp = Instantiate(dieBody, transform.position, transform.rotation);
+        corpse = Instantiate(dieBody, transform.position, transform.rotation);
         Vector3 rot = (transform.position - enemy.transform.position).normalized;
-        dieTemp.GetComponent<Rigidbody>().AddRelativeTorque(rot);
+        corpse.GetComponent<Rigidbody>().AddRelativeTorque(rot);
         InputEvent.Ins.DieExqute();
     }
 

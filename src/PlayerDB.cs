@@ -70,18 +70,18 @@ public class PlayerDB
      * 
      * 增加物品
      * **/
-    public void AddItems(IEnumerable<ItemStore> it)
+    public void AddItems(IEnumerable<ItemStore> items)
     {
-        if (it == null)
+        if (items == null)
         {
             return;
         }
-        if (it.Count() <= 0)
+        if (items.Count() <= 0)
         {
             return;
         }
         // Each entry goes through AddItem, so every entry raises its own save.
-        foreach (var item in it)
+        foreach (var item in items)
         {
             AddItem(item.id, item.num);
         }
@@ -117,16 +117,16 @@ public class PlayerDB
 
         // One result per level index: a repeat keeps the higher tjResult, e.g. stored 2 and new 3
         // gives 3, new 1 keeps 2; the other fields of a repeat pi are dropped.
-        var tp = playerdata.passInfo.Find(i => i.gkindex == pi.gkindex);
-        if (tp == null)
+        var stored = playerdata.passInfo.Find(i => i.gkindex == pi.gkindex);
+        if (stored == null)
         {
             playerdata.passInfo.Add(pi);
         }
         else
         {
-            if (tp.tjResult <= pi.tjResult)
+            if (stored.tjResult <= pi.tjResult)
             {
-                tp.tjResult = pi.tjResult;
+                stored.tjResult = pi.tjResult;
             }
         }
         PlayerChange();
@@ -178,14 +178,14 @@ public class PlayerDB
     public int GetItem(int id)
     {
         // An id that was never added counts as 0.
-        ItemStore i = playerdata.itemStore.Find(ii => ii.id == id);
-        if (i == null)
+        ItemStore entry = playerdata.itemStore.Find(i => i.id == id);
+        if (entry == null)
         {
             return 0;
         }
         else
         {
-            return i.num;
+            return entry.num;
         }
     }
 
@@ -509,10 +509,10 @@ public class PlayerDB
         }
         // Unequips the equipped weapon of the same type before equipping the new one, so one
         // weapon per type stays equipped.
-        var geq = playerdata.weapStoreList.Find(i => i.gun.type == data.type && i.eqump);
-        if (geq != null)
+        var equippedSameType = playerdata.weapStoreList.Find(i => i.gun.type == data.type && i.eqump);
+        if (equippedSameType != null)
         {
-            geq.eqump = false;
+            equippedSameType.eqump = false;
         }
 
         var gstore = playerdata.weapStoreList.Find(i => i.weapID == id);

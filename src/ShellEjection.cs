@@ -9,8 +9,8 @@ public class ShellEjection : MonoBehaviour {
 	public GameObject gunObj;
 	public Transform lerpShell;
 	public List<AudioClip> shellSounds = new List<AudioClip>();
-	Vector3 tempPos;
-	Vector3 tempRot;
+	Vector3 smoothedPos;
+	Vector3 smoothedRot;
 	Transform myTransform;
 	Transform playerObjTransform;
 	float rotateAmt;
@@ -41,19 +41,19 @@ public class ShellEjection : MonoBehaviour {
         {
             this.shellRotateUp *= -1;
         }
-        tempPos = myTransform.position;
-        lerpShell.position = tempPos;
+        smoothedPos = myTransform.position;
+        lerpShell.position = smoothedPos;
         initState = true;
     }
 	void Update () {
         if (!initState)
             return;
-        tempPos = Vector3.Lerp(tempPos, myTransform.position, Time.smoothDeltaTime * 64);
-        lerpShell.position = tempPos;
-        tempRot.x = Mathf.LerpAngle(tempRot.x, myTransform.eulerAngles.x, Time.smoothDeltaTime * 64);
-        tempRot.y = Mathf.LerpAngle(tempRot.y, myTransform.eulerAngles.y, Time.smoothDeltaTime * 64);
-        tempRot.z = Mathf.LerpAngle(tempRot.z, myTransform.eulerAngles.z, Time.smoothDeltaTime * 64);
-        lerpShell.eulerAngles = tempRot;
+        smoothedPos = Vector3.Lerp(smoothedPos, myTransform.position, Time.smoothDeltaTime * 64);
+        lerpShell.position = smoothedPos;
+        smoothedRot.x = Mathf.LerpAngle(smoothedRot.x, myTransform.eulerAngles.x, Time.smoothDeltaTime * 64);
+        smoothedRot.y = Mathf.LerpAngle(smoothedRot.y, myTransform.eulerAngles.y, Time.smoothDeltaTime * 64);
+        smoothedRot.z = Mathf.LerpAngle(smoothedRot.z, myTransform.eulerAngles.z, Time.smoothDeltaTime * 64);
+        lerpShell.eulerAngles = smoothedRot;
     }
 	void FixedUpdate () {
         if (!initState)

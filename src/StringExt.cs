@@ -5,12 +5,12 @@ public static class StringExt
 {
     public static Vector3 ToVector3(this string str)
     {
-        float[] arry = new float[3];
-        string[] strArry = str.Split(',');
-        for (int i = 0; i < strArry.Length; i++)
+        float[] values = new float[3];
+        string[] parts = str.Split(',');
+        for (int i = 0; i < parts.Length; i++)
         {
-            float.TryParse(strArry[i], out arry[i]);
+            float.TryParse(parts[i], out values[i]);
         }
-        return new Vector3(arry[0], arry[1], arry[2]);
+        return new Vector3(values[0], values[1], values[2]);
     }
 }

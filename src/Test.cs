@@ -36,8 +36,8 @@ public class Test : MonoBehaviour
         }
 
         // 判断目标点p在当前物体的前还是后 大于等于零前 小于零后  
-        float t1 = Vector3.Dot(transform.forward, dir.normalized);
-        if (t1 >= 0)
+        float frontDot = Vector3.Dot(transform.forward, dir.normalized);
+        if (frontDot >= 0)
         {
             text += string.Format(textPositionFormat, "前");
         }
@@ -47,8 +47,8 @@ public class Test : MonoBehaviour
         }
 
         // 算出目标相对自己的角度   
-        float t2 = Mathf.Atan2(roleItem.transform.position.z - mainCamera.transform.position.z, roleItem.transform.position.x - mainCamera.transform.position.x);
-        text += string.Format(textDirectionFormat, (t2 * Mathf.Rad2Deg + 180).ToString("f1"));//转为角度 f  
+        float bearingRad = Mathf.Atan2(roleItem.transform.position.z - mainCamera.transform.position.z, roleItem.transform.position.x - mainCamera.transform.position.x);
+        text += string.Format(textDirectionFormat, (bearingRad * Mathf.Rad2Deg + 180).ToString("f1"));//转为角度 f  
         GUI.Label(new Rect(0, 0, 600, 600), text);
     }
 }

@@ -13,7 +13,7 @@ public class UIEnable : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         player = GameObject.Find("GvrMain/Head").transform;
         Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY", "pc6");
         Umeng.Analytics.SetLogEnabled(false);

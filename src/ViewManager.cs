@@ -20,9 +20,9 @@ public class ViewManager : MonoBehaviour
         }
     }
 
-    public void PlaySoundEffect(bool b)
+    public void PlaySoundEffect(bool isOn)
     {
-        if (!b)
+        if (!isOn)
         {
             fVoice.Stop();
         }
@@ -37,9 +37,9 @@ public class ViewManager : MonoBehaviour
         }
     }
 
-    public void PlayBGM(bool b)
+    public void PlayBGM(bool isOn)
     {
-        if (!b)
+        if (!isOn)
         {
             bVoice.Stop();
         }
@@ -67,8 +67,8 @@ public class ViewManager : MonoBehaviour
         //启动view 隐藏
         for (int i = 0; i < viewRoot.childCount; i++)
         {
-            Transform n = viewRoot.GetChild(i);
-            BaseView bw = n.GetComponent<BaseView>();
+            Transform child = viewRoot.GetChild(i);
+            BaseView bw = child.GetComponent<BaseView>();
             if (bw != null)
             {
                 viewList.Add(bw.name, bw.gameObject);

@@ -24,11 +24,11 @@ public class XMLTookit
     }
     public static T SerializationFromXML<T>(string xml)
     {
-        using (StringReader xmlReader = new StringReader(xml))
+        using (StringReader stringReader = new StringReader(xml))
         {
             XmlSerializer xmlFormatter = new XmlSerializer(typeof(T));
 
-            using (XmlReader safeReader = XmlReader.Create(xmlReader, SafeSettings()))
+            using (XmlReader safeReader = XmlReader.Create(stringReader, SafeSettings()))
             {
                 return (T)xmlFormatter.Deserialize(safeReader);
             }

@@ -10,23 +10,23 @@ public class ZhongMenu : MonoBehaviour {
 
     public GameObject[] weapPre;
     private List<gun> gunList;
-    private List<gun> templist;
+    private List<gun> showcaseGuns;
     public GameObject notation;
     public void OnEnable()
     {
         gunList = Config.GetTable<gun>();
-        templist = gunList.FindAll(i => (i.type == 3 && i.grade == 1));
-        if (templist == null)
+        showcaseGuns = gunList.FindAll(i => (i.type == 3 && i.grade == 1));
+        if (showcaseGuns == null)
         {
             Debug.LogError("载入item数据出错");
         }
         Init();
         LoadData();
-        notation.GetComponent<WeapNote>().SetData(templist[0]);
+        notation.GetComponent<WeapNote>().SetData(showcaseGuns[0]);
     }
     private void Init()
     {
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < showcaseGuns.Count; i++)
         {
             weapPre[i].GetComponent<SetWeapData>().Init();
         }
@@ -34,9 +34,9 @@ public class ZhongMenu : MonoBehaviour {
     }
     private void LoadData()
     {
-        for (int i = 0; i < templist.Count; i++)
+        for (int i = 0; i < showcaseGuns.Count; i++)
         {
-            weapPre[i].GetComponent<SetWeapData>().SetData(templist[i]);
+            weapPre[i].GetComponent<SetWeapData>().SetData(showcaseGuns[i]);
         }
     }
 }
