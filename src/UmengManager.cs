@@ -7,10 +7,6 @@ using Umeng;
 
 public class UmengManager : MonoBehaviour
 {
-    /// <summary>
-    /// Whether the last pause callback said paused.
-    /// </summary>
-    private bool isPause = true;
     void Start()
     {
         DontDestroyOnLoad(transform.gameObject);
@@ -28,7 +24,6 @@ public class UmengManager : MonoBehaviour
         {
             Umeng.Analytics.onResume(Umeng.Analytics.AppKey, Umeng.Analytics.ChannelId);
         }
-        isPause = pauseStatus;
     }
 
     void OnApplicationQuit()
